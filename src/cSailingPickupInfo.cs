@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+// Pickup info class for editor ease
+[Serializable]
+public class cSailingPickupInfo
+{
+    public GameObject m_Prefab;
+    public int m_MaxAmount;
+    /// <summary>
+    /// Relative weight against the other entries' chances, not a percentage; zero never spawns.
+    /// </summary>
+    public int m_Chance;
+}
