@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class TestResolutionAdapter : ResolutionAdapter
 {
-    public override void OnResolutionChanged(Resolution resolution)
+    public override void OnResolutionChanged(STool.Resolution resolution)
     {
         Orientation[] lockedInSize = FindObjectsOfType<Orientation>();
         foreach (Orientation orientation in lockedInSize)

@@ -1121,6 +1121,7 @@ public class cAudioManager : UnityEngine.MonoBehaviour
     public enum eSound
     {
         NOT_SET = -1,
+        INVALID = NOT_SET,
         BUTTON_PRESS = 0,
         CANNON_BALL_FIRE = 1,
         CANNON_BALL_FIRE_2 = 2,
@@ -1197,6 +1198,9 @@ public class cAudioManager : UnityEngine.MonoBehaviour
         SCORE_COUNTUP = 73,
         CHEST_LANDING = 74,
         COUNT = 75,
+        NUM_SFX_SOUNDS = COUNT,
+        GACHA_PRIZE_SUCCESS = UNLOCK_CHARACTER,
+        GACHA_PRIZE_DUPLICATE = UNLOCK_CHARACTER_DUPLICATE,
     }
 
     /// <summary>

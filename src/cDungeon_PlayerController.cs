@@ -628,7 +628,7 @@ public class cDungeon_PlayerController : cDungeon_Input
 		// Stops mid-hop movement only when the death is on the tile stood on.
 		if(Tile == m_CurrentTiles[0])
 		{
-			GetBehaviour<cDungeon_PlayerBehaviourMovement>().Pause();
+			GetBehaviour<cDungeon_PlayerBehaviourMovement>().Pause(true);
 		}
 
 		Kill(DeathTrigger, DeathSound);
@@ -661,7 +661,7 @@ public class cDungeon_PlayerController : cDungeon_Input
 	/// </summary>
 	public void Murder()
 	{
-		GetBehaviour<cDungeon_PlayerBehaviourMovement>().Pause();
+		GetBehaviour<cDungeon_PlayerBehaviourMovement>().Pause(true);
 		m_QueuedDirections.Clear();
 
 		if(m_bStartedMurder)

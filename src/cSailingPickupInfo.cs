@@ -2,6 +2,9 @@ using System;
 using UnityEngine;
 
 // Pickup info class for editor ease
+/// <summary>
+/// Serializable so instances can be edited as fields in the Inspector.
+/// </summary>
 [Serializable]
 public class cSailingPickupInfo
 {

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using ElneRex.Store;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+	/// <summary>
+	/// Does the engine's part: sets the data folder, platform and screen, registers the scenes and
+	/// Resources, loads Loading first as the build would, then runs frames and turns commands into
+	/// touches, clicks and keys.
+	/// </summary>
+	public static class GameHost
+	{
+		public const int ScreenWidth = 1080;
+		public const int ScreenHeight = 1920;
+
+		public static string DefaultDataPath()
+		{
+			return Path.Combine(Directory.GetCurrentDirectory(), "gamedata");
+		}
+
+		public static void Start(string dataPath)
+		{
+			Engine.Reset(dataPath);
+			Engine.Platform = RuntimePlatform.Android;
+			Engine.SetScreenSize(ScreenWidth, ScreenHeight);
+			Scenes.Register();
+			Engine.LoadScene("Loading");
+		}
+
+		public static void Wait(int frames)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				Engine.Frame();
+			}
+		}
+
+		/// <summary>A touch down at X,Y on one frame and up on the next.</summary>
+		public static void Tap(float x, float y)
+		{
+			Touch(new Vector2(x, y), TouchPhase.Began);
+			Touch(new Vector2(x, y), TouchPhase.Ended);
+		}
+
+		/// <summary>A finger moved a third of the screen in one direction over a few frames.</summary>
+		public static void Swipe(string direction)
+		{
+			Vector2 start = new Vector2(ScreenWidth * 0.5f, ScreenHeight * 0.5f);
+			Vector2 delta;
+			switch (direction)
+			{
+				case "left": delta = new Vector2(-ScreenWidth / 3f, 0f); break;
+				case "right": delta = new Vector2(ScreenWidth / 3f, 0f); break;
+				case "up": delta = new Vector2(0f, ScreenHeight / 3f); break;
+				case "down": delta = new Vector2(0f, -ScreenHeight / 3f); break;
+				default: throw new ArgumentException("swipe left, right, up or down");
+			}
+			Touch(start, TouchPhase.Began);
+			Touch(start + delta * 0.5f, TouchPhase.Moved);
+			Touch(start + delta, TouchPhase.Moved);
+			Touch(start + delta, TouchPhase.Ended);
+		}
+
+		static void Touch(Vector2 position, TouchPhase phase)
+		{
+			Touch touch = new Touch();
+			touch.fingerId = 0;
+			touch.position = position;
+			touch.phase = phase;
+			Input.SetFrameInput(new Touch[] { touch }, null);
+			Engine.Frame();
+		}
+
+		/// <summary>
+		/// Clicks the active object named name as the event system would on a tap: a Button's onClick
+		/// (when interactable), or a pointer-down handler. Runs one frame after.
+		/// </summary>
+		public static bool Press(string name)
+		{
+			foreach (GameObject go in Engine.LiveObjects)
+			{
+				if (go.name != name || !go.activeInHierarchy)
+				{
+					continue;
+				}
+				bool handled = false;
+				foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
+				{
+					if (!behaviour.enabled)
+					{
+						continue;
+					}
+					if (behaviour is IPointerDownHandler)
+					{
+						((IPointerDownHandler)behaviour).OnPointerDown(new PointerEventData(EventSystem.current));
+						handled = true;
+					}
+				}
+				Button button = go.GetComponent<Button>();
+				if (button != null && button.enabled && button.IsInteractable())
+				{
+					button.onClick.Invoke();
+					handled = true;
+				}
+				if (handled)
+				{
+					Engine.Frame();
+					return true;
+				}
+			}
+			Console.WriteLine("press: no active button named " + name);
+			return false;
+		}
+
+		public static void Key(KeyCode key)
+		{
+			Input.SetFrameInput(null, new KeyCode[] { key });
+			Engine.Frame();
+		}
+
+		public static void Pause(bool paused)
+		{
+			Engine.SendPause(paused);
+			Engine.Frame();
+		}
+
+		public static void Quit()
+		{
+			Engine.SendPause(true);
+			PlayerPrefs.Save();
+		}
+
+		/// <summary>One command line; false on quit.</summary>
+		public static bool Execute(string line)
+		{
+			string[] words = line.Trim().Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+			{
+				return true;
+			}
+			try
+			{
+				switch (words[0])
+				{
+					case "wait": Wait(words.Length > 1 ? int.Parse(words[1]) : 1); break;
+					case "tap": Tap(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
+					case "swipe": Swipe(words[1]); break;
+					case "press": Press(words[1]); break;
+					case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
+					case "pause": Pause(true); break;
+					case "resume": Pause(false); break;
+					case "state": Console.Write(State()); break;
+					case "quit": return false;
+					default: Console.WriteLine("unknown command: " + words[0]); break;
+				}
+			}
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+			{
+				Console.WriteLine("bad command: " + line + " (" + e.Message + ")");
+			}
+			return true;
+		}
+
+		/// <summary>The game state, shown pages, balances and score, one item a line.</summary>
+		public static string State()
+		{
+			StringBuilder text = new StringBuilder();
+			cMasterManager master = cMasterManager.GetInstance();
+			cGameManager game = master != null ? master.m_GameManager : null;
+			text.AppendLine("state: " + (game != null ? game.m_State.ToString() : "LOADING"));
+			if (master != null && master.m_UIManager != null)
+			{
+				List<string> pages = new List<string>();
+				foreach (cPage.ePage page in Enum.GetValues(typeof(cPage.ePage)))
+				{
+					if (page != cPage.ePage.NOT_SET && master.m_UIManager.IsPageActive(page))
+					{
+						pages.Add(page.ToString());
+					}
+				}
+				text.AppendLine("pages: " + string.Join(" ", pages));
+			}
+			if (cFatStoreManager.GetInstance() != null)
+			{
+				cFatStoreManager store = cFatStoreManager.GetInstance();
+				text.AppendLine("coins: " + store.GetItemBalance("currency_coins") + "  spades: " + store.GetItemBalance("currency_spades") + "  maps: " + store.GetItemBalance("currency_maps"));
+			}
+			if (cDungeon_Manager.GetInstance() != null)
+			{
+				text.AppendLine("dungeon: " + cDungeon_Manager.GetInstance().GetState() + "  score: " + cDungeon_Manager.GetInstance().GetScore());
+			}
+			if (cSailing_Manager.GetInstance() != null)
+			{
+				text.AppendLine("sailing: " + cSailing_Manager.GetInstance().GetCurrentState());
+			}
+			if (cTreasureCaveManager.GetInstance() != null)
+			{
+				text.AppendLine("cave: " + Build.Get(cTreasureCaveManager.GetInstance(), "m_State"));
+			}
+			if (master != null && master.m_SaveDataPlayer != null)
+			{
+				text.AppendLine("high score: " + master.m_SaveDataPlayer.GetSaveData().GetHighScore());
+			}
+			return text.ToString();
+		}
+	}
+}

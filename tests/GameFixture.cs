@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Starts the game as the host does, in a fresh data folder. The engine is one static world, so
+	/// the tests run one at a time.
+	/// </summary>
+	public static class Start
+	{
+		public static string NewDataFolder()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "gametests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(path);
+			return path;
+		}
+
+		public static void Game(string dataPath = null)
+		{
+			GameHost.Start(dataPath ?? NewDataFolder());
+		}
+	}
+}
