@@ -94,8 +94,9 @@ public class cVideoAdsManager : MonoBehaviour
 
 			case eAdType.DOUBLE_RESULTS_COINS:
 				{
-					// The coin display was readied by the button; the run's coins are given once more.
-					int coins = cSaveDataComponent_Stats.GetInstance().GetStatAsInt(cSaveDataComponent_Stats.eStats.COINS_COLLECTED, cSaveDataComponent_Stats.eStatType.TEMP_STAT);
+					// The coin display was readied by the button; the run's coins, committed when the results
+					// page opened, are given once more.
+					int coins = cSaveDataComponent_Stats.GetInstance().GetStatAsInt(cSaveDataComponent_Stats.eStats.COINS_COLLECTED, cSaveDataComponent_Stats.eStatType.PREVIOUS_TEMP_STAT);
 					master.m_CoinDisplay.GiveCurrency(cCurrencyDisplay.eReason.RESULTS_COINS_DOUBLED, coins);
 					cResultsDoubleCoinsButton.GetInstance().SetCoinsDoubled();
 				}

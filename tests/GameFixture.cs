@@ -25,5 +25,19 @@ namespace Game.Tests
 		{
 			GameHost.Start(dataPath ?? NewDataFolder());
 		}
+
+		/// <summary>Runs frames until condition holds; false if it still doesn't after maxFrames.</summary>
+		public static bool WaitFor(Func<bool> condition, int maxFrames = 600)
+		{
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (condition())
+				{
+					return true;
+				}
+				Engine.Frame();
+			}
+			return condition();
+		}
 	}
 }

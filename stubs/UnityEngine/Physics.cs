@@ -70,12 +70,12 @@ namespace UnityEngine
 		/// <summary>The world box around a local box center ± half, through the transform.</summary>
 		internal void BoxAround(Vector3 center, Vector3 half, out Vector3 min, out Vector3 max)
 		{
-			Transform t = transform;
+			Matrix4x4 m = transform.localToWorldMatrix;
 			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 			max = -min;
 			for (int i = 0; i < 8; i++)
 			{
-				Vector3 p = t.TransformPoint(new Vector3(center.x + ((i & 1) == 0 ? -half.x : half.x), center.y + ((i & 2) == 0 ? -half.y : half.y), center.z + ((i & 4) == 0 ? -half.z : half.z)));
+				Vector3 p = m.MultiplyPoint3x4(new Vector3(center.x + ((i & 1) == 0 ? -half.x : half.x), center.y + ((i & 2) == 0 ? -half.y : half.y), center.z + ((i & 4) == 0 ? -half.z : half.z)));
 				min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
 				max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
 			}

@@ -98,7 +98,6 @@ namespace Soomla.Store
 		public static int SetBalance(string itemId, int balance)
 		{
 			PlayerPrefs.SetInt("soomla.store.balance." + itemId, balance);
-			PlayerPrefs.Save();
 			return balance;
 		}
 
@@ -110,7 +109,6 @@ namespace Soomla.Store
 		public static void SetEquipped(string itemId, bool equipped)
 		{
 			PlayerPrefs.SetInt("soomla.store.equipped." + itemId, equipped ? 1 : 0);
-			PlayerPrefs.Save();
 		}
 	}
 
