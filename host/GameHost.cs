@@ -42,14 +42,15 @@ namespace Host
 			}
 		}
 
-		/// <summary>A touch down at X,Y on one frame and up on the next.</summary>
+		/// <summary>A touch down at X,Y on one frame, up on the next, then a frame with no touch.</summary>
 		public static void Tap(float x, float y)
 		{
 			Touch(new Vector2(x, y), TouchPhase.Began);
 			Touch(new Vector2(x, y), TouchPhase.Ended);
+			Engine.Frame();
 		}
 
-		/// <summary>A finger moved a third of the screen in one direction over a few frames.</summary>
+		/// <summary>A finger moved a third of the screen in one direction over a few frames, then lifted.</summary>
 		public static void Swipe(string direction)
 		{
 			Vector2 start = new Vector2(ScreenWidth * 0.5f, ScreenHeight * 0.5f);
@@ -66,6 +67,7 @@ namespace Host
 			Touch(start + delta * 0.5f, TouchPhase.Moved);
 			Touch(start + delta, TouchPhase.Moved);
 			Touch(start + delta, TouchPhase.Ended);
+			Engine.Frame();
 		}
 
 		static void Touch(Vector2 position, TouchPhase phase)
@@ -180,7 +182,7 @@ namespace Host
 				List<string> pages = new List<string>();
 				foreach (cPage.ePage page in Enum.GetValues(typeof(cPage.ePage)))
 				{
-					if (page != cPage.ePage.NOT_SET && master.m_UIManager.IsPageActive(page))
+					if (page != cPage.ePage.NOT_SET && master.m_UIManager.TryGetPage(page) != null && master.m_UIManager.IsPageActive(page))
 					{
 						pages.Add(page.ToString());
 					}
@@ -198,7 +200,7 @@ namespace Host
 			}
 			if (cSailing_Manager.GetInstance() != null)
 			{
-				text.AppendLine("sailing: " + cSailing_Manager.GetInstance().GetCurrentState());
+				text.AppendLine("sailing: " + cSailing_Manager.GetInstance().GetCurrentState() + "  lane: " + cSailing_PlayerManager.GetInstance().m_CurrentLane);
 			}
 			if (cTreasureCaveManager.GetInstance() != null)
 			{
@@ -206,7 +208,7 @@ namespace Host
 			}
 			if (master != null && master.m_SaveDataPlayer != null)
 			{
-				text.AppendLine("high score: " + master.m_SaveDataPlayer.GetSaveData().GetHighScore());
+				text.AppendLine("run score: " + master.m_SaveDataStats.GetStatAsInt(cSaveDataComponent_Stats.eStats.PLAYER_SCORE, cSaveDataComponent_Stats.eStatType.TEMP_STAT) + "  high score: " + master.m_SaveDataPlayer.GetSaveData().GetHighScore());
 			}
 			return text.ToString();
 		}

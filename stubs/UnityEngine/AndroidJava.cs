@@ -100,6 +100,11 @@ namespace UnityEngine
 			{
 				return (T)(object)Array.CreateInstance(t.GetElementType(), 0);
 			}
+			if (t == typeof(string) && member == "getPath()")
+			{
+				// The device's storage stands in a folder under this machine's data folder.
+				return (T)(object)System.IO.Path.Combine(Application.persistentDataPath, "android");
+			}
 			return default(T);
 		}
 

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Engine, the host's handle that runs frames, scenes, assets and the scripts' lifecycle, for running the game's scripts without Unity.
 //
 // Host-facing API (all static on UnityEngine.Engine unless named otherwise):
-//   Reset(string persistentDataPath)   A fresh world: no objects, no loaded scenes, no pending loads, coroutines or input,
+//   Reset(string persistentDataPath)   The last world's objects are destroyed (OnDisable, OnDestroy), then a fresh world: no objects, no loaded scenes, no pending loads, coroutines or input,
 //                                      time 0, timeScale 1, screen back to the display size, quality 2 (HIGH), Random
 //                                      reseeded, PlayerPrefs loaded from <path>/PlayerPrefs.txt (the folder is created).
 //                                      Registered scenes, resources and layer names stay; loaded resources are forgotten.
@@ -80,6 +80,14 @@ namespace UnityEngine
 
 		public static void Reset(string persistentDataPath)
 		{
+			// The last world quits first, as an app does: OnDisable and OnDestroy, so static event handlers go.
+			foreach (GameObject go in s_Objects.ToArray())
+			{
+				if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
+				{
+					DestroyObject(go);
+				}
+			}
 			foreach (GameObject go in s_Objects)
 			{
 				go.m_Destroyed = true;
@@ -454,6 +462,10 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && !mb.m_Destroyed)
 				{
 					ActivateBehaviour(mb);
+				}
+				else if (c is ParticleSystem ps && ps.playOnAwake)
+				{
+					ps.Play(false);
 				}
 			}
 		}

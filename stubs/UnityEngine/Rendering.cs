@@ -287,8 +287,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Emits nothing; after Play it is alive for duration seconds (scaled time), and after a Stop that lets particles
-	/// finish, for startLifetime more at most.
+	/// Emits nothing; after Play (or activation, with playOnAwake) it is alive for duration + startLifetime seconds (scaled
+	/// time), and after a Stop that lets particles finish, for startLifetime more at most.
 	/// </summary>
 	public class ParticleSystem : Component
 	{
@@ -305,6 +305,7 @@ namespace UnityEngine
 
 		public float duration = 1f;
 		public float startLifetime = 1f;
+		public bool playOnAwake = true;
 		public bool m_EmissionEnabled = true;
 
 		[NonSerialized] private bool m_Playing;

@@ -1,0 +1,333 @@
+using System;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The dungeon run from the start command: the title's hero, tap and swipe hops, coins, deaths,
+	/// continues, dig spots, the end chest and the next stage, with the host's own dungeon scene
+	/// and set templates. A returning player's first stage is Set_Start ×2, Set_Water (a coin at
+	/// row z 7, water across the lane at z 8), Set_Coins or Set_Spikes (z 10 on), Set_End.
+	/// </summary>
+	public class DungeonTests
+	{
+		static cMasterManager Master { get { return cMasterManager.GetInstance(); } }
+		static cDungeon_Manager Dungeon { get { return cDungeon_Manager.GetInstance(); } }
+
+		static Vector3 Hero()
+		{
+			return cDungeon_PlayerController.GetInstance().transform.position;
+		}
+
+		static bool HeroIn(string state)
+		{
+			return cDungeon_PlayerController.GetInstance().GetPlayer().GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+		}
+
+		static bool Page(cPage.ePage page)
+		{
+			return Master.m_UIManager.IsPageActive(page);
+		}
+
+		/// <summary>Waits until the page is up and done animating in, so its buttons take a press.</summary>
+		static bool Shows(cPage.ePage page, int maxFrames = 300)
+		{
+			return Start.WaitFor(() => Page(page) && !Master.m_UIManager.IsTransitioning(), maxFrames);
+		}
+
+		static void Hop(int count = 1)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				GameHost.Tap(540, 960);
+				GameHost.Wait(14);
+			}
+		}
+
+		static void Swipe(string direction)
+		{
+			GameHost.Swipe(direction);
+			GameHost.Wait(14);
+		}
+
+		/// <summary>Starts the game (in a fresh folder unless given) and waits for the title.</summary>
+		static void Title(string dataPath = null)
+		{
+			Start.Game(dataPath);
+			Assert.True(Start.WaitFor(() => Dungeon != null && Page(cPage.ePage.TITLE_SCREEN) && !Master.m_UIManager.IsTransitioning()
+				&& !Master.m_GameManager.IsTransitioning(), 900));
+		}
+
+		/// <summary>
+		/// A player back after a first session: the title tutorials are done (saved as the game saves
+		/// them on pause), so the title starts the regular first stage.
+		/// </summary>
+		static void ReturningPlayer()
+		{
+			string path = Start.NewDataFolder();
+			Title(path);
+			foreach (cTutorialManager.eTutorialIndex tutorial in Master.m_TutorialManager.m_TitleScreenTutorialOrder)
+			{
+				cSaveDataComponent_Player.GetInstance().GetSaveData().SetHasCompletedTutorial((int)tutorial, true);
+			}
+			GameHost.Quit();
+			Title(path);
+		}
+
+		/// <summary>From the start to row 7 (the coin), round the water on the left, back to the lane at row 9.</summary>
+		static void RunPastWater()
+		{
+			Hop(7);
+			Swipe("left");
+			Swipe("left");
+			Hop(2);
+			Swipe("right");
+			Swipe("right");
+			Assert.Equal(new Vector3(0f, 0f, 9f), Hero());
+		}
+
+		/// <summary>Hops along the lane to the row before target, steps across, and hops onto it.</summary>
+		static void HopOnto(Vector3 target)
+		{
+			while (Hero().z < target.z - 1.5f)
+			{
+				Hop();
+			}
+			while (Hero().x < target.x - 0.5f)
+			{
+				Swipe("right");
+			}
+			Hop();
+		}
+
+		static int TempStat(cSaveDataComponent_Stats.eStats stat)
+		{
+			return cSaveDataComponent_Stats.GetInstance().GetStatAsInt(stat, cSaveDataComponent_Stats.eStatType.TEMP_STAT);
+		}
+
+		[Fact]
+		public void Job4_TheTitleHeroIdlesAndPlaysIntroAnimations()
+		{
+			Title();
+
+			Assert.Equal(cDungeon_Manager.eState.STATE_INTRO, Dungeon.GetState());
+			Assert.True(HeroIn("intro_idle"));
+			Assert.NotNull(cDungeon_PlayerController.GetInstance().GetPlayer().transform.Find("spade_bone"));
+			Assert.True(Start.WaitFor(() => HeroIn("intro_sword_attack") || HeroIn("intro_wave") || HeroIn("intro_lookaround"), 400));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job5_TapStartsTheRunTapsHopAndSwipesTurn()
+		{
+			ReturningPlayer();
+
+			GameHost.Tap(540, 960);
+			GameHost.Wait(14);
+			Assert.Equal(cGameManager.eState.PLAYING_DUNGEON, Master.m_GameManager.m_State);
+			Assert.True(Page(cPage.ePage.GAMEPLAY_SCREEN));
+			Assert.Equal(new Vector3(0f, 0f, 1f), Hero());
+
+			Hop();
+			Swipe("right");
+			Assert.Equal(new Vector3(1f, 0f, 2f), Hero());
+			Swipe("left");
+			Swipe("left");
+			Assert.Equal(new Vector3(-1f, 0f, 2f), Hero());
+			Swipe("down");
+			Assert.Equal(new Vector3(-1f, 0f, 1f), Hero());
+			Assert.Equal(2, Dungeon.GetScore());
+
+			// An up swipe turns nothing: its release hops forward as a tap does. Then two quick taps:
+			// the second is queued while the first hop is in the air.
+			Swipe("up");
+			Assert.Equal(new Vector3(-1f, 0f, 2f), Hero());
+			GameHost.Tap(540, 960);
+			GameHost.Tap(540, 960);
+			GameHost.Wait(30);
+			Assert.Equal(new Vector3(-1f, 0f, 4f), Hero());
+			Assert.Equal(4, Dungeon.GetScore());
+			Assert.Equal(4, TempStat(cSaveDataComponent_Stats.eStats.PLAYER_SCORE));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Issue5_TheTitleStartsARunAndADeathLeadsToTheResults()
+		{
+			ReturningPlayer();
+
+			Hop(8);
+			Assert.True(HeroIn("death_water"));
+			Assert.True(Shows(cPage.ePage.CONTINUE_SCREEN));
+			Assert.Equal(cDungeon_Manager.eState.STATE_DEAD, Dungeon.GetState());
+
+			GameHost.Press("CONTINUE_SCREEN_GIVE_UP");
+			Assert.True(Start.WaitFor(() => Page(cPage.ePage.RESULTS_SCREEN), 200));
+			Assert.Equal(cGameManager.eState.RESULTS, Master.m_GameManager.m_State);
+			Assert.False(Master.m_GameManager.IsRunActive());
+			Assert.Equal(7, cSaveDataComponent_Player.GetInstance().GetSaveData().GetHighScore());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Issue11_AShortCourseGivesACoinAWaterDeathAndTheEndChest()
+		{
+			ReturningPlayer();
+
+			Hop(7);
+			Assert.Equal(cDungeon_Tile.eTileTypes.TILE_TYPE_COIN, cDungeon_SetManager.GetInstance().GetSetAtWorldPosition(Hero()).GetTileAtWorldPosition(Hero()).GetTileType());
+			Assert.Equal(1, Dungeon.GetCoinsCollected());
+			Assert.Equal(1, Master.m_StoreManager.GetItemBalance("currency_coins"));
+
+			Hop();
+			Assert.Equal(cDungeon_Manager.eState.STATE_DYING, Dungeon.GetState());
+			Assert.True(HeroIn("death_water"));
+			Assert.True(Shows(cPage.ePage.CONTINUE_SCREEN));
+
+			GameHost.Press("CONTINUE_SCREEN_WATCH_VIDEO");
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING, 200));
+			Assert.Equal(new Vector3(0f, 0f, 10f), Hero());
+
+			for (int i = 0; i < 12 && Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING; i++)
+			{
+				Hop();
+			}
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_COMPLETE, 400));
+			cDungeon_Chest chest = UnityEngine.Object.FindObjectOfType<cDungeon_Chest>();
+			Assert.True(chest.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open"));
+			Assert.True(chest.m_AmountText.gameObject.activeSelf);
+			Assert.Equal(new Vector3(0f, 0f, 19f), Hero());
+			Assert.Equal(1, TempStat(cSaveDataComponent_Stats.eStats.DUNGEONS_COMPLETED));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job6_ADigSpotWithoutSpadesOffersAVideoThenDigs()
+		{
+			ReturningPlayer();
+			cDungeon_XMTSBehaviour spot = Array.Find(UnityEngine.Object.FindObjectsOfType<cDungeon_XMTSBehaviour>(), x => x.IsActive());
+			Assert.NotNull(spot);
+			Vector3 target = spot.transform.position;
+
+			if (target.z > 8f)
+			{
+				RunPastWater();
+			}
+			HopOnto(target);
+			Assert.Equal(cDungeon_Manager.eState.STATE_XMTS, Dungeon.GetState());
+			Assert.True(Shows(cPage.ePage.NO_SPADES_SCREEN));
+
+			GameHost.Press("NO_SPADES_WATCH_VIDEO");
+			Assert.True(Start.WaitFor(() => Page(cPage.ePage.X_M_T_S_SCREEN), 200));
+			Assert.True(Start.WaitFor(() => HeroIn("dig_start") || HeroIn("dig_loop"), 60));
+			Assert.False(spot.IsActive());
+			Assert.True(Start.WaitFor(() => TempStat(cSaveDataComponent_Stats.eStats.XMTS_DUG_UP) == 1, 300));
+
+			// A zombie prize shows its character pages before the run goes on.
+			for (int i = 0; i < 20 && Dungeon.GetState() == cDungeon_Manager.eState.STATE_XMTS; i++)
+			{
+				GameHost.Wait(30);
+				GameHost.Press(Page(cPage.ePage.X_M_T_S_SCREEN) ? "XTMS_CONTINUE" : "SHARE_CHARACTER_LEAVE");
+			}
+			Assert.Equal(cDungeon_Manager.eState.STATE_PLAYING, Dungeon.GetState());
+			Assert.Equal(target, Hero());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job7_TheTutorialRevivesAFallenHeroWithoutAsking()
+		{
+			Title();
+
+			Hop(3);
+			Swipe("right");
+			Swipe("right");
+			Swipe("right");
+			Assert.True(HeroIn("death_falldown_hole03"));
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_CONTINUE, 200));
+			Assert.False(Page(cPage.ePage.CONTINUE_SCREEN));
+			Assert.Equal(new Vector3(0f, 0f, 2f), Hero());
+			Assert.True(cDungeon_PlayerController.GetInstance().m_ResurrectionEffect.activeSelf);
+			Assert.True(cDungeon_PlayerController.GetInstance().m_TryAgainHolder.activeSelf);
+
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING, 100));
+			Hop();
+			Assert.Equal(new Vector3(0f, 0f, 3f), Hero());
+			Assert.False(cDungeon_PlayerController.GetInstance().m_TryAgainHolder.activeSelf);
+			Assert.Equal(0, Master.m_GameManager.GetContinuesUsed());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job10_ACompletedStageLeadsToTheNextStage()
+		{
+			ReturningPlayer();
+
+			RunPastWater();
+			for (int i = 0; i < 12 && Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING; i++)
+			{
+				Hop();
+			}
+			Assert.True(Shows(cPage.ePage.DUNGEON_STAGE_COMPLETE_SCREEN, 500));
+			Assert.Equal(1, Master.m_DifficultyManager.GetDifficulty(cDifficultyManager.eLevelType.Dungeon));
+			Assert.True(Master.m_StoreManager.GetItemBalance("currency_maps") < 3);
+
+			GameHost.Press("DUNGEON_STAGE_COMPLETE_CONTINUE");
+			Assert.True(Start.WaitFor(() => Dungeon != null && Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING, 600));
+			Assert.True(Master.m_GameManager.IsRunActive());
+			Assert.Equal(cGameManager.eState.PLAYING_DUNGEON, Master.m_GameManager.m_State);
+			GameHost.Wait(20);
+			Assert.Equal(new Vector3(0f, 0f, 1f), Hero());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job29_TheCoinPickupEffectComesFromItsPoolAndGoesBack()
+		{
+			ReturningPlayer();
+			Transform manager = cEffectManager.GetInstance().transform;
+			Assert.Equal(5, manager.childCount);
+
+			Hop(7);
+			cEffectType effect = Array.Find(UnityEngine.Object.FindObjectsOfType<cEffectType>(), x => x.m_Type == eEffectTypes.EFFECT_TYPE_COIN_PICKUP);
+			Assert.NotNull(effect);
+			Assert.Equal(7f, effect.transform.position.z);
+
+			Assert.True(Start.WaitFor(() => !effect.gameObject.activeSelf, 120));
+			Assert.Same(manager, effect.transform.parent);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void AnIdleHeroIsLeftBehindByTheCameraAndCrushed()
+		{
+			ReturningPlayer();
+
+			Hop();
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_DYING, 1200));
+			Assert.True(HeroIn("death_squashed"));
+			Assert.True(Start.WaitFor(() => Page(cPage.ePage.CONTINUE_SCREEN), 200));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void HopsOffTheCourseFallAndBackwardHopsLoseScore()
+		{
+			ReturningPlayer();
+
+			Hop(3);
+			Swipe("down");
+			Assert.Equal(new Vector3(0f, 0f, 2f), Hero());
+			Hop();
+			Assert.Equal(3, Dungeon.GetScore());
+			Swipe("left");
+			Swipe("left");
+			Swipe("left");
+			Assert.True(HeroIn("death_falldown_hole03"));
+			Assert.Equal(cDungeon_Manager.eState.STATE_DYING, Dungeon.GetState());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+}

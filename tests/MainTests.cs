@@ -1,0 +1,386 @@
+using System;
+using System.IO;
+using ElneRex.Store;
+using ElneRex.ZendeNor;
+using Host;
+using I2.Loc;
+using Soomla.Store;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The Main scene's managers: start-up, store, save data, audio, analytics, localization, social,
+	/// notifications, rate-me, ads, quality and the studio message.
+	/// </summary>
+	public class MainTests
+	{
+		static cMasterManager Master { get { return cMasterManager.GetInstance(); } }
+		static cUIManager Ui { get { return Master.m_UIManager; } }
+		static cGameManager Game { get { return Master.m_GameManager; } }
+
+		static bool Settled()
+		{
+			return Master != null && Game != null && !Ui.IsTransitioning() && !Game.IsTransitioning();
+		}
+
+		static bool OnTitle()
+		{
+			return Settled() && Game.m_State == cGameManager.eState.TITLE_SCREEN && Ui.IsPageActive(cPage.ePage.TITLE_SCREEN);
+		}
+
+		/// <summary>Starts the game and runs until the title is up and still.</summary>
+		static void Title(string dataPath = null)
+		{
+			Start.Game(dataPath);
+			Assert.True(Start.WaitFor(OnTitle, 900));
+		}
+
+		/// <summary>
+		/// A player back for another session: past the first tutorials, with runs behind them.
+		/// </summary>
+		static string Veteran(int runs)
+		{
+			string path = Start.NewDataFolder();
+			Title(path);
+			foreach (cTutorialManager.eTutorialIndex tutorial in new[] { cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON,
+				cTutorialManager.eTutorialIndex.TUTORIAL_FREE_GIFT, cTutorialManager.eTutorialIndex.TUTORIAL_CHARACTER_SELECT })
+			{
+				Master.m_SaveDataPlayer.GetSaveData().SetHasCompletedTutorial((int)tutorial, true);
+			}
+			cSaveDataComponent_Stats.GetInstance().GetSaveData().m_SavedStats[(int)cSaveDataComponent_Stats.eStats.RUNS_COMPLETED] = runs;
+			GameHost.Quit();
+			Title(path);
+			return path;
+		}
+
+		static void Press(string name)
+		{
+			Assert.True(GameHost.Press(name), name);
+		}
+
+		static void Settle()
+		{
+			Assert.True(Start.WaitFor(Settled, 300));
+		}
+
+		static bool Shown(cPage.ePage page)
+		{
+			return Ui.IsPageActive(page);
+		}
+
+		static GameObject Find(string name)
+		{
+			foreach (GameObject go in Engine.LiveObjects)
+			{
+				if (go.name == name && go.activeInHierarchy)
+				{
+					return go;
+				}
+			}
+			return null;
+		}
+
+		static int Balance(string id)
+		{
+			return cFatStoreManager.GetInstance().GetItemBalance(id);
+		}
+
+		/// <summary>What the game printed while action ran.</summary>
+		static string Output(Action action)
+		{
+			TextWriter original = Console.Out;
+			StringWriter writer = new StringWriter();
+			Console.SetOut(writer);
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Console.SetOut(original);
+			}
+			return writer.ToString();
+		}
+
+		/// <summary>Taps to play, hops forward a few rows, and quits the run from the pause page.</summary>
+		static void HopAndQuit()
+		{
+			GameHost.Tap(540f, 960f);
+			Assert.True(Start.WaitFor(() => cDungeon_Manager.GetInstance().GetState() == cDungeon_Manager.eState.STATE_PLAYING, 120));
+			for (int i = 0; i < 3; i++)
+			{
+				GameHost.Tap(540f, 960f);
+				GameHost.Wait(20);
+			}
+			Settle();
+			Press("PAUSE_GAME");
+			Settle();
+			Press("PAUSE_QUIT");
+			Assert.True(Start.WaitFor(OnTitle, 600));
+		}
+
+		/// <summary>Taps to play, stands until caught, gives up and leaves the results for the menu.</summary>
+		static void DieAndLeaveResults()
+		{
+			GameHost.Tap(540f, 960f);
+			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.CONTINUE_SCREEN) && Settled(), 3000));
+			Press("CONTINUE_SCREEN_GIVE_UP");
+			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.RESULTS_SCREEN) && Settled(), 120));
+			Press("RESULTS_MAINMENU");
+		}
+
+		[Fact]
+		public void Job1_LoadingStreamsMainAndTheDungeonThenUnloadsItself()
+		{
+			Start.Game();
+			Assert.True(Start.WaitFor(() => SceneManager.GetSceneByName("Main").isLoaded, 60));
+			Image bar = Find("ProgressBar").GetComponent<Image>();
+			Assert.InRange(bar.rectTransform.sizeDelta.x, 25f + 915f / 3f, 940f);
+
+			Assert.True(Start.WaitFor(OnTitle, 900));
+			Assert.False(SceneManager.GetSceneByName("Loading").isLoaded);
+			Assert.True(SceneManager.GetSceneByName("Dungeon").isLoaded);
+			Assert.True(SceneManager.GetSceneByName("Dungeon_Aztec").isLoaded);
+			Assert.NotNull(Master.m_DifficultyManager);
+			Assert.NotNull(Master.m_CharacterManager.m_EquippedCharacter);
+			// The audio manager hangs under the listener kept with Main.
+			Assert.NotNull(cAudioManager.GetInstance().GetComponentInParent<AudioListener>());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Issue7_StoreBuysWithCoinsRefusesWhatCantBeAffordedAndLeavesMoneyPacksUnpaid()
+		{
+			Title();
+			cFatStoreManager store = cFatStoreManager.GetInstance();
+			store.GiveItemForFree(FatStore.COINS_CURRENCY_ITEM_ID, 120, "Test");
+
+			Assert.True(store.BuyItem(FatStore.CONTINUE_FOR_COINS_ITEM_ID));
+			Assert.Equal(20, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
+			Assert.Equal(1, Balance(FatStore.CONTINUE_FOR_COINS_ITEM_ID));
+
+			// 150 coins for the first captain: refused, and the UI manager opens the coin shop and pulses the counter.
+			Assert.False(store.BuyItem(FatStore.CHARACTER_CAPTAIN_BLACKBEARD_ITEM_ID));
+			Assert.Equal(20, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
+			Assert.Equal(0, Balance(FatStore.CHARACTER_CAPTAIN_BLACKBEARD_ITEM_ID));
+			Assert.True(Master.m_CoinDisplay.m_PulseAnim.IsPlaying(cCurrencyDisplay.eCurrencyType.COINS + "_pulse"));
+			Settle();
+			Assert.True(Shown(cPage.ePage.COIN_SHOP_SCREEN));
+
+			int cancelled = 0;
+			Action<PurchasableVirtualItem> onCancelled = item => cancelled++;
+			StoreEvents.OnMarketPurchaseCancelled += onCancelled;
+			try
+			{
+				store.BuyItem(FatStore.COIN_PACK_SMALL_ITEM_ID);
+			}
+			finally
+			{
+				StoreEvents.OnMarketPurchaseCancelled -= onCancelled;
+			}
+			Assert.Equal(1, cancelled);
+			Assert.Equal(20, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
+			Assert.False(store.IsAnyPurchaseInProgress());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job27_Issue4_SetLanguageSwitchesTheTermsAndTheCurrencyFontsComeFromThem()
+		{
+			Title();
+			Assert.Equal("Fonts/CoinsFontMaterial", Master.m_CurrencyInfoManager.GetCurrencyInfo(cCurrencyInfoManager.eCurrencyType.COINS).m_FontMaterial.name);
+			string english = ScriptLocalization.Notification.FreeGift;
+			SetLanguage setLanguage = new GameObject("LanguageButton").AddComponent<SetLanguage>();
+			try
+			{
+				setLanguage._Language = "Spanish";
+				setLanguage.ApplyLanguage();
+				Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);
+				Assert.Equal("Regalo gratis", ScriptLocalization.Notification.FreeGift);
+				setLanguage._Language = "Klingon";
+				setLanguage.ApplyLanguage();
+				Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);
+			}
+			finally
+			{
+				LocalizationManager.CurrentLanguage = "English";
+			}
+			Assert.Equal(english, ScriptLocalization.Notification.FreeGift);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job25_Issue8_ARunsStatsHighScoreAndASettingSurviveARestart()
+		{
+			string path = Veteran(0);
+			HopAndQuit();
+			int score = cSaveDataComponent_Stats.GetInstance().GetStatAsInt(cSaveDataComponent_Stats.eStats.PLAYER_SCORE, cSaveDataComponent_Stats.eStatType.PREVIOUS_TEMP_STAT);
+			Assert.True(score > 0);
+			Assert.Equal(score, Master.m_SaveDataPlayer.GetSaveData().GetHighScore());
+			Press("SETTINGS_SCREEN_ENTER");
+			Settle();
+			Press("TOGGLE_MUSIC");
+			GameHost.Quit();
+			Assert.True(File.Exists(Path.Combine(path, ElneRex.SaveData.cSaveDataManager.GetFileName(cSaveDataComponent_Stats.GetInstance()))));
+
+			Title(path);
+			Assert.Equal(score, cSaveDataComponent_Stats.GetInstance().GetStatAsInt(cSaveDataComponent_Stats.eStats.PLAYER_SCORE, cSaveDataComponent_Stats.eStatType.SAVE_STAT));
+			Assert.Equal(1, Master.m_SaveDataStats.GetNumberOfCompletedRuns());
+			Assert.Equal(score, Master.m_SaveDataPlayer.GetSaveData().GetHighScore());
+			Assert.True(Master.m_SaveDataPlayer.GetSaveData().GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_DISBLED_AUDIO));
+			Assert.False(cAudioManager.GetInstance().IsMusicEnabled());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job22_TheQualityLevelSetsResolutionAndFrameRateAndIsKeptForTheNextStart()
+		{
+			string path = Start.NewDataFolder();
+			Title(path);
+			Assert.Equal(new Vector2(810f, 1440f), new Vector2(Screen.width, Screen.height));
+			Press("SETTINGS_SCREEN_ENTER");
+			Settle();
+			Find("QUALITY_SLIDER").GetComponent<Slider>().value = 0f;
+			Assert.Equal(0, QualitySettings.GetQualityLevel());
+			Assert.Equal(new Vector2(540f, 960f), new Vector2(Screen.width, Screen.height));
+			Assert.Equal(30, Application.targetFrameRate);
+			GameHost.Quit();
+
+			Title(path);
+			Assert.Equal(cMasterManager.eQuality.LOW, Master.GetQualityLevel());
+			Assert.Equal(new Vector2(540f, 960f), new Vector2(Screen.width, Screen.height));
+			Press("SETTINGS_SCREEN_ENTER");
+			Settle();
+			Assert.Equal(0f, Find("QUALITY_SLIDER").GetComponent<Slider>().value);
+			Find("QUALITY_SLIDER").GetComponent<Slider>().value = 2f;
+			Assert.Equal(new Vector2(1080f, 1920f), new Vector2(Screen.width, Screen.height));
+			Assert.Equal(60, Application.targetFrameRate);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job23_MusicPlaysOnTheTitleAndButtonsClickUntilSoundsAreTurnedOff()
+		{
+			Title();
+			cAudioManager audio = cAudioManager.GetInstance();
+			AudioSource music = Find("Music_0").GetComponent<AudioSource>().isPlaying ? Find("Music_0").GetComponent<AudioSource>() : Find("Music_1").GetComponent<AudioSource>();
+			Assert.True(music.isPlaying);
+			Assert.Equal("MAIN_MENU", music.clip.name);
+			Assert.True(Start.WaitFor(() => Find("Ambient_01").GetComponent<AudioSource>().isPlaying, 60));
+
+			Press("SETTINGS_SCREEN_ENTER");
+			Assert.True(audio.IsSoundPlaying(cAudioManager.eSound.BUTTON_PRESS));
+			Settle();
+			Press("TOGGLE_SFX");
+			GameHost.Wait(60);
+			Press("SETTINGS_SCREEN_LEAVE");
+			Assert.False(audio.IsSoundPlaying(cAudioManager.eSound.BUTTON_PRESS));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job24_Job26_Issue9_TheSocialButtonsSignInAndOutAndTheFirstSignInIsLogged()
+		{
+			Title();
+			Assert.False(cNativeSocial.Agent.IsLoggedIn());
+			string log = Output(() => Press("SHOW_LEADERBOARDS"));
+			Assert.True(cNativeSocial.Agent.IsLoggedIn());
+			Assert.Contains("Analytics: Social Type=Google Play Games", log);
+			Assert.Contains("[Google Play Games] show leaderboard leaderboard_main", log);
+
+			Settle();
+			Press("SETTINGS_SCREEN_ENTER");
+			Settle();
+			Press("NATIVE_SERVICE_LOGIN");
+			Assert.False(cNativeSocial.Agent.IsLoggedIn());
+			log = Output(() => Press("NATIVE_SERVICE_LOGIN"));
+			Assert.True(cNativeSocial.Agent.IsLoggedIn());
+			Assert.DoesNotContain("Analytics: Social", log);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job16_Issue9_RateMeIsOfferedOnlyOnceTheRulesPass()
+		{
+			string path = Veteran(4);
+			GameHost.Wait(60);
+			Assert.False(Shown(cPage.ePage.RATE_ME_SCREEN));
+			cSaveDataComponent_Stats.GetInstance().GetSaveData().m_SavedStats[(int)cSaveDataComponent_Stats.eStats.RUNS_COMPLETED] = 5;
+			GameHost.Quit();
+
+			Start.Game(path);
+			Assert.True(Start.WaitFor(() => Settled() && Shown(cPage.ePage.RATE_ME_SCREEN), 900));
+			Press("RATE_ME_SCREEN_LATER");
+			Assert.True(Start.WaitFor(OnTitle, 300));
+			Assert.Equal((int)ElneRex.cRateMeManager.eRateMeStatus.DENIED, PlayerPrefs.GetInt("RateMeStatus"));
+			GameHost.Quit();
+
+			// Asked again only two weeks after "later".
+			Title(path);
+			GameHost.Wait(60);
+			Assert.False(Shown(cPage.ePage.RATE_ME_SCREEN));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job14_AfterEnoughRunsLeavingTheResultsOffersTheNoAdsVideoOrAnInterstitial()
+		{
+			Veteran(3);
+			DieAndLeaveResults();
+			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.DISABLE_ADS_SCREEN) && Settled(), 300));
+			string log = Output(() => Press("ADS_NO_THANKS"));
+			Assert.Contains("[AdFramework] interstitial at ResultsLeave", log);
+			Assert.True(Start.WaitFor(OnTitle, 600));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job28_AMessageWithoutALinkHasOneButtonAndShowsOnceAndLikeShowsTheStudioInterstitial()
+		{
+			string path = Veteran(0);
+			File.WriteAllText(Path.Combine(path, "remotedata.xml"), "<remotedata><message id=\"news-2\"><title>Ahoy</title><body>Fair winds</body></message></remotedata>");
+			GameHost.Quit();
+			Title(path);
+			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.ELNEREX_MESSAGE_SCREEN) && Settled(), 120));
+			Assert.NotNull(Find("OneButtonLayout"));
+			Assert.Null(Find("TwoButtonLayout"));
+			Press("FF_MESSAGE_CLOSE");
+			Settle();
+			Assert.False(Shown(cPage.ePage.ELNEREX_MESSAGE_SCREEN));
+
+			string log = Output(() => Press("FB_LIKE_BUTTON"));
+			Assert.Contains("[AdFramework] interstitial at ElneRex", log);
+			GameHost.Quit();
+
+			Title(path);
+			GameHost.Wait(60);
+			Assert.False(Shown(cPage.ePage.ELNEREX_MESSAGE_SCREEN));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job17_Issue9_AFreeGiftReminderIsScheduledOnPauseOnlyWithPermission()
+		{
+			Veteran(2);
+			Press("FREE_GIFT_ENTER");
+			Assert.True(Start.WaitFor(() => Find("FREE_GIFT_CHEST") != null, 120));
+			Press("FREE_GIFT_CHEST");
+			Assert.True(Start.WaitFor(() => Master.m_SaveDataPlayer.GetSaveData().GetFreeGiftRecievedCount() == 1, 300));
+			Settle();
+			Press("FREE_GIFT_LEAVE");
+			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.ALLOW_NOTIFICATIONS_SCREEN) && Settled(), 600));
+
+			string log = Output(() => GameHost.Pause(true));
+			Assert.DoesNotContain(".set(", log);
+			GameHost.Pause(false);
+			Press("ALLOW_NOTIFICATIONS_OK");
+			log = Output(() => GameHost.Pause(true));
+			Assert.Equal(2, log.Split(".set(").Length - 1);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+}
