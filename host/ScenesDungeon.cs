@@ -27,24 +27,24 @@ namespace Host
 		};
 
 		/// <summary>
-		/// The set layouts, first row nearest the hero; one character a column, x = -2 to 2: '.' ground,
-		/// '#' wall (both tile data), ' ' a hole, '-' covered by the gate, and special tiles: C coin, X dig
-		/// spot, S spikes, W water, F broken floor, B button, G gate, E end, H end with the chest, T/R/L
-		/// tutorial ground (free, forced right, forced left).
+		/// The set layouts, first row nearest the hero; one character a column, x = -3 to 3 (the hero's
+		/// lateral limits): '.' ground, '#' wall (both tile data), '-' under the gate, and special tiles:
+		/// C coin, X dig spot, S spikes, W water, F broken floor, B button, G gate, E end, H end with the
+		/// chest, T/R/L tutorial ground (free, forced right, forced left).
 		/// </summary>
 		static string[] DungeonSetRows(string name)
 		{
 			switch (name)
 			{
-				case "Set_Start": return new[] { ".....", ".....", ".....", "....." };
-				case "Set_Water": return new[] { ".....", "..CX.", ".WWW.", "....." };
-				case "Set_Coins": return new[] { ".....", "..C..", "..F..", "..C.X", "....." };
-				case "Set_Spikes": return new[] { ".....", "...X.", ".S.S.", ".SCS.", "....." };
-				case "Set_Gate": return new[] { ".....", "..B..", ".X...", "--G--", "..C.." };
-				case "Set_End": return new[] { ".....", ".....", "##E##", "##E##", "##H##" };
-				case "Set_Tutorial01": return new[] { ".....", "..RT.", ".....", "....." };
-				case "Set_Tutorial02": return new[] { ".....", "..TL.", ".....", "....." };
-				default: return new[] { ".....", "..T..", "..X..", "....." };
+				case "Set_Start": return new[] { ".......", ".......", ".......", "......." };
+				case "Set_Water": return new[] { ".......", "...CX..", "..WWW..", "......." };
+				case "Set_Coins": return new[] { ".......", "...C...", "...F...", "...C.X.", "......." };
+				case "Set_Spikes": return new[] { ".......", "....X..", "..S.S..", "..SCS..", "......." };
+				case "Set_Gate": return new[] { ".......", "...B...", "..X....", "#--G--#", "...C..." };
+				case "Set_End": return new[] { ".......", ".......", "###E###", "###E###", "###H###" };
+				case "Set_Tutorial01": return new[] { "W.....W", "...RT..", ".......", "......." };
+				case "Set_Tutorial02": return new[] { ".......", "...TL..", ".......", "......." };
+				default: return new[] { ".......", "...T...", "...X...", "......." };
 			}
 		}
 
@@ -126,9 +126,7 @@ namespace Host
 		{
 			foreach ((string name, cDungeon_Set.eDifficulty[] difficulties) in ms_DungeonSets)
 			{
-				string setName = name;
-				cDungeon_Set.eDifficulty[] setDifficulties = difficulties;
-				Engine.RegisterResource(SetFolder + setName, () => SetTemplate(setName, DungeonSetRows(setName), setDifficulties));
+				Engine.RegisterResource(SetFolder + name, () => SetTemplate(name, DungeonSetRows(name), difficulties));
 			}
 		}
 
@@ -146,13 +144,13 @@ namespace Host
 				for (int column = 0; column < rows[z].Length; column++)
 				{
 					char c = rows[z][column];
-					Vector3 position = new Vector3(column - 2, 0f, z);
+					Vector3 position = new Vector3(column - 3, 0f, z);
 					if (c == '.' || c == '#')
 					{
 						set.m_ExpectedStandardTile.Add(new cDungeon_Set.sTileObject { localPosition = position, localScale = Vector3.one,
 							type = c == '.' ? cDungeon_Tile.eTileTypes.TILE_TYPE_GROUND : cDungeon_Tile.eTileTypes.TILE_TYPE_WALL });
 					}
-					else if (c != ' ' && c != '-')
+					else if (c != '-')
 					{
 						GameObject tile = SpecialTile(set, c, z);
 						tile.transform.localPosition = position;
@@ -261,12 +259,17 @@ namespace Host
 			}
 		}
 
-		/// <summary>The end chest: opens on its trigger and shows the reward it gave with the amount.</summary>
+		/// <summary>
+		/// The end chest: opens on its trigger, sparkles by an animation event, and shows the reward it
+		/// gave with the amount.
+		/// </summary>
 		static void Chest(Transform parent)
 		{
 			GameObject chest = Build.Go("Chest", parent);
 			Art(chest, "Treasure_Chest");
-			chest.AddComponent<Animator>().runtimeAnimatorController = OpenController("Chest");
+			chest.AddComponent<Animator>().runtimeAnimatorController = OpenController("Chest", eEffectTypes.EFFECT_TYPE_COIN_PICKUP.ToString());
+			Build.Go("Sparkle", chest.transform);
+			Build.Add<cEffectAnimationEvent>(chest, "m_AttachmentName", "Sparkle");
 			GameObject coins = Build.Go("CoinsReward", chest.transform);
 			GameObject score = Build.Go("ScoreReward", chest.transform);
 			GameObject maps = Build.Go("MapFragmentsReward", chest.transform);
@@ -346,12 +349,16 @@ namespace Host
 			return c;
 		}
 
-		/// <summary>A gate or chest: shut until its Open trigger, then open for good.</summary>
-		static RuntimeAnimatorController OpenController(string name)
+		/// <summary>A gate or chest: shut until its Open trigger, then open for good (spawning an effect if named).</summary>
+		static RuntimeAnimatorController OpenController(string name, string effect = null)
 		{
 			RuntimeAnimatorController c = new RuntimeAnimatorController(name);
 			c.AddState("Closed", 1f, true);
-			c.AddState("Open", 0.5f, false);
+			RuntimeAnimatorController.State open = c.AddState("Open", 0.5f, false);
+			if (effect != null)
+			{
+				open.AddEvent(0.3f, "PlayEffect", effect);
+			}
 			c.AddTrigger("Open", "Open");
 			return c;
 		}

@@ -194,8 +194,9 @@ namespace Game.Tests
 			{
 				Hop();
 			}
-			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_COMPLETE, 400));
 			cDungeon_Chest chest = UnityEngine.Object.FindObjectOfType<cDungeon_Chest>();
+			Assert.True(Start.WaitFor(() => Array.Exists(UnityEngine.Object.FindObjectsOfType<cEffectType>(), x => x.transform.position.z == chest.transform.position.z), 300));
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_COMPLETE, 400));
 			Assert.True(chest.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open"));
 			Assert.True(chest.m_AmountText.gameObject.activeSelf);
 			Assert.Equal(new Vector3(0f, 0f, 19f), Hero());
@@ -241,11 +242,14 @@ namespace Game.Tests
 		{
 			Title();
 
-			Hop(3);
-			Swipe("right");
-			Swipe("right");
-			Swipe("right");
-			Assert.True(HeroIn("death_falldown_hole03"));
+			// The first tutorial set (from row 6) has water in its corners; the hop into it is made from the
+			// start set (rows 2 to 5), whose first row the tutorial steps back to.
+			Hop(5);
+			Swipe("left");
+			Swipe("left");
+			Swipe("left");
+			Hop();
+			Assert.True(HeroIn("death_water"));
 			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_CONTINUE, 200));
 			Assert.False(Page(cPage.ePage.CONTINUE_SCREEN));
 			Assert.Equal(new Vector3(0f, 0f, 2f), Hero());
@@ -313,7 +317,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HopsOffTheCourseFallAndBackwardHopsLoseScore()
+		public void EdgesStopSideHopsBackHopsLoseNoScoreAndWaterKillsFromTheSide()
 		{
 			ReturningPlayer();
 
@@ -322,10 +326,19 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(0f, 0f, 2f), Hero());
 			Hop();
 			Assert.Equal(3, Dungeon.GetScore());
-			Swipe("left");
-			Swipe("left");
-			Swipe("left");
-			Assert.True(HeroIn("death_falldown_hole03"));
+
+			for (int i = 0; i < 4; i++)
+			{
+				Swipe("left");
+			}
+			Assert.Equal(new Vector3(-3f, 0f, 3f), Hero());
+
+			// Round to the water's left bank (row 8), then one sideways hop into it.
+			Hop(5);
+			Swipe("right");
+			Assert.Equal(new Vector3(-2f, 0f, 8f), Hero());
+			Swipe("right");
+			Assert.True(HeroIn("death_water"));
 			Assert.Equal(cDungeon_Manager.eState.STATE_DYING, Dungeon.GetState());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
