@@ -82,9 +82,10 @@ namespace Host
 
 		/// <summary>
 		/// Clicks the active object named name as the event system would on a tap: a Button's onClick
-		/// (when interactable), or a pointer-down handler. Runs one frame after.
+		/// (when interactable), a pointer-down handler, or with a value, drags a Slider to it. Runs one
+		/// frame after.
 		/// </summary>
-		public static bool Press(string name)
+		public static bool Press(string name, float? value = null)
 		{
 			foreach (GameObject go in Engine.LiveObjects)
 			{
@@ -104,6 +105,12 @@ namespace Host
 						((IPointerDownHandler)behaviour).OnPointerDown(new PointerEventData(EventSystem.current));
 						handled = true;
 					}
+				}
+				Slider slider = go.GetComponent<Slider>();
+				if (slider != null && value.HasValue && slider.enabled && slider.IsInteractable())
+				{
+					slider.value = value.Value;
+					handled = true;
 				}
 				Button button = go.GetComponent<Button>();
 				if (button != null && button.enabled && button.IsInteractable())
@@ -154,7 +161,7 @@ namespace Host
 					case "wait": Wait(words.Length > 1 ? int.Parse(words[1]) : 1); break;
 					case "tap": Tap(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 					case "swipe": Swipe(words[1]); break;
-					case "press": Press(words[1]); break;
+					case "press": Press(words[1], words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : (float?)null); break;
 					case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
 					case "pause": Pause(true); break;
 					case "resume": Pause(false); break;

@@ -293,7 +293,7 @@ namespace Host
 				cCharacterManager.cCharacterItem item = new cCharacterManager.cCharacterItem();
 				item.m_SoomlaID = id;
 				item.m_Set = set;
-				item.m_Name = "Characters/" + char.ToUpperInvariant(name[0]) + name.Substring(1);
+				item.m_Name = char.ToUpperInvariant(name[0]) + name.Substring(1);
 				item.m_CharacterPrefab = CharacterPrefab(id);
 				characters.Add(item);
 			}
@@ -303,7 +303,7 @@ namespace Host
 			{
 				cCharacterManager.cSetDetails details = new cCharacterManager.cSetDetails();
 				details.m_Set = set;
-				details.m_Name = "Sets/" + ms_SetNames[(int)set];
+				details.m_Name = ms_SetNames[(int)set];
 				details.m_FontMaterial = FontMaterial("Fonts/" + ms_SetNames[(int)set] + "FontMaterial");
 				details.m_TextGradient = new TMP_ColorGradient(Color.white);
 				sets.Add(details);

@@ -1,3 +1,4 @@
+using I2.Loc;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -318,6 +319,13 @@ namespace Host
 				"m_IconOn", Build.Ui("IconOn", replayKit.transform, typeof(Image)),
 				"m_IconOff", Build.Ui("IconOff", replayKit.transform, typeof(Image)));
 			Build.Add<PersistentCall>(replayKit, "m_Target", replayKitButton, "m_Method", "OnButtonPress");
+
+			foreach (string language in new string[] { "English", "Spanish" })
+			{
+				GameObject languageButton = Build.Ui("LANGUAGE_" + language.ToUpperInvariant(), content, typeof(Image), typeof(Button));
+				SetLanguage setLanguage = Build.Add<SetLanguage>(languageButton, "_Language", language);
+				Build.Add<PersistentCall>(languageButton, "m_Target", setLanguage, "m_Method", "ApplyLanguage");
+			}
 
 			GameObject quality = Build.Ui("QUALITY_SLIDER", content, typeof(Slider));
 			Slider slider = quality.GetComponent<Slider>();

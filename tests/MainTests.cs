@@ -194,16 +194,18 @@ namespace Game.Tests
 			Title();
 			Assert.Equal("Fonts/CoinsFontMaterial", Master.m_CurrencyInfoManager.GetCurrencyInfo(cCurrencyInfoManager.eCurrencyType.COINS).m_FontMaterial.name);
 			string english = ScriptLocalization.Notification.FreeGift;
-			SetLanguage setLanguage = new GameObject("LanguageButton").AddComponent<SetLanguage>();
 			try
 			{
-				setLanguage._Language = "Spanish";
-				setLanguage.ApplyLanguage();
+				GameHost.Press("SETTINGS_SCREEN_ENTER");
+				GameHost.Wait(30);
+				Assert.True(GameHost.Press("LANGUAGE_SPANISH"));
 				Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);
 				Assert.Equal("Regalo gratis", ScriptLocalization.Notification.FreeGift);
-				setLanguage._Language = "Klingon";
-				setLanguage.ApplyLanguage();
+				SetLanguage unknown = new GameObject("LanguageButton").AddComponent<SetLanguage>();
+				unknown._Language = "Klingon";
+				unknown.ApplyLanguage();
 				Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);
+				Assert.True(GameHost.Press("LANGUAGE_ENGLISH"));
 			}
 			finally
 			{
@@ -244,7 +246,7 @@ namespace Game.Tests
 			Assert.Equal(new Vector2(810f, 1440f), new Vector2(Screen.width, Screen.height));
 			Press("SETTINGS_SCREEN_ENTER");
 			Settle();
-			Find("QUALITY_SLIDER").GetComponent<Slider>().value = 0f;
+			Assert.True(GameHost.Press("QUALITY_SLIDER", 0f));
 			Assert.Equal(0, QualitySettings.GetQualityLevel());
 			Assert.Equal(new Vector2(540f, 960f), new Vector2(Screen.width, Screen.height));
 			Assert.Equal(30, Application.targetFrameRate);
@@ -256,7 +258,7 @@ namespace Game.Tests
 			Press("SETTINGS_SCREEN_ENTER");
 			Settle();
 			Assert.Equal(0f, Find("QUALITY_SLIDER").GetComponent<Slider>().value);
-			Find("QUALITY_SLIDER").GetComponent<Slider>().value = 2f;
+			Assert.True(GameHost.Press("QUALITY_SLIDER", 2f));
 			Assert.Equal(new Vector2(1080f, 1920f), new Vector2(Screen.width, Screen.height));
 			Assert.Equal(60, Application.targetFrameRate);
 			Assert.Equal(0, Engine.ExceptionCount);
