@@ -2,6 +2,7 @@ using System;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -13,7 +14,6 @@ namespace Game.Tests
 	/// </summary>
 	public class DungeonTests
 	{
-		static cMasterManager Master { get { return cMasterManager.GetInstance(); } }
 		static cDungeon_Manager Dungeon { get { return cDungeon_Manager.GetInstance(); } }
 
 		static Vector3 Hero()
@@ -100,11 +100,6 @@ namespace Game.Tests
 				Swipe("right");
 			}
 			Hop();
-		}
-
-		static int TempStat(cSaveDataComponent_Stats.eStats stat)
-		{
-			return cSaveDataComponent_Stats.GetInstance().GetStatAsInt(stat, cSaveDataComponent_Stats.eStatType.TEMP_STAT);
 		}
 
 		[Fact]

@@ -40,4 +40,109 @@ namespace Game.Tests
 			return condition();
 		}
 	}
+
+	/// <summary>
+	/// What the tests share: reaching the title as a new or returning player, pressing, waiting for the
+	/// pages to settle, and reading what the game shows.
+	/// </summary>
+	public static class Play
+	{
+		public static cMasterManager Master { get { return cMasterManager.GetInstance(); } }
+		public static cUIManager Ui { get { return Master.m_UIManager; } }
+
+		public static bool Settled()
+		{
+			return Master != null && Master.m_GameManager != null && !Ui.IsTransitioning() && !Master.m_GameManager.IsTransitioning();
+		}
+
+		public static bool OnTitle()
+		{
+			return Settled() && Master.m_GameManager.m_State == cGameManager.eState.TITLE_SCREEN && Ui.IsPageActive(cPage.ePage.TITLE_SCREEN);
+		}
+
+		/// <summary>Starts the game (in a fresh folder unless given) and runs until the title is up and still.</summary>
+		public static void Title(string dataPath = null)
+		{
+			Start.Game(dataPath);
+			Assert.True(Start.WaitFor(OnTitle, 1200), "title");
+		}
+
+		/// <summary>
+		/// A player back for another session with these tutorials behind them and runs completed, saved
+		/// as the game saves them on pause; returns the data folder.
+		/// </summary>
+		public static string Returning(int runs, params cTutorialManager.eTutorialIndex[] completed)
+		{
+			string path = Start.NewDataFolder();
+			Title(path);
+			foreach (cTutorialManager.eTutorialIndex tutorial in completed)
+			{
+				Master.m_SaveDataPlayer.GetSaveData().SetHasCompletedTutorial((int)tutorial, true);
+			}
+			cSaveDataComponent_Stats.GetInstance().GetSaveData().m_SavedStats[(int)cSaveDataComponent_Stats.eStats.RUNS_COMPLETED] = runs;
+			GameHost.Quit();
+			Title(path);
+			return path;
+		}
+
+		/// <summary>Past the first title tutorials: the title greets with nothing and plays straight away.</summary>
+		public static string Veteran(int runs = 0)
+		{
+			return Returning(runs, cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON, cTutorialManager.eTutorialIndex.TUTORIAL_FREE_GIFT, cTutorialManager.eTutorialIndex.TUTORIAL_CHARACTER_SELECT);
+		}
+
+		public static void Press(string name)
+		{
+			Assert.True(GameHost.Press(name), name);
+		}
+
+		public static void Settle()
+		{
+			Assert.True(Start.WaitFor(Settled, 300));
+		}
+
+		public static bool Shown(cPage.ePage page)
+		{
+			return Ui.IsPageActive(page);
+		}
+
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject go in Engine.LiveObjects)
+			{
+				if (go.name == name && go.activeInHierarchy)
+				{
+					return go;
+				}
+			}
+			return null;
+		}
+
+		public static int Balance(string id)
+		{
+			return ElneRex.Store.cFatStoreManager.GetInstance().GetItemBalance(id);
+		}
+
+		public static int TempStat(cSaveDataComponent_Stats.eStats stat)
+		{
+			return cSaveDataComponent_Stats.GetInstance().GetStatAsInt(stat, cSaveDataComponent_Stats.eStatType.TEMP_STAT);
+		}
+
+		/// <summary>What the game printed while action ran.</summary>
+		public static string Output(Action action)
+		{
+			TextWriter original = Console.Out;
+			StringWriter writer = new StringWriter();
+			Console.SetOut(writer);
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Console.SetOut(original);
+			}
+			return writer.ToString();
+		}
+	}
 }

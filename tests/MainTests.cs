@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -18,93 +19,7 @@ namespace Game.Tests
 	/// </summary>
 	public class MainTests
 	{
-		static cMasterManager Master { get { return cMasterManager.GetInstance(); } }
-		static cUIManager Ui { get { return Master.m_UIManager; } }
 		static cGameManager Game { get { return Master.m_GameManager; } }
-
-		static bool Settled()
-		{
-			return Master != null && Game != null && !Ui.IsTransitioning() && !Game.IsTransitioning();
-		}
-
-		static bool OnTitle()
-		{
-			return Settled() && Game.m_State == cGameManager.eState.TITLE_SCREEN && Ui.IsPageActive(cPage.ePage.TITLE_SCREEN);
-		}
-
-		/// <summary>Starts the game and runs until the title is up and still.</summary>
-		static void Title(string dataPath = null)
-		{
-			Start.Game(dataPath);
-			Assert.True(Start.WaitFor(OnTitle, 900));
-		}
-
-		/// <summary>
-		/// A player back for another session: past the first tutorials, with runs behind them.
-		/// </summary>
-		static string Veteran(int runs)
-		{
-			string path = Start.NewDataFolder();
-			Title(path);
-			foreach (cTutorialManager.eTutorialIndex tutorial in new[] { cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON,
-				cTutorialManager.eTutorialIndex.TUTORIAL_FREE_GIFT, cTutorialManager.eTutorialIndex.TUTORIAL_CHARACTER_SELECT })
-			{
-				Master.m_SaveDataPlayer.GetSaveData().SetHasCompletedTutorial((int)tutorial, true);
-			}
-			cSaveDataComponent_Stats.GetInstance().GetSaveData().m_SavedStats[(int)cSaveDataComponent_Stats.eStats.RUNS_COMPLETED] = runs;
-			GameHost.Quit();
-			Title(path);
-			return path;
-		}
-
-		static void Press(string name)
-		{
-			Assert.True(GameHost.Press(name), name);
-		}
-
-		static void Settle()
-		{
-			Assert.True(Start.WaitFor(Settled, 300));
-		}
-
-		static bool Shown(cPage.ePage page)
-		{
-			return Ui.IsPageActive(page);
-		}
-
-		static GameObject Find(string name)
-		{
-			foreach (GameObject go in Engine.LiveObjects)
-			{
-				if (go.name == name && go.activeInHierarchy)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
-		static int Balance(string id)
-		{
-			return cFatStoreManager.GetInstance().GetItemBalance(id);
-		}
-
-		/// <summary>What the game printed while action ran.</summary>
-		static string Output(Action action)
-		{
-			TextWriter original = Console.Out;
-			StringWriter writer = new StringWriter();
-			Console.SetOut(writer);
-			try
-			{
-				action();
-			}
-			finally
-			{
-				Console.SetOut(original);
-			}
-			return writer.ToString();
-		}
 
 		/// <summary>Taps to play, hops forward a few rows, and quits the run from the pause page.</summary>
 		static void HopAndQuit()
@@ -147,6 +62,8 @@ namespace Game.Tests
 			Assert.True(SceneManager.GetSceneByName("Dungeon_Aztec").isLoaded);
 			Assert.NotNull(Master.m_DifficultyManager);
 			Assert.NotNull(Master.m_CharacterManager.m_EquippedCharacter);
+			Assert.Equal(cMasterManager.eQuality.MEDIUM, Master.GetQualityLevel());
+			Assert.True(PlayerPrefs.HasKey("RateMeStatus"));
 			// The audio manager hangs under the listener kept with Main.
 			Assert.NotNull(cAudioManager.GetInstance().GetComponentInParent<AudioListener>());
 			Assert.Equal(0, Engine.ExceptionCount);

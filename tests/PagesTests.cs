@@ -6,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -15,80 +16,10 @@ namespace Game.Tests
 	/// </summary>
 	public class PagesTests
 	{
-		static cMasterManager Master { get { return cMasterManager.GetInstance(); } }
-		static cUIManager Ui { get { return Master.m_UIManager; } }
-
-		static bool Settled()
-		{
-			return Master != null && Master.m_GameManager != null && !Ui.IsTransitioning() && !Master.m_GameManager.IsTransitioning();
-		}
-
-		static bool Shown(cPage.ePage page)
-		{
-			return Ui.IsPageActive(page);
-		}
-
-		/// <summary>Starts the game and runs until the title is up and still.</summary>
-		static void Title(string dataPath = null)
-		{
-			Start.Game(dataPath);
-			Assert.True(Start.WaitFor(() => Settled() && Master.m_GameManager.m_State == cGameManager.eState.TITLE_SCREEN && Shown(cPage.ePage.TITLE_SCREEN), 900));
-		}
-
-		/// <summary>A player back for another session, with these tutorials behind them.</summary>
-		static void Returning(params cTutorialManager.eTutorialIndex[] completed)
-		{
-			string path = Start.NewDataFolder();
-			Title(path);
-			foreach (cTutorialManager.eTutorialIndex tutorial in completed)
-			{
-				Master.m_SaveDataPlayer.GetSaveData().SetHasCompletedTutorial((int)tutorial, true);
-			}
-			GameHost.Quit();
-			Title(path);
-		}
-
-		/// <summary>Past the first tutorials: the title greets with nothing and plays straight away.</summary>
-		static void Veteran()
-		{
-			Returning(cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON, cTutorialManager.eTutorialIndex.TUTORIAL_FREE_GIFT, cTutorialManager.eTutorialIndex.TUTORIAL_CHARACTER_SELECT);
-		}
-
-		static void Press(string name)
-		{
-			Assert.True(GameHost.Press(name), name);
-		}
-
-		static void Settle()
-		{
-			Assert.True(Start.WaitFor(Settled, 300));
-		}
-
-		static GameObject Find(string name)
-		{
-			foreach (GameObject go in Engine.LiveObjects)
-			{
-				if (go.name == name && go.activeInHierarchy)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
 
 		static string TextOf(string name)
 		{
 			return Find(name).GetComponentInChildren<TextMeshProUGUI>().text;
-		}
-
-		static int TempStat(cSaveDataComponent_Stats.eStats stat)
-		{
-			return cSaveDataComponent_Stats.GetInstance().GetStatAsInt(stat, cSaveDataComponent_Stats.eStatType.TEMP_STAT);
-		}
-
-		static int Balance(string id)
-		{
-			return cFatStoreManager.GetInstance().GetItemBalance(id);
 		}
 
 		/// <summary>Taps to play and stands still until the camera catches the hero and the continue page is up.</summary>
@@ -107,22 +38,6 @@ namespace Game.Tests
 		{
 			Press("CONTINUE_SCREEN_GIVE_UP");
 			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.RESULTS_SCREEN) && Settled(), 120));
-		}
-
-		static string Output(Action action)
-		{
-			TextWriter original = Console.Out;
-			StringWriter writer = new StringWriter();
-			Console.SetOut(writer);
-			try
-			{
-				action();
-			}
-			finally
-			{
-				Console.SetOut(original);
-			}
-			return writer.ToString();
 		}
 
 		[Fact]
@@ -418,7 +333,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job15_Job18_TheFreeGiftTutorialLeadsToTheChestWhosePrizeAVideoDoubles()
 		{
-			Returning(cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON);
+			Returning(0, cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON);
 			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.TUTORIAL_POPUP_SCREEN) && Settled(), 120));
 			Assert.NotEqual("", Find("UpperPanel").GetComponentInChildren<TextMeshProUGUI>().text);
 			Assert.Null(Find("TUTORIAL_POPUP_CONTINUE"));

@@ -3,6 +3,7 @@ using System.IO;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -12,7 +13,6 @@ namespace Game.Tests
 	/// </summary>
 	public class SailingTests
 	{
-		static cMasterManager Master { get { return cMasterManager.GetInstance(); } }
 		static cGameManager Game { get { return Master.m_GameManager; } }
 		static cSailing_PlayerManager Player { get { return cSailing_PlayerManager.GetInstance(); } }
 		static cSaveDataComponent_Stats Stats { get { return cSaveDataComponent_Stats.GetInstance(); } }
