@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using ElneRex.RemoteData;
 using ElneRex.Store;
 using ElneRex.UI;
@@ -114,7 +113,6 @@ namespace Host
 			Build.Go("FreeGemsManager", null, typeof(cFreeGemsManager));
 			Build.Go("VideoAdsManager", null, typeof(cVideoAdsManager));
 
-			ForgetGoneSocialAgent();
 			Build.Add<cGoogleServicesManager>(Build.Go("SocialManager"), "m_Leaderboards", new List<cGoogleServicesLeaderboard>
 			{
 				new cGoogleServicesLeaderboard { m_Name = "leaderboard_main", m_LinkToLeaderboardName = "Main",
@@ -131,20 +129,6 @@ namespace Host
 			Build.Go("BackButtonManager", null, typeof(cUIBackButtonManager));
 
 			BuildScreenshotTool();
-		}
-
-		/// <summary>
-		/// A start in a process that ran the game before (the tests) is a new app: the game's static registry of
-		/// the native social agent forgets the agent of the world that is gone, as a fresh process would not have it.
-		/// </summary>
-		static void ForgetGoneSocialAgent()
-		{
-			FieldInfo agent = typeof(cNativeSocial).GetField("g_Agent", BindingFlags.NonPublic | BindingFlags.Static);
-			if (agent.GetValue(null) is UnityEngine.Object gone && gone == null)
-			{
-				agent.SetValue(null, new NoNativeSocialAgent());
-				typeof(cNativeSocial).GetField("g_WaitingList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<Action>());
-			}
 		}
 
 		/// <summary>

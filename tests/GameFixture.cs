@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using ElneRex.ZendeNor;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -24,6 +27,21 @@ namespace Game.Tests
 		public static void Game(string dataPath = null)
 		{
 			GameHost.Start(dataPath ?? NewDataFolder());
+			ForgetGoneSocialAgent();
+		}
+
+		/// <summary>
+		/// Each start here is a new app in a process that ran the game before: the game's static registry
+		/// of the native social agent forgets the agent of the world that is gone, as a fresh process would.
+		/// </summary>
+		static void ForgetGoneSocialAgent()
+		{
+			FieldInfo agent = typeof(cNativeSocial).GetField("g_Agent", BindingFlags.NonPublic | BindingFlags.Static);
+			if (agent.GetValue(null) is UnityEngine.Object gone && gone == null)
+			{
+				agent.SetValue(null, new NoNativeSocialAgent());
+				typeof(cNativeSocial).GetField("g_WaitingList", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<Action>());
+			}
 		}
 
 		/// <summary>Runs frames until condition holds; false if it still doesn't after maxFrames.</summary>
