@@ -53,14 +53,14 @@ namespace Host
 		/// <summary>A finger moved a third of the screen in one direction over a few frames, then lifted.</summary>
 		public static void Swipe(string direction)
 		{
-			Vector2 start = new Vector2(ScreenWidth * 0.5f, ScreenHeight * 0.5f);
+			Vector2 start = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
 			Vector2 delta;
 			switch (direction)
 			{
-				case "left": delta = new Vector2(-ScreenWidth / 3f, 0f); break;
-				case "right": delta = new Vector2(ScreenWidth / 3f, 0f); break;
-				case "up": delta = new Vector2(0f, ScreenHeight / 3f); break;
-				case "down": delta = new Vector2(0f, -ScreenHeight / 3f); break;
+				case "left": delta = new Vector2(-Screen.width / 3f, 0f); break;
+				case "right": delta = new Vector2(Screen.width / 3f, 0f); break;
+				case "up": delta = new Vector2(0f, Screen.height / 3f); break;
+				case "down": delta = new Vector2(0f, -Screen.height / 3f); break;
 				default: throw new ArgumentException("swipe left, right, up or down");
 			}
 			Touch(start, TouchPhase.Began);
@@ -140,9 +140,11 @@ namespace Host
 			Engine.Frame();
 		}
 
+		/// <summary>The app goes to the background, then quits.</summary>
 		public static void Quit()
 		{
 			Engine.SendPause(true);
+			Engine.Quit();
 			PlayerPrefs.Save();
 		}
 

@@ -143,8 +143,9 @@ namespace Game.Tests
 			Press("SETTINGS_SCREEN_ENTER");
 			Settle();
 			Press("TOGGLE_MUSIC");
+			string statsFile = Path.Combine(path, ElneRex.SaveData.cSaveDataManager.GetFileName(cSaveDataComponent_Stats.GetInstance()));
 			GameHost.Quit();
-			Assert.True(File.Exists(Path.Combine(path, ElneRex.SaveData.cSaveDataManager.GetFileName(cSaveDataComponent_Stats.GetInstance()))));
+			Assert.True(File.Exists(statsFile));
 
 			Title(path);
 			Assert.Equal(score, cSaveDataComponent_Stats.GetInstance().GetStatAsInt(cSaveDataComponent_Stats.eStats.PLAYER_SCORE, cSaveDataComponent_Stats.eStatType.SAVE_STAT));

@@ -26,6 +26,7 @@
 //   Input.SetFrameInput(Touch[] touches, KeyCode[] keysDown)
 //                                      The input the next Frame() sees (keys: GetKey and GetKeyDown true for that frame).
 //   SendPause(bool paused)             OnApplicationPause(paused) on every MonoBehaviour of an active object.
+//   Quit()                             The app quits: OnDisable and OnDestroy on every object of the world.
 //   SetLayerName(int layer, string name)  A project layer for LayerMask.NameToLayer (built in: 0 Default,
 //                                      1 TransparentFX, 2 Ignore Raycast, 4 Water, 5 UI).
 //   SetScreenSize(int width, int height)  The display: Screen.width/height and Screen.currentResolution (default 1080x1920).
@@ -78,9 +79,9 @@ namespace UnityEngine
 		public static int ExceptionCount { get; private set; }
 		public static RuntimePlatform Platform { get { return Application.s_Platform; } set { Application.s_Platform = value; } }
 
-		public static void Reset(string persistentDataPath)
+		/// <summary>The app quits: every object of the world gets OnDisable and OnDestroy, as on a device.</summary>
+		public static void Quit()
 		{
-			// The last world quits first, as an app does: OnDisable and OnDestroy, so static event handlers go.
 			foreach (GameObject go in s_Objects.ToArray())
 			{
 				if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
@@ -88,6 +89,12 @@ namespace UnityEngine
 					DestroyObject(go);
 				}
 			}
+		}
+
+		public static void Reset(string persistentDataPath)
+		{
+			// The last world quits first, as an app does, so static event handlers go.
+			Quit();
 			foreach (GameObject go in s_Objects)
 			{
 				go.m_Destroyed = true;
