@@ -18,8 +18,9 @@ namespace Host
 			("Set_Start", new[] { cDungeon_Set.eDifficulty.PRE_START, cDungeon_Set.eDifficulty.START }),
 			("Set_Water", new[] { cDungeon_Set.eDifficulty.VERY_EASY, cDungeon_Set.eDifficulty.HARD, cDungeon_Set.eDifficulty.VERY_HARD }),
 			("Set_Coins", new[] { cDungeon_Set.eDifficulty.EASY, cDungeon_Set.eDifficulty.VERY_HARD }),
-			("Set_Spikes", new[] { cDungeon_Set.eDifficulty.EASY, cDungeon_Set.eDifficulty.MEDIUM }),
-			("Set_Gate", new[] { cDungeon_Set.eDifficulty.MEDIUM, cDungeon_Set.eDifficulty.HARD }),
+			("Set_Spikes", new[] { cDungeon_Set.eDifficulty.EASY }),
+			("Set_Gate", new[] { cDungeon_Set.eDifficulty.HARD }),
+			("Set_Skeleton", new[] { cDungeon_Set.eDifficulty.MEDIUM }),
 			("Set_End", new[] { cDungeon_Set.eDifficulty.END }),
 			("Set_Tutorial01", new[] { cDungeon_Set.eDifficulty.TUTORIAL_01 }),
 			("Set_Tutorial02", new[] { cDungeon_Set.eDifficulty.TUTORIAL_02 }),
@@ -30,7 +31,8 @@ namespace Host
 		/// The set layouts, first row nearest the hero; one character a column, x = -3 to 3 (the hero's
 		/// lateral limits): '.' ground, '#' wall (both tile data), '-' under the gate, and special tiles:
 		/// C coin, X dig spot, S spikes, W water, F broken floor, B button, G gate, E end, H end with the
-		/// chest, T/R/L tutorial ground (free, forced right, forced left).
+		/// chest, T/R/L tutorial ground (free, forced right, forced left), K the skeleton's post (it walks the
+		/// row two ahead).
 		/// </summary>
 		static string[] DungeonSetRows(string name)
 		{
@@ -41,6 +43,7 @@ namespace Host
 				case "Set_Coins": return new[] { ".......", "...C...", "...F...", "...C.X.", "......." };
 				case "Set_Spikes": return new[] { ".......", "....X..", "..S.S..", "..SCS..", "......." };
 				case "Set_Gate": return new[] { ".......", "...B...", "..X....", "#--G--#", "...C..." };
+				case "Set_Skeleton": return new[] { ".......", "...K...", ".......", "......." };
 				case "Set_End": return new[] { ".......", ".......", "###E###", "###E###", "###H###" };
 				case "Set_Tutorial01": return new[] { "W.....W", "...RT..", ".......", "......." };
 				case "Set_Tutorial02": return new[] { ".......", "...TL..", ".......", "......." };
@@ -237,6 +240,22 @@ namespace Host
 					Build.Add<cDungeon_GateBehaviour>(tile, "m_Doors", new List<GameObject> { left, right });
 					return tile;
 				}
+				case 'K':
+				{
+					GameObject tile = Build.Go("skeleton", set.transform);
+					Art(tile, "Dungeon_Floor");
+					GameObject from = Build.Go("Node0", tile.transform);
+					GameObject to = Build.Go("Node1", tile.transform);
+					from.transform.localPosition = new Vector3(-3f, 0f, 2f);
+					to.transform.localPosition = new Vector3(3f, 0f, 2f);
+					GameObject skeleton = Build.Go("Skeleton", tile.transform);
+					Art(skeleton, "Skeleton");
+					Build.Add<BoxCollider>(skeleton, "center", new Vector3(0f, 0.5f, 0f), "size", new Vector3(0.6f, 1f, 0.6f));
+					skeleton.AddComponent<Animator>().runtimeAnimatorController = SkeletonController();
+					Build.Add<cDungeon_MovingSkeletonBehaviour>(skeleton, "m_Nodes", new List<GameObject> { from, to }, "m_MovementType",
+						cDungeon_MovingObjectBehaviour.eMovementType.MOVEMENT_TYPE_BOUNCE);
+					return tile;
+				}
 				case 'E':
 				case 'H':
 				{
@@ -346,6 +365,19 @@ namespace Host
 			c.AddState("Spike_Up", 0.3f, true);
 			c.AddTrigger("Spike_Up", "Spike_Up");
 			c.AddTrigger("Idle", "Idle");
+			return c;
+		}
+
+		/// <summary>The walking skeleton: runs, attacks on its trigger, and holds "Finished" until reset.</summary>
+		static RuntimeAnimatorController SkeletonController()
+		{
+			RuntimeAnimatorController c = new RuntimeAnimatorController("Skeleton");
+			c.AddState("Run", 1f, true);
+			c.AddState("Attack", 0.8f, false, "Finished");
+			c.AddState("Finished", 1f, true);
+			c.AddTrigger("run", "Run");
+			c.AddTrigger("Attack", "Attack");
+			c.AddTrigger("Reset", "Run");
 			return c;
 		}
 

@@ -131,7 +131,8 @@ public class cDungeon_SharkTile : cDungeon_Tile
 }
 
 /// <summary>
-/// Walking skeleton: touching it kills, and a walking skeleton stops to attack.
+/// Walking skeleton: touching it kills, and a walking skeleton stops to attack. Landing on its tile
+/// starts the skeleton tutorial the first time.
 /// </summary>
 public class cDungeon_SkeletonTile : cDungeon_Tile
 {
@@ -142,6 +143,11 @@ public class cDungeon_SkeletonTile : cDungeon_Tile
 	public override void Initialise()
 	{
 		m_Skeleton = m_TileObject.GetComponentInChildren<cDungeon_MovingSkeletonBehaviour>(true);
+	}
+
+	public override void OnPlayerLand()
+	{
+		cMasterManager.GetInstance().m_TutorialManager.ActivateTutorial(cTutorialManager.eTutorialIndex.TUTORIAL_SKELETON);
 	}
 
 	public override bool OnCollision(GameObject CollisionObject)

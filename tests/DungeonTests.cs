@@ -10,7 +10,8 @@ namespace Game.Tests
 	/// The dungeon run from the start command: the title's hero, tap and swipe hops, coins, deaths,
 	/// continues, dig spots, the end chest and the next stage, with the host's own dungeon scene
 	/// and set templates. A returning player's first stage is Set_Start ×2, Set_Water (a coin at
-	/// row z 7, water across the lane at z 8), Set_Coins or Set_Spikes (z 10 on), Set_End.
+	/// row z 7, water across the lane at z 8), Set_Coins or Set_Spikes (z 10 on), Set_End. The second
+	/// stage's medium set is Set_Skeleton.
 	/// </summary>
 	public class DungeonTests
 	{
@@ -279,6 +280,33 @@ namespace Game.Tests
 			Assert.Equal(cGameManager.eState.PLAYING_DUNGEON, Master.m_GameManager.m_State);
 			GameHost.Wait(20);
 			Assert.Equal(new Vector3(0f, 0f, 1f), Hero());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job18_TheFirstSkeletonPausesTheRunForItsTutorial()
+		{
+			ReturningPlayer();
+			RunPastWater();
+			for (int i = 0; i < 12 && Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING; i++)
+			{
+				Hop();
+			}
+			Assert.True(Shows(cPage.ePage.DUNGEON_STAGE_COMPLETE_SCREEN, 500));
+			GameHost.Press("DUNGEON_STAGE_COMPLETE_CONTINUE");
+			Assert.True(Start.WaitFor(() => Dungeon != null && Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING, 600));
+
+			// The second stage's medium set: the skeleton's post in the lane, the skeleton walking two rows on.
+			Vector3 post = UnityEngine.Object.FindObjectOfType<cDungeon_MovingSkeletonBehaviour>().transform.parent.position;
+			HopOnto(post);
+			Assert.Equal(post, Hero());
+			Assert.True(Shows(cPage.ePage.TUTORIAL_POPUP_SCREEN));
+			Assert.Equal(cDungeon_Manager.eState.STATE_TUTORIAL_PAUSED, Dungeon.GetState());
+
+			GameHost.Press("TUTORIAL_POPUP_CONTINUE");
+			Assert.Equal(cDungeon_Manager.eState.STATE_PLAYING, Dungeon.GetState());
+			Assert.False(Master.m_TutorialManager.IsTutorialActive());
+			Assert.True(cSaveDataComponent_Player.GetInstance().GetSaveData().GetHasCompletedTutorial((int)cTutorialManager.eTutorialIndex.TUTORIAL_SKELETON));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
