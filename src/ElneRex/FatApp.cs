@@ -17,8 +17,6 @@ namespace ElneRex
 			ONLINE_STATUS_3G
 		}
 
-		const string m_RateURLFormat_Android = "market://details?id={0}";
-		const string m_ShareURLFormat_Android = "http://play.google.com/store/apps/details?id={0}";
 		const string m_RateURLFormat_iOS = "itms-apps://itunes.apple.com/app/id{0}?action=write-review";
 		const string m_ShareURLFormat_iOS = "https://itunes.apple.com/app/id{0}";
 
@@ -55,7 +53,7 @@ namespace ElneRex
 		/// </summary>
 		public string RATE_APP_URL
 		{
-			get { return IsIOS() ? FormatURL(m_RateURLFormat_iOS, m_iOSAppID) : FormatURL(m_RateURLFormat_Android, m_AndroidPackageName); }
+			get { return IsIOS() ? FormatURL(m_RateURLFormat_iOS, m_iOSAppID) : FormatURL(URLBuilder.app_format_android, m_AndroidPackageName); }
 		}
 
 		/// <summary>
@@ -63,7 +61,7 @@ namespace ElneRex
 		/// </summary>
 		public string SHARE_APP_URL
 		{
-			get { return IsIOS() ? FormatURL(m_ShareURLFormat_iOS, m_iOSAppID) : FormatURL(m_ShareURLFormat_Android, m_AndroidPackageName); }
+			get { return IsIOS() ? FormatURL(m_ShareURLFormat_iOS, m_iOSAppID) : FormatURL(URLBuilder.app_format_web, m_AndroidPackageName); }
 		}
 
 		public int GetP4Version()

@@ -2,8 +2,8 @@ namespace ElneRex
 {
 	internal static class URLBuilder
 	{
-		private const string app_format_android = "market://details?id={0}";
-		private const string app_format_web = "http://play.google.com/store/apps/details?id={0}";
+		internal const string app_format_android = "market://details?id={0}";
+		internal const string app_format_web = "http://play.google.com/store/apps/details?id={0}";
 
 		// display the publisher page
 		public static void ShowMoreGames()
