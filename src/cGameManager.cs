@@ -160,13 +160,6 @@ public class cGameManager : MonoBehaviour
 				ui.ShowPage(cPage.ePage.FREE_GIFT_SCREEN);
 				break;
 			}
-			case eState.PLAYING_DUNGEON:
-			case eState.PLAYING_SAILING:
-			case eState.TREASURE_CAVE:
-			{
-				TransitionToState(state);
-				break;
-			}
 			case eState.DUNGEON_STAGE_COMPLETE:
 			{
 				m_State = state;
@@ -311,19 +304,12 @@ public class cGameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Tap to play on the title (bSailing false); true starts the run with a voyage instead.
+	/// Tap to play on the title (called with false).
 	/// </summary>
 	public void StartGame(bool bSailing)
 	{
 		m_ContinuesUsed = 0;
 		cMasterManager.GetInstance().m_UIManager.HidePage(cPage.ePage.TITLE_SCREEN);
-
-		if (bSailing)
-		{
-			SetRunActive(true);
-			TransitionToState(eState.PLAYING_SAILING);
-			return;
-		}
 
 		// Before the dungeon starts playing, which checks whether its tutorial runs.
 		cMasterManager.GetInstance().m_TutorialManager.ActivateTutorial(cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON);

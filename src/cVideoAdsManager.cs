@@ -108,6 +108,7 @@ public class cVideoAdsManager : MonoBehaviour
 				break;
 
 			case eAdType.FREE_SPADES:
+				master.m_XMTSManager.m_bWatchedAVideo = true;
 				cFatStoreManager.GetInstance().GiveItemForFree(FatStore.SPADES_CURRENCY_ITEM_ID, AdFrameworkInterface.GetInstance().GetRewardValueForLocation(location), "Video " + location);
 				break;
 

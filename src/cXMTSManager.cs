@@ -256,12 +256,11 @@ public class cXMTSManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// NO_SPADES_WATCH_VIDEO: a rewarded video at "FreeSpades" gives its reward in spades, which
-	/// resumes the dig.
+	/// NO_SPADES_WATCH_VIDEO: a rewarded video at "FreeSpades" gives its reward in spades (and sets
+	/// m_bWatchedAVideo), which resumes the dig.
 	/// </summary>
 	public void WatchVideoForSpades()
 	{
-		m_bWatchedAVideo = true;
 		cMasterManager.GetInstance().m_VideoAdsManager.AttemptToWatchVideo(cVideoAdsManager.eAdType.FREE_SPADES, cGameManager.eState.NONE, cPage.ePage.NO_SPADES_SCREEN);
 	}
 }

@@ -20,6 +20,8 @@ namespace ElneRex
 
 		//completed runs when the app was upgraded; -1 = taken at the next check, when the stats are loaded
 		const string m_RunsAtVersionUpgradeKey = "RateMeRunsAtVersionUpgrade";
+		//the version those runs belong to: the manager reports the upgrade at every start until the player is asked
+		const string m_UpgradeVersionKey = "RateMeUpgradeVersion";
 
 		bool m_HasPassedAdditionalConditions = false;
 
@@ -33,7 +35,12 @@ namespace ElneRex
 
 		public void OnVersionUpgraded()
 		{
-			PlayerPrefs.SetInt(m_RunsAtVersionUpgradeKey, -1);
+			int version = FatApp.GetInstance().GetP4Version();
+			if (PlayerPrefs.GetInt(m_UpgradeVersionKey, -1) != version)
+			{
+				PlayerPrefs.SetInt(m_UpgradeVersionKey, version);
+				PlayerPrefs.SetInt(m_RunsAtVersionUpgradeKey, -1);
+			}
 		}
 
 		public bool GetHasPassedAdditionalConditions()

@@ -38,12 +38,6 @@ public static class NativeSocialService
 		onDone(s_bSignedIn);
 	}
 
-	public static void ReportAchievement(string service, string achievementID, double percentComplete, Action<bool> onDone)
-	{
-		Debug.Log("[" + service + "] report achievement " + achievementID + " at " + percentComplete + "%");
-		onDone(s_bSignedIn);
-	}
-
 	public static void ShowLeaderboard(string service, string leaderboardID)
 	{
 		Debug.Log("[" + service + "] show leaderboard " + leaderboardID);

@@ -108,11 +108,6 @@ namespace ElneRex.RemoteData
 			url = m_FFMessageURL;
 		}
 
-		public bool HasUnshownFFMessage()
-		{
-			return !m_bFFMessageShown;
-		}
-
 		public void SetFFMessageShown()
 		{
 			m_bFFMessageShown = true;

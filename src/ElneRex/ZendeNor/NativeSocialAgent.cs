@@ -12,7 +12,5 @@ namespace ElneRex.ZendeNor
 		void DoLogOutButtonAction();
 		void ShowAchievements();
 		void ShowLeaderboard(string name);
-		void ReportScore(string name, long score);
-		void ReportAchievement(string achievementID, double percentComplete);
 	}
 }

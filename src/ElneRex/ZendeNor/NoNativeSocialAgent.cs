@@ -30,13 +30,5 @@ namespace ElneRex.ZendeNor
 		public void ShowLeaderboard(string name)
 		{
 		}
-
-		public void ReportScore(string name, long score)
-		{
-		}
-
-		public void ReportAchievement(string achievementID, double percentComplete)
-		{
-		}
 	}
 }

@@ -6,7 +6,7 @@ namespace ElneRex.ZendeNor
 {
 	/// <summary>
 	/// Base of the platform social managers: registers itself as cNativeSocial's agent, signs the player in and out,
-	/// posts scores and achievements, and refreshes the configured leaderboards no more often than each allows.
+	/// posts the best score on sign-in, and refreshes the configured leaderboards no more often than each allows.
 	/// </summary>
 	public abstract class cNativeSocialManager : MonoBehaviour, NativeSocialAgent
 	{
@@ -99,26 +99,6 @@ namespace ElneRex.ZendeNor
 			}
 
 			DoWhenLoggedIn(() => NativeSocialService.ShowLeaderboard(SocialName, leaderboard.m_Name));
-		}
-
-		/// <summary>
-		/// Posts a score to the leaderboard linked to this name; ignored while signed out.
-		/// </summary>
-		public void ReportScore(string name, long score)
-		{
-			cNativeSocialLeaderboard leaderboard = FindLeaderboard(name);
-			if (leaderboard != null && m_bLoggedIn)
-			{
-				PostScore(leaderboard, score);
-			}
-		}
-
-		public void ReportAchievement(string achievementID, double percentComplete)
-		{
-			if (m_bLoggedIn)
-			{
-				NativeSocialService.ReportAchievement(SocialName, achievementID, percentComplete, success => { });
-			}
 		}
 
 		void DoWhenLoggedIn(Action action)
