@@ -212,23 +212,11 @@ namespace Host
 					return tile;
 				}
 				case 'W':
-				{
-					GameObject tile = Build.Go("Water", set.transform);
-					Art(tile, "Dungeon_Water");
-					return tile;
-				}
+					return Art(Build.Go("Water", set.transform), "Dungeon_Water");
 				case 'F':
-				{
-					GameObject tile = Build.Go("BrokenFloor", set.transform);
-					Art(tile, "Dungeon_BrokenFloor");
-					return tile;
-				}
+					return Art(Build.Go("BrokenFloor", set.transform), "Dungeon_BrokenFloor");
 				case 'B':
-				{
-					GameObject tile = Build.Go("Button", set.transform);
-					Art(tile, "Dungeon_Button");
-					return tile;
-				}
+					return Art(Build.Go("Button", set.transform), "Dungeon_Button");
 				case 'G':
 				{
 					GameObject tile = Build.Go("Gate", set.transform);
@@ -428,12 +416,13 @@ namespace Host
 		}
 
 		/// <summary>Blank art: an empty mesh drawn with a named material.</summary>
-		static void Art(GameObject go, string material)
+		static GameObject Art(GameObject go, string material)
 		{
 			go.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = material };
 			Material m = new Material(Shader.Find("Standard"));
 			m.name = material;
 			go.AddComponent<MeshRenderer>().sharedMaterial = m;
+			return go;
 		}
 	}
 }
