@@ -138,7 +138,6 @@ namespace Host
 		{
 			RegisterPages();
 			RegisterDungeonResources();
-			RegisterSailingResources();
 
 			foreach (cAudioManager.cSoundClipInfo info in SoundInfos())
 			{

@@ -14,14 +14,6 @@ namespace Host
 	public static partial class Scenes
 	{
 		/// <summary>
-		/// Nothing of sailing, the cave or the screenshot tool loads from Resources: their prefabs hang on Main's
-		/// cGameManager, cShipManager and cCharacterManager, the tool's settings on its Inspector.
-		/// </summary>
-		internal static void RegisterSailingResources()
-		{
-		}
-
-		/// <summary>
 		/// The voyage prefab. Its managers Awake in creation order: the sea first (the obstacle and pickup managers
 		/// read it), cSailing_Manager last (its OnEnable starts the voyage with the others).
 		/// </summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Holds the UI camera, which turns screen points into viewport points for the flying currency
-/// icons. Left unassigned, the first camera named "UICamera" is used.
+/// icons.
 /// </summary>
 public class cCameraManager : MonoBehaviour
 {
@@ -11,21 +11,5 @@ public class cCameraManager : MonoBehaviour
 	private void Awake()
 	{
 		cMasterManager.GetInstance().m_CameraManager = this;
-	}
-
-	private void Start()
-	{
-		if (m_UICamera == null)
-		{
-			Camera[] cameras = GameObject.FindObjectsOfType<Camera>();
-			for (int i = 0; i < cameras.Length; ++i)
-			{
-				if (cameras[i].name == "UICamera")
-				{
-					m_UICamera = cameras[i];
-					break;
-				}
-			}
-		}
 	}
 }

@@ -28,10 +28,7 @@ public class cDungeon_Chest : MonoBehaviour
 
 	public void Open(eDungeonReward reward, int amount)
 	{
-		if (m_Animator != null)
-		{
-			m_Animator.SetTrigger("Open");
-		}
+		m_Animator.SetTrigger("Open");
 
 		switch (reward)
 		{
@@ -40,11 +37,8 @@ public class cDungeon_Chest : MonoBehaviour
 			case eDungeonReward.MAP_FRAGMENTS: ShowReward(m_MapFragmentsReward); break;
 		}
 
-		if (m_AmountText != null)
-		{
-			m_AmountText.gameObject.SetActive(true);
-			m_AmountText.SetText("{0}", amount);
-		}
+		m_AmountText.gameObject.SetActive(true);
+		m_AmountText.SetText("{0}", amount);
 
 		cAudioManager.GetInstance().TryPlaySound(cAudioManager.eSound.CHEST_OPEN);
 	}
@@ -54,13 +48,10 @@ public class cDungeon_Chest : MonoBehaviour
 		GameObject[] rewards = { m_CoinsReward, m_ScoreReward, m_MapFragmentsReward };
 		for (int i = 0; i < rewards.Length; i++)
 		{
-			if (rewards[i] != null)
-			{
-				rewards[i].SetActive(rewards[i] == reward);
-			}
+			rewards[i].SetActive(rewards[i] == reward);
 		}
 
-		if (reward == null && m_AmountText != null)
+		if (reward == null)
 		{
 			m_AmountText.gameObject.SetActive(false);
 		}

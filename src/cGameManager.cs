@@ -475,11 +475,7 @@ public class cGameManager : MonoBehaviour
 		cAudioManager.GetInstance().PlayMusic(cAudioManager.eMusic.MAIN_MENU);
 
 		// The balances shown so far were the starting ones; from now on changes animate.
-		cSaveDataComponent_Player.cPlayerSaveData playerData = cSaveDataComponent_Player.GetInstance().GetSaveData();
-		if (!playerData.GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_RECEIVED_INITIAL_SPADES))
-		{
-			playerData.SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_RECEIVED_INITIAL_SPADES, true);
-		}
+		cSaveDataComponent_Player.GetInstance().GetSaveData().SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_RECEIVED_INITIAL_SPADES, true);
 
 		m_bTitlePopupsPending = true;
 	}

@@ -141,19 +141,15 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
 		{
 			m_TempStats[(int)eStats.RUNS_COMPLETED] += 1.0f;
 
-			cSaveDataComponent_Player player = cSaveDataComponent_Player.GetInstance();
-			if (player != null)
+			cSaveDataComponent_Player.cPlayerSaveData playerData = cSaveDataComponent_Player.GetInstance().GetSaveData();
+
+			int score = (int)m_TempStats[(int)eStats.PLAYER_SCORE];
+			if (score > playerData.GetHighScore())
 			{
-				cSaveDataComponent_Player.cPlayerSaveData playerData = player.GetSaveData();
-
-				int score = (int)m_TempStats[(int)eStats.PLAYER_SCORE];
-				if (score > playerData.GetHighScore())
-				{
-					playerData.SetHighScore(score);
-				}
-
-				playerData.IncreaseGamesPlayed();
+				playerData.SetHighScore(score);
 			}
+
+			playerData.IncreaseGamesPlayed();
 		}
 
 		float[] saved = GetSaveData().m_SavedStats;
@@ -170,9 +166,6 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
 			achievements.UpdateAchievements(this);
 		}
 
-		if (cSaveDataManager.GetInstance() != null)
-		{
-			cSaveDataManager.GetInstance().SaveGame();
-		}
+		cSaveDataManager.GetInstance().SaveGame();
 	}
 }

@@ -92,7 +92,6 @@ public class cXMTSManager : MonoBehaviour
 		}
 
 		int[] weights = new int[m_Rewards.Length];
-		int total = 0;
 		for (int i = 0; i < m_Rewards.Length; i++)
 		{
 			weights[i] = m_Rewards[i].m_Chance;
@@ -101,16 +100,9 @@ public class cXMTSManager : MonoBehaviour
 			{
 				weights[i] = 0;
 			}
-			total += weights[i];
 		}
 
-		int roll = Random.Range(0, total);
-		int type = 0;
-		while (type < weights.Length - 1 && roll >= weights[type])
-		{
-			roll -= weights[type];
-			type++;
-		}
+		int type = RollWeighted(weights);
 		m_NextRewardType = (eRewardType)type;
 
 		if (m_NextRewardType == eRewardType.ZOMBIE)
@@ -120,26 +112,28 @@ public class cXMTSManager : MonoBehaviour
 		}
 		else
 		{
-			m_NextRewardAmount = GetRewardAmount(m_Rewards[type].m_Infos);
+			cXMTS_Chance[] infos = m_Rewards[type].m_Infos;
+			m_NextRewardAmount = infos[RollWeighted(System.Array.ConvertAll(infos, info => info.m_Chance))].m_Amount;
 		}
 	}
 
-	private int GetRewardAmount(cXMTS_Chance[] infos)
+	/// <summary>An index drawn with the given weights.</summary>
+	private int RollWeighted(int[] weights)
 	{
 		int total = 0;
-		for (int i = 0; i < infos.Length; i++)
+		for (int i = 0; i < weights.Length; i++)
 		{
-			total += infos[i].m_Chance;
+			total += weights[i];
 		}
 
 		int roll = Random.Range(0, total);
 		int index = 0;
-		while (index < infos.Length - 1 && roll >= infos[index].m_Chance)
+		while (index < weights.Length - 1 && roll >= weights[index])
 		{
-			roll -= infos[index].m_Chance;
+			roll -= weights[index];
 			index++;
 		}
-		return infos[index].m_Amount;
+		return index;
 	}
 
 	public eRewardType GetNextRewardType()

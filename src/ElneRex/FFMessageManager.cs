@@ -35,7 +35,7 @@ namespace ElneRex
 		public bool TryShowMessage()
 		{
 			cMasterManager master = cMasterManager.GetInstance();
-			if (m_bMessageShowing || master == null || master.m_GameManager == null || master.m_UIManager == null)
+			if (m_bMessageShowing)
 			{
 				return false;
 			}

@@ -1,12 +1,3 @@
-// The remote document, read from m_RemoteDataPath in place of the studio's server:
-// <remotedata>
-//   <message id="any-id">                           the studio message, shown once per id
-//     <title>...</title> <body>...</body> <url>...</url>    (url may be left out)
-//   </message>
-//   <blob crc="8 hex digits">                       a component's part: crc = Crc32 of the UTF-8 crc name ("tweakables")
-//     <freeGiftInterval_0>600</freeGiftInterval_0>  values, one element per key
-//   </blob>
-// </remotedata>
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +9,15 @@ namespace ElneRex.RemoteData
 	/// <summary>
 	/// Reads the remote document, hands each registered component the data when its blob is there, and keeps the
 	/// studio message and whether it has been shown.
+	/// The remote document, read from m_RemoteDataPath in place of the studio's server:
+	/// <remotedata>
+	///   <message id="any-id">                           the studio message, shown once per id
+	///     <title>...</title> <body>...</body> <url>...</url>    (url may be left out)
+	///   </message>
+	///   <blob crc="8 hex digits">                       a component's part: crc = Crc32 of the UTF-8 crc name ("tweakables")
+	///     <freeGiftInterval_0>600</freeGiftInterval_0>  values, one element per key
+	///   </blob>
+	/// </remotedata>
 	/// </summary>
 	public class cRemoteDataManager : MonoBehaviour
 	{
