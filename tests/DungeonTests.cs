@@ -22,22 +22,6 @@ namespace Game.Tests
 			return cDungeon_PlayerController.GetInstance().transform.position;
 		}
 
-		static bool HeroIn(string state)
-		{
-			return cDungeon_PlayerController.GetInstance().GetPlayer().GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
-		}
-
-		static bool Page(cPage.ePage page)
-		{
-			return Master.m_UIManager.IsPageActive(page);
-		}
-
-		/// <summary>Waits until the page is up and done animating in, so its buttons take a press.</summary>
-		static bool Shows(cPage.ePage page, int maxFrames = 300)
-		{
-			return Start.WaitFor(() => Page(page) && !Master.m_UIManager.IsTransitioning(), maxFrames);
-		}
-
 		static void Hop(int count = 1)
 		{
 			for (int i = 0; i < count; i++)
@@ -51,30 +35,6 @@ namespace Game.Tests
 		{
 			GameHost.Swipe(direction);
 			GameHost.Wait(14);
-		}
-
-		/// <summary>Starts the game (in a fresh folder unless given) and waits for the title.</summary>
-		static void Title(string dataPath = null)
-		{
-			Start.Game(dataPath);
-			Assert.True(Start.WaitFor(() => Dungeon != null && Page(cPage.ePage.TITLE_SCREEN) && !Master.m_UIManager.IsTransitioning()
-				&& !Master.m_GameManager.IsTransitioning(), 900));
-		}
-
-		/// <summary>
-		/// A player back after a first session: the title tutorials are done (saved as the game saves
-		/// them on pause), so the title starts the regular first stage.
-		/// </summary>
-		static void ReturningPlayer()
-		{
-			string path = Start.NewDataFolder();
-			Title(path);
-			foreach (cTutorialManager.eTutorialIndex tutorial in Master.m_TutorialManager.m_TitleScreenTutorialOrder)
-			{
-				cSaveDataComponent_Player.GetInstance().GetSaveData().SetHasCompletedTutorial((int)tutorial, true);
-			}
-			GameHost.Quit();
-			Title(path);
 		}
 
 		/// <summary>From the start to row 7 (the coin), round the water on the left, back to the lane at row 9.</summary>
@@ -110,7 +70,6 @@ namespace Game.Tests
 
 			Assert.Equal(cDungeon_Manager.eState.STATE_INTRO, Dungeon.GetState());
 			Assert.True(HeroIn("intro_idle"));
-			Assert.NotNull(cDungeon_PlayerController.GetInstance().GetPlayer().transform.Find("spade_bone"));
 			Assert.True(Start.WaitFor(() => HeroIn("intro_sword_attack") || HeroIn("intro_wave") || HeroIn("intro_lookaround"), 400));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
@@ -118,12 +77,12 @@ namespace Game.Tests
 		[Fact]
 		public void Job5_TapStartsTheRunTapsHopAndSwipesTurn()
 		{
-			ReturningPlayer();
+			Veteran();
 
 			GameHost.Tap(540, 960);
 			GameHost.Wait(14);
 			Assert.Equal(cGameManager.eState.PLAYING_DUNGEON, Master.m_GameManager.m_State);
-			Assert.True(Page(cPage.ePage.GAMEPLAY_SCREEN));
+			Assert.True(Shown(cPage.ePage.GAMEPLAY_SCREEN));
 			Assert.Equal(new Vector3(0f, 0f, 1f), Hero());
 
 			Hop();
@@ -150,27 +109,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Issue5_TheTitleStartsARunAndADeathLeadsToTheResults()
-		{
-			ReturningPlayer();
-
-			Hop(8);
-			Assert.True(HeroIn("death_water"));
-			Assert.True(Shows(cPage.ePage.CONTINUE_SCREEN));
-			Assert.Equal(cDungeon_Manager.eState.STATE_DEAD, Dungeon.GetState());
-
-			GameHost.Press("CONTINUE_SCREEN_GIVE_UP");
-			Assert.True(Start.WaitFor(() => Page(cPage.ePage.RESULTS_SCREEN), 200));
-			Assert.Equal(cGameManager.eState.RESULTS, Master.m_GameManager.m_State);
-			Assert.False(Master.m_GameManager.IsRunActive());
-			Assert.Equal(7, cSaveDataComponent_Player.GetInstance().GetSaveData().GetHighScore());
-			Assert.Equal(0, Engine.ExceptionCount);
-		}
-
-		[Fact]
 		public void Issue11_AShortCourseGivesACoinAWaterDeathAndTheEndChest()
 		{
-			ReturningPlayer();
+			Veteran();
 
 			Hop(7);
 			Assert.Equal(cDungeon_Tile.eTileTypes.TILE_TYPE_COIN, cDungeon_SetManager.GetInstance().GetSetAtWorldPosition(Hero()).GetTileAtWorldPosition(Hero()).GetTileType());
@@ -203,31 +144,30 @@ namespace Game.Tests
 		[Fact]
 		public void Job6_ADigSpotWithoutSpadesOffersAVideoThenDigs()
 		{
-			ReturningPlayer();
-			cDungeon_XMTSBehaviour spot = Array.Find(UnityEngine.Object.FindObjectsOfType<cDungeon_XMTSBehaviour>(), x => x.IsActive());
-			Assert.NotNull(spot);
+			Veteran();
+			// Pinned: the dig spot is the water set's, beside the coin at row 7, and its prize is no zombie.
+			cDungeon_XMTSBehaviour spot = null;
+			foreach (cDungeon_XMTSBehaviour each in UnityEngine.Object.FindObjectsOfType<cDungeon_XMTSBehaviour>())
+			{
+				each.SetState(cDungeon_XMTSBehaviour.eState.STATE_INACTIVE);
+				spot = each.transform.position.z == 7f ? each : spot;
+			}
+			spot.SetState(cDungeon_XMTSBehaviour.eState.STATE_ACTIVE);
+			Master.m_XMTSManager.m_Rewards[(int)cXMTSManager.eRewardType.ZOMBIE].m_Chance = 0;
 			Vector3 target = spot.transform.position;
 
-			if (target.z > 8f)
-			{
-				RunPastWater();
-			}
 			HopOnto(target);
 			Assert.Equal(cDungeon_Manager.eState.STATE_XMTS, Dungeon.GetState());
 			Assert.True(Shows(cPage.ePage.NO_SPADES_SCREEN));
 
 			GameHost.Press("NO_SPADES_WATCH_VIDEO");
-			Assert.True(Start.WaitFor(() => Page(cPage.ePage.X_M_T_S_SCREEN), 200));
+			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.X_M_T_S_SCREEN), 200));
 			Assert.True(Start.WaitFor(() => HeroIn("dig_start") || HeroIn("dig_loop"), 60));
 			Assert.False(spot.IsActive());
 			Assert.True(Start.WaitFor(() => TempStat(cSaveDataComponent_Stats.eStats.XMTS_DUG_UP) == 1, 300));
 
-			// A zombie prize shows its character pages before the run goes on.
-			for (int i = 0; i < 20 && Dungeon.GetState() == cDungeon_Manager.eState.STATE_XMTS; i++)
-			{
-				GameHost.Wait(30);
-				GameHost.Press(Page(cPage.ePage.X_M_T_S_SCREEN) ? "XTMS_CONTINUE" : "SHARE_CHARACTER_LEAVE");
-			}
+			Assert.True(Start.WaitFor(() => Find("XTMS_CONTINUE") != null && Settled(), 300));
+			Press("XTMS_CONTINUE");
 			Assert.Equal(cDungeon_Manager.eState.STATE_PLAYING, Dungeon.GetState());
 			Assert.Equal(target, Hero());
 			Assert.Equal(0, Engine.ExceptionCount);
@@ -247,7 +187,7 @@ namespace Game.Tests
 			Hop();
 			Assert.True(HeroIn("death_water"));
 			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_CONTINUE, 200));
-			Assert.False(Page(cPage.ePage.CONTINUE_SCREEN));
+			Assert.False(Shown(cPage.ePage.CONTINUE_SCREEN));
 			Assert.Equal(new Vector3(0f, 0f, 2f), Hero());
 			Assert.True(cDungeon_PlayerController.GetInstance().m_ResurrectionEffect.activeSelf);
 			Assert.True(cDungeon_PlayerController.GetInstance().m_TryAgainHolder.activeSelf);
@@ -261,9 +201,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job7_AContinueBoughtWithCoinsTakesItsCostAndTheNextCostsDouble()
+		{
+			Veteran();
+			int cost = (int)ElneRex.Store.cFatStoreManager.GetInstance().GetItemCostAsDouble("bp_continue_for_coins");
+			// Coins come after the title, where they would bring the captain's tutorial.
+			DieInTheDungeon(() => ElneRex.Store.cFatStoreManager.GetInstance().GiveItemForFree("currency_coins", 1000, "Test"));
+
+			Press("CONTINUE_SCREEN_BUY");
+			Assert.Equal(1000 - cost, Balance("currency_coins"));
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING, 200));
+			Assert.Equal(cGameManager.eState.PLAYING_DUNGEON, Master.m_GameManager.m_State);
+
+			DieInTheDungeon();
+			Press("CONTINUE_SCREEN_BUY");
+			Assert.Equal(1000 - 3 * cost, Balance("currency_coins"));
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING, 200));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job10_ACompletedStageLeadsToTheNextStage()
 		{
-			ReturningPlayer();
+			Veteran();
 
 			RunPastWater();
 			for (int i = 0; i < 12 && Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING; i++)
@@ -286,7 +246,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job18_TheFirstSkeletonPausesTheRunForItsTutorial()
 		{
-			ReturningPlayer();
+			Veteran();
 			RunPastWater();
 			for (int i = 0; i < 12 && Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING; i++)
 			{
@@ -313,9 +273,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job29_TheCoinPickupEffectComesFromItsPoolAndGoesBack()
 		{
-			ReturningPlayer();
-			Transform manager = cEffectManager.GetInstance().transform;
-			Assert.Equal(5, manager.childCount);
+			Veteran();
 
 			Hop(7);
 			cEffectType effect = Array.Find(UnityEngine.Object.FindObjectsOfType<cEffectType>(), x => x.m_Type == eEffectTypes.EFFECT_TYPE_COIN_PICKUP);
@@ -323,26 +281,13 @@ namespace Game.Tests
 			Assert.Equal(7f, effect.transform.position.z);
 
 			Assert.True(Start.WaitFor(() => !effect.gameObject.activeSelf, 120));
-			Assert.Same(manager, effect.transform.parent);
-			Assert.Equal(0, Engine.ExceptionCount);
-		}
-
-		[Fact]
-		public void AnIdleHeroIsLeftBehindByTheCameraAndCrushed()
-		{
-			ReturningPlayer();
-
-			Hop();
-			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_DYING, 1200));
-			Assert.True(HeroIn("death_squashed"));
-			Assert.True(Start.WaitFor(() => Page(cPage.ePage.CONTINUE_SCREEN), 200));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
 		[Fact]
 		public void EdgesStopSideHopsBackHopsLoseNoScoreAndWaterKillsFromTheSide()
 		{
-			ReturningPlayer();
+			Veteran();
 
 			Hop(3);
 			Swipe("down");

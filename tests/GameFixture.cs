@@ -109,8 +109,10 @@ namespace Game.Tests
 			return Returning(runs, cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON, cTutorialManager.eTutorialIndex.TUTORIAL_FREE_GIFT, cTutorialManager.eTutorialIndex.TUTORIAL_CHARACTER_SELECT);
 		}
 
+		/// <summary>Presses once no page is animating (a page's buttons are locked while it comes in).</summary>
 		public static void Press(string name)
 		{
+			Assert.True(Start.WaitFor(() => !Ui.IsTransitioning(), 300), "pages settle");
 			Assert.True(GameHost.Press(name), name);
 		}
 
@@ -122,6 +124,40 @@ namespace Game.Tests
 		public static bool Shown(cPage.ePage page)
 		{
 			return Ui.IsPageActive(page);
+		}
+
+		/// <summary>Waits until the page is up and the pages are still, so its buttons take a press.</summary>
+		public static bool Shows(cPage.ePage page, int maxFrames = 300)
+		{
+			return Start.WaitFor(() => Shown(page) && Settled(), maxFrames);
+		}
+
+		public static bool HeroIn(string state)
+		{
+			return cDungeon_PlayerController.GetInstance().GetPlayer().GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+		}
+
+		/// <summary>
+		/// Taps to play and stands still until the camera catches the idle hero, who is crushed, and the
+		/// continue page is up.
+		/// </summary>
+		public static void DieInTheDungeon(Action whilePlaying = null)
+		{
+			GameHost.Tap(540f, 960f);
+			Assert.True(Start.WaitFor(() => cDungeon_Manager.GetInstance().GetState() == cDungeon_Manager.eState.STATE_PLAYING, 120));
+			if (whilePlaying != null)
+			{
+				whilePlaying();
+			}
+			Assert.True(Start.WaitFor(() => cDungeon_Manager.GetInstance().GetState() == cDungeon_Manager.eState.STATE_DYING, 3000));
+			Assert.True(HeroIn("death_squashed"));
+			Assert.True(Shows(cPage.ePage.CONTINUE_SCREEN));
+		}
+
+		public static void GiveUpToResults()
+		{
+			Press("CONTINUE_SCREEN_GIVE_UP");
+			Assert.True(Shows(cPage.ePage.RESULTS_SCREEN, 120));
 		}
 
 		public static GameObject Find(string name)

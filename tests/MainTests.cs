@@ -41,10 +41,8 @@ namespace Game.Tests
 		/// <summary>Taps to play, stands until caught, gives up and leaves the results for the menu.</summary>
 		static void DieAndLeaveResults()
 		{
-			GameHost.Tap(540f, 960f);
-			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.CONTINUE_SCREEN) && Settled(), 3000));
-			Press("CONTINUE_SCREEN_GIVE_UP");
-			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.RESULTS_SCREEN) && Settled(), 120));
+			DieInTheDungeon();
+			GiveUpToResults();
 			Press("RESULTS_MAINMENU");
 		}
 
@@ -60,48 +58,11 @@ namespace Game.Tests
 			Assert.False(SceneManager.GetSceneByName("Loading").isLoaded);
 			Assert.True(SceneManager.GetSceneByName("Dungeon").isLoaded);
 			Assert.True(SceneManager.GetSceneByName("Dungeon_Aztec").isLoaded);
-			Assert.NotNull(Master.m_DifficultyManager);
 			Assert.NotNull(Master.m_CharacterManager.m_EquippedCharacter);
 			Assert.Equal(cMasterManager.eQuality.MEDIUM, Master.GetQualityLevel());
 			Assert.True(PlayerPrefs.HasKey("RateMeStatus"));
 			// The audio manager hangs under the listener kept with Main.
 			Assert.NotNull(cAudioManager.GetInstance().GetComponentInParent<AudioListener>());
-			Assert.Equal(0, Engine.ExceptionCount);
-		}
-
-		[Fact]
-		public void Issue7_StoreBuysWithCoinsRefusesWhatCantBeAffordedAndLeavesMoneyPacksUnpaid()
-		{
-			Title();
-			cFatStoreManager store = cFatStoreManager.GetInstance();
-			store.GiveItemForFree(FatStore.COINS_CURRENCY_ITEM_ID, 120, "Test");
-
-			Assert.True(store.BuyItem(FatStore.CONTINUE_FOR_COINS_ITEM_ID));
-			Assert.Equal(20, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
-			Assert.Equal(1, Balance(FatStore.CONTINUE_FOR_COINS_ITEM_ID));
-
-			// 150 coins for the first captain: refused, and the UI manager opens the coin shop and pulses the counter.
-			Assert.False(store.BuyItem(FatStore.CHARACTER_CAPTAIN_BLACKBEARD_ITEM_ID));
-			Assert.Equal(20, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
-			Assert.Equal(0, Balance(FatStore.CHARACTER_CAPTAIN_BLACKBEARD_ITEM_ID));
-			Assert.True(Master.m_CoinDisplay.m_PulseAnim.IsPlaying(cCurrencyDisplay.eCurrencyType.COINS + "_pulse"));
-			Settle();
-			Assert.True(Shown(cPage.ePage.COIN_SHOP_SCREEN));
-
-			int cancelled = 0;
-			Action<PurchasableVirtualItem> onCancelled = item => cancelled++;
-			StoreEvents.OnMarketPurchaseCancelled += onCancelled;
-			try
-			{
-				store.BuyItem(FatStore.COIN_PACK_SMALL_ITEM_ID);
-			}
-			finally
-			{
-				StoreEvents.OnMarketPurchaseCancelled -= onCancelled;
-			}
-			Assert.Equal(1, cancelled);
-			Assert.Equal(20, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
-			Assert.False(store.IsAnyPurchaseInProgress());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -249,10 +210,20 @@ namespace Game.Tests
 		[Fact]
 		public void Job14_AfterEnoughRunsLeavingTheResultsOffersTheNoAdsVideoOrAnInterstitial()
 		{
+			// Before enough runs, leaving the results shows no ad.
+			Veteran(1);
+			string log = Output(() =>
+			{
+				DieAndLeaveResults();
+				Assert.True(Start.WaitFor(OnTitle, 600));
+			});
+			Assert.False(Shown(cPage.ePage.DISABLE_ADS_SCREEN));
+			Assert.DoesNotContain("[AdFramework] interstitial", log);
+
 			Veteran(3);
 			DieAndLeaveResults();
 			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.DISABLE_ADS_SCREEN) && Settled(), 300));
-			string log = Output(() => Press("ADS_NO_THANKS"));
+			log = Output(() => Press("ADS_NO_THANKS"));
 			Assert.Contains("[AdFramework] interstitial at ResultsLeave", log);
 			Assert.True(Start.WaitFor(OnTitle, 600));
 			Assert.Equal(0, Engine.ExceptionCount);

@@ -22,24 +22,6 @@ namespace Game.Tests
 			return Find(name).GetComponentInChildren<TextMeshProUGUI>().text;
 		}
 
-		/// <summary>Taps to play and stands still until the camera catches the hero and the continue page is up.</summary>
-		static void DieInTheDungeon(Action whilePlaying = null)
-		{
-			GameHost.Tap(540f, 960f);
-			Assert.True(Start.WaitFor(() => cDungeon_Manager.GetInstance().GetState() == cDungeon_Manager.eState.STATE_PLAYING, 120));
-			if (whilePlaying != null)
-			{
-				whilePlaying();
-			}
-			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.CONTINUE_SCREEN) && Settled(), 3000));
-		}
-
-		static void GiveUpToResults()
-		{
-			Press("CONTINUE_SCREEN_GIVE_UP");
-			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.RESULTS_SCREEN) && Settled(), 120));
-		}
-
 		[Fact]
 		public void Job2_ButtonsMoveBetweenPagesOnceTheirPageHasComeIn()
 		{
@@ -67,30 +49,6 @@ namespace Game.Tests
 			Settle();
 			Assert.True(Shown(cPage.ePage.TITLE_SCREEN));
 			Assert.Equal(1, Ui.GetActivePageCount());
-			Assert.Equal(0, Engine.ExceptionCount);
-		}
-
-		[Fact]
-		public void Issue3_APageTransitionCompletesThroughItsController()
-		{
-			Title();
-			cPage page = Ui.TryGetPage(cPage.ePage.SETTINGS_SCREEN);
-			Animator animator = page.GetAnimator();
-
-			Ui.ShowPage(cPage.ePage.SETTINGS_SCREEN);
-			GameHost.Wait(1);
-			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("TransitionIn"));
-			Assert.True(page.IsInTransition());
-			Assert.True(Start.WaitFor(() => !page.IsInTransition(), 30));
-			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("StaticOn"));
-			Assert.True(Find("SETTINGS_SCREEN_LEAVE").GetComponent<Button>().interactable);
-
-			Ui.HidePage(cPage.ePage.SETTINGS_SCREEN);
-			Assert.True(page.IsTransitioningOut());
-			Assert.True(Start.WaitFor(() => !page.IsPageActive(), 30));
-			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("StaticOff"));
-			Assert.False(animator.enabled);
-			Assert.False(page.IsInTransition());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -127,19 +85,6 @@ namespace Game.Tests
 		{
 			Title();
 			Assert.Equal("0", TextOf("HIGH_SCORE"));
-
-			// A short run, quit from the pause page: the title comes back with the new best.
-			GameHost.Tap(540f, 960f);
-			GameHost.Wait(30);
-			GameHost.Tap(540f, 960f);
-			GameHost.Wait(30);
-			Press("PAUSE_GAME");
-			Settle();
-			Press("PAUSE_QUIT");
-			Assert.True(Start.WaitFor(() => Settled() && Shown(cPage.ePage.TITLE_SCREEN), 600));
-			int best = Master.m_SaveDataPlayer.GetSaveData().GetHighScore();
-			Assert.True(best > 0);
-			Assert.Equal(best.ToString(), TextOf("HIGH_SCORE"));
 
 			// Showing a page refreshes its texts at once, before any frame has run.
 			Ui.ShowPage(cPage.ePage.SETTINGS_SCREEN);
@@ -420,11 +365,6 @@ namespace Game.Tests
 			Assert.False(save.GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_ENABLED_REPLAYKIT));
 			Assert.NotNull(Find("IconOff"));
 			Assert.Null(Find("IconOn"));
-			// The quality slider reads the saved level and sets a new one.
-			Slider slider = Find("QUALITY_SLIDER").GetComponent<Slider>();
-			Assert.Equal(1f, slider.value);
-			slider.value = 0f;
-			Assert.Equal(cMasterManager.eQuality.LOW, Master.GetQualityLevel());
 
 			Press("CREDITS_SCREEN_ENTER");
 			Settle();

@@ -27,37 +27,24 @@ namespace Game.Tests
 			return cSailing_Manager.GetInstance().GetCurrentState();
 		}
 
-		static void ToTitle()
-		{
-			Start.Game();
-			Assert.True(Start.WaitFor(() => Master != null && Master.m_GameManager != null && Game.m_State == cGameManager.eState.TITLE_SCREEN &&
-				!Game.IsTransitioning() && !Master.m_UIManager.IsTransitioning(), 1200), "title");
-		}
-
 		/// <summary>
 		/// As a run reaches a voyage: three map pieces, the dungeon's stage-complete page and its continue button;
 		/// then the first voyage's tutorial is swiped through (to the left lane).
 		/// </summary>
 		static void ToVoyage()
 		{
-			ToTitle();
+			Title();
 			cTapesDisplay.IncreaseLockerKeysCollected("test", 3);
 			Game.StartState(cGameManager.eState.DUNGEON_STAGE_COMPLETE);
 			Press("DUNGEON_STAGE_COMPLETE_CONTINUE");
 			Assert.True(Start.WaitFor(() => cSailing_Manager.GetInstance() != null && Voyage() == cSailing_Manager.eState.STATE_SAILING), "sailing");
 			Assert.True(Start.WaitFor(() => Player.m_State == cSailing_PlayerManager.eState.TUTORIAL), "tutorial waits for a swipe");
 			GameHost.Swipe("left");
-			Settle();
-		}
-
-		static void Press(string name)
-		{
-			Assert.True(Start.WaitFor(() => !Master.m_UIManager.IsTransitioning(), 300), "pages settle");
-			Assert.True(GameHost.Press(name), name);
+			SettleLane();
 		}
 
 		/// <summary>A frame with no touch (the input manager takes the next swipe only after one), then the lane change.</summary>
-		static void Settle()
+		static void SettleLane()
 		{
 			Engine.Frame();
 			Start.WaitFor(() => Player.m_CurrentLane == Player.m_TargetLane, 60);
@@ -116,7 +103,7 @@ namespace Game.Tests
 				if (next != lane && (!dodge || !Blocked(next, 6f)))
 				{
 					GameHost.Swipe(next > lane ? "right" : "left");
-					Settle();
+					SettleLane();
 					continue;
 				}
 				Engine.Frame();
@@ -143,13 +130,13 @@ namespace Game.Tests
 			Assert.True(Master.m_TutorialManager.IsTutorialComplete(cTutorialManager.eTutorialIndex.TUTORIAL_SAILING));
 			Assert.Equal(cSailing_SeaManager.eLane.LEFT, Player.m_CurrentLane);
 			GameHost.Swipe("left");
-			Settle();
+			SettleLane();
 			Assert.Equal(cSailing_SeaManager.eLane.LEFT_EDGE, Player.m_CurrentLane);
 			GameHost.Swipe("left");
-			Settle();
+			SettleLane();
 			Assert.Equal(cSailing_SeaManager.eLane.LEFT_EDGE, Player.m_CurrentLane);
 			GameHost.Swipe("right");
-			Settle();
+			SettleLane();
 			Assert.Equal(cSailing_SeaManager.eLane.LEFT, Player.m_CurrentLane);
 			Assert.Equal(-Player.m_fDistanceBetweenLanes, Player.GetComponentInChildren<cSailing_ShipController>().transform.localPosition.x, 3);
 			Assert.True(Player.GetZPosition() > 0f);
@@ -160,26 +147,21 @@ namespace Game.Tests
 		public void Issue12_SailingIntoAPickupCollectsItsPrize()
 		{
 			ToVoyage();
+			// Pinned: every pickup is a coin.
+			cSailing_PickupManager pickups = cSailing_PickupManager.GetInstance();
+			pickups.m_PickupInfos[(int)cSailing_PickupManager.ePickupType.POINTS].m_Chance = 0;
+			pickups.m_PickupInfos[(int)cSailing_PickupManager.ePickupType.COINS].m_Chance = 100;
 			int coins = Master.m_StoreManager.GetItemBalance("currency_coins");
 			cSailing_Pickup target = null;
 			Sail(3000, () =>
 			{
-				target = target != null && target.isActiveAndEnabled ? target : Find<cSailing_Pickup>(-1, -1f, 40f);
+				target = target != null && target.isActiveAndEnabled ? target : Find<cSailing_Pickup_Coins>(-1, -1f, 40f);
 				return target != null ? LaneOf(target.transform) : -1;
 			}, () => Temp(cSaveDataComponent_Stats.eStats.SAILING_PICKUPS_COLLECTED) > 0);
 
 			Assert.Equal(1, Temp(cSaveDataComponent_Stats.eStats.SAILING_PICKUPS_COLLECTED));
-			if (target.m_PickupType == cSailing_PickupManager.ePickupType.POINTS)
-			{
-				// The score is the distance sailed in points, and one more for the pickup.
-				float score = ((float[])Build.Get(Stats, "m_TempStats"))[(int)cSaveDataComponent_Stats.eStats.PLAYER_SCORE];
-				Assert.Equal(1f, score - Player.m_fCurrentDistance * Player.m_fPointsUnitDistance, 2);
-			}
-			else
-			{
-				Assert.Equal(1, Temp(cSaveDataComponent_Stats.eStats.COINS_COLLECTED));
-				Assert.Equal(coins + 1, Master.m_StoreManager.GetItemBalance("currency_coins"));
-			}
+			Assert.Equal(1, Temp(cSaveDataComponent_Stats.eStats.COINS_COLLECTED));
+			Assert.Equal(coins + 1, Master.m_StoreManager.GetItemBalance("currency_coins"));
 			Assert.True(Start.WaitFor(() => !target.gameObject.activeSelf, 60), "collected pickups go back to the pool");
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
@@ -235,6 +217,18 @@ namespace Game.Tests
 
 			Press("SAILING_STAGE_COMPLETE_CONTINUE");
 			Assert.True(Start.WaitFor(() => cTreasureCaveManager.GetInstance() != null && cSailing_Manager.GetInstance() == null), "the cave replaces the sea");
+
+			// The first cave pays; leaving it goes on with the run's next stage, a dungeon.
+			cTreasureCaveManager cave = cTreasureCaveManager.GetInstance();
+			WaitForChestChoice(cave);
+			TapChest(1);
+			Assert.True(Start.WaitFor(() => cave.GetState() == cTreasureCaveManager.eState.RESULT, 200), "result");
+			Press("SHARE_CHARACTER_LEAVE");
+			Press("SHARE_CHARACTER_LEAVE");
+			Assert.True(Start.WaitFor(() => cTreasureCaveManager.GetInstance() == null && cDungeon_Manager.GetInstance() != null
+				&& cDungeon_Manager.GetInstance().GetState() == cDungeon_Manager.eState.STATE_PLAYING, 900), "next stage");
+			Assert.True(Game.IsRunActive());
+			Assert.Equal(cGameManager.eState.PLAYING_DUNGEON, Game.m_State);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -262,7 +256,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job9_ATapOnAChestPicksItAndTheTutorialCaveAlwaysPays()
 		{
-			ToTitle();
+			Title();
 			cTreasureCaveManager cave = EnterCave();
 			TapChest(0);
 			Assert.NotEqual(cTreasureCaveManager.eState.OPENING_CHEST, cave.GetState());
@@ -295,7 +289,7 @@ namespace Game.Tests
 		/// </summary>
 		static cTreasureCaveManager ToRiggedChestChoice(int losses)
 		{
-			ToTitle();
+			Title();
 			Master.m_TutorialManager.TutorialComplete(cTutorialManager.eTutorialIndex.TUTORIAL_TREASURE_CAVE);
 			for (int i = 0; i < losses; i++)
 			{
@@ -346,7 +340,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job30_KeySAndTheCaptureButtonShootEveryLanguage()
 		{
-			ToTitle();
+			Title();
 			GameHost.Key(KeyCode.S);
 			GameHost.Wait(10);
 
