@@ -359,6 +359,12 @@ namespace Game.Tests
 			Press("FREE_GIFT_LEAVE");
 			Assert.True(Start.WaitFor(() => Settled() && Master.m_GameManager.m_State == cGameManager.eState.TITLE_SCREEN && Shown(cPage.ePage.TITLE_SCREEN), 300));
 			Assert.False(Shown(cPage.ePage.FREE_GIFT_SCREEN));
+
+			// The timer runs out; the second visit's new ship replaces the first one before physics runs again.
+			Master.m_FreeGiftManager.SetTimeRemainingToZero();
+			Press("FREE_GIFT_ENTER");
+			Settle();
+			Assert.True(Shown(cPage.ePage.FREE_GIFT_SCREEN));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 

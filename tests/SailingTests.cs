@@ -353,7 +353,8 @@ namespace Game.Tests
 			string size = Screen.width + "x" + Screen.height;
 			foreach (string language in new[] { "english", "spanish" })
 			{
-				Assert.True(Directory.Exists(Path.Combine(Application.persistentDataPath, "Screenshots", language, size)), language);
+				BigGustave.Png png = BigGustave.Png.Open(Path.Combine(Application.persistentDataPath, "Screenshots", language, size, size + "_1.png"));
+				Assert.Equal((Screen.width, Screen.height), (png.Width, png.Height));
 			}
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal("english", UnityEngine.Object.FindObjectOfType<DummyLocalization>().CurrentLanguage);

@@ -28,8 +28,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Plays nothing; a played clip counts as playing for its length at the pitch (or until stopped if looping),
-	/// measured in unscaled frame time.
+	/// Plays nothing but prints "[Audio] play CLIP on OBJECT"; a played clip counts as playing for its length at the
+	/// pitch (or until stopped if looping), measured in unscaled frame time.
 	/// </summary>
 	public class AudioSource : Behaviour
 	{
@@ -90,6 +90,10 @@ namespace UnityEngine
 			m_Playing = clip != null;
 			m_Paused = false;
 			m_Start = Now + delay;
+			if (m_Playing)
+			{
+				Console.WriteLine("[Audio] play " + clip.name + " on " + name);
+			}
 		}
 
 		public void Stop()

@@ -18,7 +18,8 @@
 //   RegisterResource(string path, Func<Object> load)
 //                                      What Resources.Load(path) returns; load() runs once, on the first Load, as if
 //                                      between BeginAsset/EndAsset (a GameObject made there is a prefab asset).
-//   Frame()                            One frame of FrameStep seconds: Time advances (deltaTime = step * timeScale,
+//   Frame()                            Destroy calls made between frames (a host's click) take effect first, then one
+//                                      frame of FrameStep seconds: Time advances (deltaTime = step * timeScale,
 //                                      unscaledDeltaTime = step), pending loads advance, pending Start calls, Physics,
 //                                      Update, coroutines, Animator/Animation, LateUpdate, cameras' render callbacks, then
 //                                      the frame's Destroy calls take effect and the frame's input is cleared.
@@ -151,6 +152,8 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			// A click the host made between frames is handled in the engine's update: its Destroy calls end with that frame.
+			FinishDestroys();
 			Time.Advance(FrameStep);
 			foreach (AsyncOperation op in s_Operations.ToArray())
 			{
@@ -170,6 +173,14 @@ namespace UnityEngine
 			Animator.UpdateAll(Time.deltaTime, Time.unscaledDeltaTime);
 			Broadcast(2);
 			Camera.RenderAll();
+			FinishDestroys();
+			Input.Clear();
+			s_Objects.RemoveAll(go => go.m_Destroyed);
+			s_Coroutines.RemoveAll(co => co.m_Done);
+		}
+
+		private static void FinishDestroys()
+		{
 			while (s_PendingDestroy.Count > 0)
 			{
 				Object[] list = s_PendingDestroy.ToArray();
@@ -179,9 +190,6 @@ namespace UnityEngine
 					DestroyNow(o);
 				}
 			}
-			Input.Clear();
-			s_Objects.RemoveAll(go => go.m_Destroyed);
-			s_Coroutines.RemoveAll(co => co.m_Done);
 		}
 
 		public static void SendPause(bool paused)

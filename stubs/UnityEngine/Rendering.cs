@@ -224,7 +224,7 @@ namespace UnityEngine
 		RGBA32 = 4
 	}
 
-	/// <summary>Holds its size only: ReadPixels reads nothing and EncodeToPNG answers no bytes.</summary>
+	/// <summary>Holds its size only: ReadPixels reads nothing (nothing is drawn); EncodeToPNG encodes its blank pixels at its size through BigGustave.</summary>
 	public class Texture2D : Texture
 	{
 		public TextureFormat format;
@@ -246,7 +246,7 @@ namespace UnityEngine
 
 		public byte[] EncodeToPNG()
 		{
-			return new byte[0];
+			return BigGustave.PngBuilder.Create(m_Width, m_Height, format != TextureFormat.RGB24).Save();
 		}
 	}
 

@@ -178,7 +178,14 @@ namespace UnityEngine
 		public static string productName { get { return "Game"; } }
 
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
-		public static void CaptureScreenshot(string filename, int superSize) { Console.WriteLine("CaptureScreenshot: " + filename + " x" + superSize); }
+
+		/// <summary>Writes a PNG of the screen's size (blank: nothing is drawn); a relative name goes under persistentDataPath.</summary>
+		public static void CaptureScreenshot(string filename, int superSize)
+		{
+			string path = Path.Combine(s_PersistentDataPath, filename);
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.WriteAllBytes(path, new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false).EncodeToPNG());
+		}
 	}
 
 	public struct Resolution
