@@ -8,11 +8,6 @@ public static class NativeSocialService
 
 	static bool s_bSignedIn = false;
 
-	public static bool IsSignedIn
-	{
-		get { return s_bSignedIn; }
-	}
-
 	public static void SignIn(string service, Action<bool> onDone)
 	{
 		s_bSignedIn = true;

@@ -21,7 +21,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		private const int FLAG_NO_CREATE = 0x20000000;
 
@@ -73,10 +73,6 @@ namespace UnityEngine
 		{
 			Print(m_ClassName + "." + fieldName, null);
 			return Answer<FieldType>(fieldName, null);
-		}
-
-		public void Dispose()
-		{
 		}
 
 		public override string ToString()

@@ -42,7 +42,6 @@ namespace UnityEngine
 		public float length { get { return m_Length; } }
 		public bool loop { get { return m_Loop; } }
 		public int shortNameHash { get { return m_Name == null ? 0 : Animator.StringToHash(m_Name); } }
-		public int fullPathHash { get { return m_Name == null ? 0 : Animator.StringToHash("Base Layer." + m_Name); } }
 	}
 
 	/// <summary>

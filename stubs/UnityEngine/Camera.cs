@@ -26,7 +26,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public int cullingMask = -1;
@@ -92,11 +91,6 @@ namespace UnityEngine
 				l = new Vector3(x * t * aspect * position.z, y * t * position.z, position.z);
 			}
 			return transform.position + transform.rotation * l;
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
 		}
 
 		/// <summary>From the near plane, through the viewport point.</summary>

@@ -117,7 +117,6 @@ namespace UnityEngine
 			Time.s_TimeScale = 1f;
 			Time.s_DeltaTime = Time.s_UnscaledDeltaTime = 0f;
 			Time.s_Time = Time.s_Realtime = 0.0;
-			Time.s_FrameCount = 0;
 			Input.Clear();
 			Screen.SetResolution(Screen.s_DisplayWidth, Screen.s_DisplayHeight, true);
 			QualitySettings.s_Level = 2;

@@ -100,7 +100,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get { return m_Name; } }
 		public bool isLoaded { get { return m_Name != null && Engine.s_LoadedScenes.Contains(m_Name); } }
-		public bool IsValid() { return m_Name != null; }
 	}
 
 	/// <summary>Scenes the host registered (Engine.RegisterScene), built additively over a few frames.</summary>
@@ -129,7 +128,6 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Destroys the scene's objects at once, except those kept with DontDestroyOnLoad.</summary>
 		public static bool UnloadScene(string sceneName) { return Engine.UnloadScene(sceneName); }
 
-		public static Scene GetActiveScene() { return new Scene { m_Name = Engine.s_ActiveScene }; }
 		public static Scene GetSceneByName(string name) { return new Scene { m_Name = Engine.s_LoadedScenes.Contains(name) ? name : null }; }
 
 		public static bool SetActiveScene(Scene scene)

@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal static float s_UnscaledDeltaTime;
 		internal static double s_Time;
 		internal static double s_Realtime;
-		internal static int s_FrameCount;
 
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value; } }
 		public static float deltaTime { get { return s_DeltaTime; } }
@@ -23,7 +22,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float time { get { return (float)s_Time; } }
 		public static float realtimeSinceStartup { get { return (float)s_Realtime; } }
-		public static int frameCount { get { return s_FrameCount; } }
 
 		internal static void Advance(float step)
 		{
@@ -31,7 +29,6 @@ namespace UnityEngine
 			s_DeltaTime = step * s_TimeScale;
 			s_Time += s_DeltaTime;
 			s_Realtime += step;
-			s_FrameCount++;
 		}
 	}
 

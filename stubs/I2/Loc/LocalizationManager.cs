@@ -128,15 +128,6 @@ namespace I2.Loc
 			}
 		}
 
-		public static string CurrentLanguageCode
-		{
-			get
-			{
-				InitializeIfNeeded();
-				return mLanguageCode;
-			}
-		}
-
 		static void InitializeIfNeeded()
 		{
 			if (!string.IsNullOrEmpty(mCurrentLanguage))
@@ -252,11 +243,6 @@ namespace I2.Loc
 				}
 			}
 			return null;
-		}
-
-		public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null)
-		{
-			return GetTermTranslation(Term, FixForRTL, maxLineLengthForRTL, ignoreRTLnumbers, applyParameters, localParametersRoot, overrideLanguage);
 		}
 
 		/// <summary>

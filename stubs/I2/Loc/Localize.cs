@@ -18,12 +18,6 @@ namespace I2.Loc
 			OnLocalize(true);
 		}
 
-		public void SetTerm(string term)
-		{
-			Term = term;
-			OnLocalize(true);
-		}
-
 		public void OnLocalize(bool Force = false)
 		{
 			if (string.IsNullOrEmpty(Term))

@@ -122,11 +122,6 @@ namespace Soomla.Store
 			return StoreInfo.GetItemByItemId(itemId).GetBalance();
 		}
 
-		public static void GiveItem(string itemId, int amount)
-		{
-			StoreInfo.GetItemByItemId(itemId).Give(amount);
-		}
-
 		public static void TakeItem(string itemId, int amount)
 		{
 			StoreInfo.GetItemByItemId(itemId).Take(amount);
@@ -145,16 +140,6 @@ namespace Soomla.Store
 		public static void EquipVirtualGood(string goodItemId)
 		{
 			((EquippableVG)StoreInfo.GetItemByItemId(goodItemId)).Equip();
-		}
-
-		public static void UnEquipVirtualGood(string goodItemId)
-		{
-			((EquippableVG)StoreInfo.GetItemByItemId(goodItemId)).Unequip();
-		}
-
-		public static bool IsVirtualGoodEquipped(string goodItemId)
-		{
-			return ((EquippableVG)StoreInfo.GetItemByItemId(goodItemId)).IsEquipped();
 		}
 	}
 

@@ -32,11 +32,6 @@ namespace UnityEngine.Events
 			Calls.Remove(call);
 		}
 
-		public void RemoveAllListeners()
-		{
-			Calls.Clear();
-		}
-
 		protected Delegate[] Snapshot()
 		{
 			return Calls.ToArray();

@@ -21,7 +21,6 @@ namespace UnityEngine.UI
 		}
 
 		public Constraint constraint = Constraint.Flexible;
-		public int constraintCount = 2;
 	}
 
 	/// <summary>
