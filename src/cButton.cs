@@ -193,7 +193,6 @@ public class cButton : MonoBehaviour, IUIBackButtonListener {
 			break;
 		case eButton.FREE_GIFT_ENTER:
 			cMasterManager.GetInstance().m_GameManager.StartState(cGameManager.eState.FREE_GIFT_ENTER);
-			cMasterManager.GetInstance().m_UIManager.HidePage(cPage.ePage.TITLE_SCREEN);
 			break;
 		case eButton.FREE_GIFT_LEAVE:
 			cAnalyticsManager.GetInstance().LogFreeGift();

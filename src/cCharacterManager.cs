@@ -171,6 +171,14 @@ public class cCharacterManager : MonoBehaviour
 	public void GiveCharacterForFree(cCharacterItem item, string reason)
 	{
 		cFatStoreManager.GetInstance().GiveItemForFree(item.m_SoomlaID, 1, reason);
+		OnCharacterOwned(item);
+	}
+
+	/// <summary>
+	/// A character given or bought becomes the last awarded one, and may complete its set.
+	/// </summary>
+	public void OnCharacterOwned(cCharacterItem item)
+	{
 		m_LastAwardedCharacter = item;
 
 		OnCharacterUnlocked(item.m_Set);

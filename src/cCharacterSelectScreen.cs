@@ -204,30 +204,20 @@ public class cCharacterSelectScreen : MonoBehaviour, IAwake, IReceiveInput
 		PurchasableVirtualItem storeItem = StoreInfo.GetItemByItemId(item.m_SoomlaID) as PurchasableVirtualItem;
 		PurchaseWithVirtualItem withCurrency = storeItem.PurchaseType as PurchaseWithVirtualItem;
 
-		// Real-money characters go to the store's billing.
-		if (withCurrency == null)
-		{
-			storeItem.PurchaseType.Buy("CharacterSelect");
-			return;
-		}
-
 		// Characters priced in themselves are prizes only.
-		if (withCurrency.TargetItemId == item.m_SoomlaID)
+		if (withCurrency != null && withCurrency.TargetItemId == item.m_SoomlaID)
 		{
 			return;
 		}
 
-		ElneRex.Store.cFatStoreManager store = cMasterManager.GetInstance().m_StoreManager;
-		int balance = store.GetItemBalance(withCurrency.TargetItemId);
-		if (balance < withCurrency.Amount)
+		// The store takes the price or opens the coin shop; real-money characters go to its billing.
+		cMasterManager.GetInstance().m_StoreManager.BuyItem(item.m_SoomlaID, "CharacterSelect");
+		if (!item.m_Unlocked)
 		{
-			cMasterManager.GetInstance().m_UIManager.CantAffordItem(item.m_SoomlaID, withCurrency.TargetItemId, withCurrency.Amount, withCurrency.Amount - balance);
 			return;
 		}
 
-		store.TakeItem(withCurrency.TargetItemId, withCurrency.Amount, "CharacterSelect");
-		cMasterManager.GetInstance().m_CharacterManager.GiveCharacterForFree(item, "CharacterSelect");
-
+		cMasterManager.GetInstance().m_CharacterManager.OnCharacterOwned(item);
 		Refresh(true);
 		cMasterManager.GetInstance().m_UIManager.ShowPage(cPage.ePage.CHARACTER_WON_SCREEN);
 	}

@@ -156,8 +156,13 @@ public class cGameManager : MonoBehaviour
 			}
 			case eState.FREE_GIFT_ENTER:
 			{
-				m_State = state;
-				ui.ShowPage(cPage.ePage.FREE_GIFT_SCREEN);
+				cFreeGiftManager freeGift = cMasterManager.GetInstance().m_FreeGiftManager;
+				if (freeGift.m_bForceFreeGift || freeGift.IsFreeGiftReady())
+				{
+					m_State = state;
+					ui.ShowPage(cPage.ePage.FREE_GIFT_SCREEN);
+					ui.HidePage(cPage.ePage.TITLE_SCREEN);
+				}
 				break;
 			}
 			case eState.DUNGEON_STAGE_COMPLETE:

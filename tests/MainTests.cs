@@ -157,6 +157,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job25_ADamagedSaveFileLoadsAsDefaultsAndIsWrittenOverWithTheOthers()
+		{
+			string path = Veteran(1);
+			string statsFile = Path.Combine(path, ElneRex.SaveData.cSaveDataManager.GetFileName(cSaveDataComponent_Stats.GetInstance()));
+			GameHost.Quit();
+			File.WriteAllText(statsFile, "garbage");
+
+			Title(path);
+			Assert.Equal(0, Master.m_SaveDataStats.GetNumberOfCompletedRuns());
+			HopAndQuit();
+			int score = Master.m_SaveDataPlayer.GetSaveData().GetHighScore();
+			Assert.True(score > 0);
+			Press("SETTINGS_SCREEN_ENTER");
+			Settle();
+			Press("TOGGLE_MUSIC");
+			GameHost.Quit();
+
+			Title(path);
+			Assert.Equal(1, Master.m_SaveDataStats.GetNumberOfCompletedRuns());
+			Assert.Equal(score, Master.m_SaveDataPlayer.GetSaveData().GetHighScore());
+			Assert.True(Master.m_SaveDataPlayer.GetSaveData().GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_DISBLED_AUDIO));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job22_TheQualityLevelSetsResolutionAndFrameRateAndIsKeptForTheNextStart()
 		{
 			string path = Start.NewDataFolder();

@@ -316,6 +316,7 @@ namespace Game.Tests
 			Assert.True(Shown(cPage.ePage.TITLE_SCREEN));
 
 			// Blackbeard, fourth of the pirates, costs 150 coins the player hasn't got.
+			cFatStoreManager.GetInstance().GiveItemForFree(FatStore.COINS_CURRENCY_ITEM_ID, 100, "Test");
 			Press("CHARACTER_SELECT_ENTER");
 			Settle();
 			for (int i = 0; i < 3; i++)
@@ -327,6 +328,7 @@ namespace Game.Tests
 			Settle();
 			Assert.True(Shown(cPage.ePage.COIN_SHOP_SCREEN));
 			Assert.Equal(0, Balance(FatStore.CHARACTER_CAPTAIN_BLACKBEARD_ITEM_ID));
+			Assert.Equal(100, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -359,6 +361,36 @@ namespace Game.Tests
 			Press("FREE_GIFT_LEAVE");
 			Assert.True(Start.WaitFor(() => Settled() && Master.m_GameManager.m_State == cGameManager.eState.TITLE_SCREEN && Shown(cPage.ePage.TITLE_SCREEN), 300));
 			Assert.False(Shown(cPage.ePage.FREE_GIFT_SCREEN));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job15_TheGiftOpensAgainOnlyOnceItsTimerHasRunOut()
+		{
+			string path = Veteran();
+			Action<int> collect = count =>
+			{
+				Press("FREE_GIFT_ENTER");
+				Assert.True(Start.WaitFor(() => Find("FREE_GIFT_CHEST") != null, 120));
+				Press("FREE_GIFT_CHEST");
+				Assert.True(Start.WaitFor(() => Master.m_SaveDataPlayer.GetSaveData().GetFreeGiftRecievedCount() == count, 120));
+				Press("FREE_GIFT_LEAVE");
+				Assert.True(Start.WaitFor(OnTitle, 300));
+			};
+			collect(1);
+
+			// Straight back: the next gift is 300 seconds away, so the title stays and nothing is paid.
+			Press("FREE_GIFT_ENTER");
+			Settle();
+			Assert.True(OnTitle());
+			Assert.False(Shown(cPage.ePage.FREE_GIFT_SCREEN));
+			Assert.Equal(1, Master.m_SaveDataPlayer.GetSaveData().GetFreeGiftRecievedCount());
+
+			// The next session, once the wait is over, the gift is due again.
+			Master.m_SaveDataPlayer.GetSaveData().m_FreeGiftStartTime -= 300;
+			GameHost.Quit();
+			Title(path);
+			collect(2);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
@@ -399,6 +431,28 @@ namespace Game.Tests
 			Assert.False(Shown(cPage.ePage.CHARACTER_SELECT_SCREEN));
 			Assert.Equal(FatStore.CHARACTER_DRAKE_ITEM_ID, Master.m_CharacterManager.m_EquippedCharacter.m_SoomlaID);
 			Assert.Equal(FatStore.CHARACTER_DRAKE_ITEM_ID, Master.m_SaveDataPlayer.GetSaveData().GetEquippedCharacter());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job13_Job19_ACaptainBoughtWithCoinsIsPaidThroughTheStore()
+		{
+			Veteran();
+			cFatStoreManager.GetInstance().GiveItemForFree(FatStore.COINS_CURRENCY_ITEM_ID, 200, "Test");
+			Press("CHARACTER_SELECT_ENTER");
+			Settle();
+			for (int i = 0; i < 3; i++)
+			{
+				GameHost.Swipe("left");
+			}
+			string log = Output(() => Press("CHARACTER_SELECT_ACCEPT"));
+			Assert.Contains("Virtual Purchase - currency_coins", log);
+			Assert.DoesNotContain("Free IG Item", log);
+			Assert.Equal(50, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
+			Assert.Equal(1, Balance(FatStore.CHARACTER_CAPTAIN_BLACKBEARD_ITEM_ID));
+			Settle();
+			Assert.True(Shown(cPage.ePage.CHARACTER_WON_SCREEN));
+			Assert.Equal(FatStore.CHARACTER_CAPTAIN_BLACKBEARD_ITEM_ID, Master.m_CharacterManager.GetLastAwardedCharacter().m_SoomlaID);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 

@@ -90,10 +90,11 @@ namespace ElneRex.SaveData
             try
             {
                 var formatter = new BinaryFormatter();
-                FileStream stream = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
-                object savedata = formatter.Deserialize(stream);
-                ObjectToSaveData(savedata);
-                stream.Close();
+                using (FileStream stream = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open))
+                {
+                    object savedata = formatter.Deserialize(stream);
+                    ObjectToSaveData(savedata);
+                }
             }
             catch { }
 
