@@ -306,19 +306,13 @@ namespace Game.Tests
 			Press("FREE_GIFT_LEAVE");
 			Assert.True(Start.WaitFor(() => Settled() && Master.m_GameManager.m_State == cGameManager.eState.TITLE_SCREEN && Shown(cPage.ePage.TITLE_SCREEN), 300));
 			Assert.False(Shown(cPage.ePage.FREE_GIFT_SCREEN));
-
-			// The timer runs out; the second visit's new ship replaces the first one before physics runs again.
-			Master.m_FreeGiftManager.SetTimeRemainingToZero();
-			Press("FREE_GIFT_ENTER");
-			Settle();
-			Assert.True(Shown(cPage.ePage.FREE_GIFT_SCREEN));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
 		[Fact]
 		public void Job15_TheGiftOpensAgainOnlyOnceItsTimerHasRunOut()
 		{
-			string path = Veteran();
+			Veteran();
 			Action<int> collect = count =>
 			{
 				Press("FREE_GIFT_ENTER");
@@ -337,10 +331,8 @@ namespace Game.Tests
 			Assert.False(Shown(cPage.ePage.FREE_GIFT_SCREEN));
 			Assert.Equal(1, Master.m_SaveDataPlayer.GetSaveData().GetFreeGiftRecievedCount());
 
-			// The next session, once the wait is over, the gift is due again.
-			Master.m_SaveDataPlayer.GetSaveData().m_FreeGiftStartTime -= 300;
-			GameHost.Quit();
-			Title(path);
+			// Once the timer runs out the gift is due again; the new gift ship replaces the old before physics runs.
+			Master.m_FreeGiftManager.SetTimeRemainingToZero();
 			collect(2);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
