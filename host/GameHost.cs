@@ -112,6 +112,12 @@ namespace Host
 					slider.value = value.Value;
 					handled = true;
 				}
+				Dropdown dropdown = go.GetComponent<Dropdown>();
+				if (dropdown != null && value.HasValue && dropdown.enabled && dropdown.IsInteractable())
+				{
+					dropdown.value = (int)value.Value;
+					handled = true;
+				}
 				Button button = go.GetComponent<Button>();
 				if (button != null && button.enabled && button.IsInteractable())
 				{
@@ -206,6 +212,7 @@ namespace Host
 			if (cDungeon_Manager.GetInstance() != null)
 			{
 				text.AppendLine("dungeon: " + cDungeon_Manager.GetInstance().GetState() + "  score: " + cDungeon_Manager.GetInstance().GetScore());
+				text.AppendLine("quality: " + master.GetQualityLevel() + "  art off: " + string.Join(" ", Engine.LiveObjects.FindAll(go => !go.activeSelf && (go.GetComponent<cDisableOnQuality>() != null || go.GetComponent<cDisableBasedOnQuality>() != null)).ConvertAll(go => go.name)));
 			}
 			if (cSailing_Manager.GetInstance() != null)
 			{

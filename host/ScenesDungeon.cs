@@ -117,8 +117,16 @@ namespace Host
 		{
 			string name = environment.ToString().Substring(0, 1) + environment.ToString().Substring(1).ToLowerInvariant();
 			GameObject root = Build.Go(name + "_Environment");
-			Art(Build.Go("Walls", root.transform), name + "_Walls");
+			Build.Add<cSharedMaterialTimeProperty>(root, "m_UseGlobalValue", true);
+			// The costly art, as the scene marks it: wall shadows go below HIGH; on LOW the torches and dust go
+			// and the water's animated shader gives way to a plain one.
+			Build.Add<cDisableOnQuality>(Art(Build.Go("Walls", root.transform), name + "_Walls"), "m_bDisableShadowsOnLowEnd", true);
 			Art(Build.Go("Backdrop", root.transform), name + "_Backdrop");
+			GameObject water = Art(Build.Go("Water", root.transform), name + "_Water");
+			Build.Add<cMaterialTimeProperty>(water, "m_Renderer", water.GetComponent<MeshRenderer>());
+			Build.Add<cDisableOnQuality>(water, "m_ShaderToSwap", Shader.Find("Mobile/Diffuse"));
+			Build.Add<cDisableOnQuality>(Art(Build.Go("Torches", root.transform), name + "_Torches"), "m_bDisableOnLow", true);
+			Build.Add<cDisableBasedOnQuality>(Build.Go("Dust", root.transform, typeof(ParticleSystem)), "m_DisableBelow", cMasterManager.eQuality.MEDIUM);
 		}
 
 		//---------------------------------------------------------------------

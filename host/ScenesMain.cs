@@ -77,6 +77,7 @@ namespace Host
 
 			Build.Go("StoreManager", null, typeof(cFatStoreManager));
 			Build.Go("TweakablesManager", null, typeof(cTweakablesManager));
+			Build.Go("CultureInfo", null, typeof(I2.Loc.AutoChangeCultureInfo));
 
 			GameObject canvas = Build.Ui("UI", null, typeof(Canvas));
 			Build.Add<CanvasScaler>(canvas, "referenceResolution", new Vector2(GameHost.ScreenWidth, GameHost.ScreenHeight));

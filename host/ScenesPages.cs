@@ -1,3 +1,4 @@
+using ElneRex.Store;
 using I2.Loc;
 using System;
 using System.Collections.Generic;
@@ -10,12 +11,14 @@ namespace Host
 {
 	/// <summary>
 	/// A listener saved with a prefab (a Button's onClick or a Slider's onValueChanged calling a method
-	/// by name), as the editor keeps persistent calls: it is added when the object wakes, so clones get it.
+	/// by name, with its string argument), as the editor keeps persistent calls: it is added when the object
+	/// wakes, so clones get it.
 	/// </summary>
 	public class PersistentCall : MonoBehaviour
 	{
 		public MonoBehaviour m_Target;
 		public string m_Method;
+		public string m_Argument;
 
 		void Awake()
 		{
@@ -33,7 +36,8 @@ namespace Host
 
 		void Call()
 		{
-			m_Target.GetType().GetMethod(m_Method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(m_Target, null);
+			MethodInfo method = m_Target.GetType().GetMethod(m_Method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			method.Invoke(m_Target, Array.ConvertAll(method.GetParameters(), p => p.Position == 0 ? m_Argument : p.DefaultValue));
 		}
 	}
 
@@ -69,9 +73,9 @@ namespace Host
 			(cPage.ePage.RESUME_PLAY_SCREEN, ResumePlayScreen),
 			(cPage.ePage.COIN_SHOP_SCREEN, CoinShopScreen),
 			(cPage.ePage.SPADES_SHOP_SCREEN, SpadesShopScreen),
-			(cPage.ePage.LIFETIME_SPADES_POPUP_SCREEN, () => ButtonsPage(cPage.ePage.LIFETIME_SPADES_POPUP_SCREEN, Flags(false, true, false), cButton.eButton.LEAVE_LIFETIME_SPADES)),
+			(cPage.ePage.LIFETIME_SPADES_POPUP_SCREEN, () => StoreItems(ButtonsPage(cPage.ePage.LIFETIME_SPADES_POPUP_SCREEN, Flags(false, true, false), cButton.eButton.LEAVE_LIFETIME_SPADES), FatStore.SPADE_PACK_MEDIUM_ITEM_ID)),
 			(cPage.ePage.LIMITED_TIME_OFFER_SCREEN, () => ButtonsPage(cPage.ePage.LIMITED_TIME_OFFER_SCREEN, Flags(true, false, false), cButton.eButton.FREE_COINS_WATCH_AD, cButton.eButton.FREE_COINS_LEAVE)),
-			(cPage.ePage.REMOVE_POP_UP_ADS_SCREEN, () => ButtonsPage(cPage.ePage.REMOVE_POP_UP_ADS_SCREEN, Ignore(), cButton.eButton.REMOVE_ADS_BACK)),
+			(cPage.ePage.REMOVE_POP_UP_ADS_SCREEN, () => StoreItems(ButtonsPage(cPage.ePage.REMOVE_POP_UP_ADS_SCREEN, Ignore(), cButton.eButton.REMOVE_ADS_BACK), FatStore.REMOVE_ADVERTS_01_ITEM_ID)),
 			(cPage.ePage.DISABLE_ADS_SCREEN, () => ButtonsPage(cPage.ePage.DISABLE_ADS_SCREEN, Ignore(), cButton.eButton.ADS_WATCH_AD, cButton.eButton.ADS_NO_THANKS)),
 			(cPage.ePage.RATE_ME_SCREEN, () => ButtonsPage(cPage.ePage.RATE_ME_SCREEN, Ignore(), cButton.eButton.RATE_ME_SCREEN_OK, cButton.eButton.RATE_ME_SCREEN_LATER)),
 			(cPage.ePage.ALLOW_NOTIFICATIONS_SCREEN, () => ButtonsPage(cPage.ePage.ALLOW_NOTIFICATIONS_SCREEN, Ignore(), cButton.eButton.ALLOW_NOTIFICATIONS_OK, cButton.eButton.ALLOW_NOTIFICATIONS_LATER)),
@@ -193,12 +197,22 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>A button whose onClick calls method on target (a persistent call of the prefab).</summary>
-		static GameObject Clickable(string name, Transform parent, MonoBehaviour target, string method)
+		/// <summary>A button whose onClick calls method on target, with argument if given (a persistent call of the prefab).</summary>
+		static GameObject Clickable(string name, Transform parent, MonoBehaviour target, string method, string argument = null)
 		{
 			GameObject go = Build.Ui(name, parent, typeof(Image), typeof(Button));
-			Build.Add<PersistentCall>(go, "m_Target", target, "m_Method", method);
+			Build.Add<PersistentCall>(go, "m_Target", target, "m_Method", method, "m_Argument", argument);
 			return go;
+		}
+
+		/// <summary>A button per store item in the page's content, named after its item ID, whose onClick buys it.</summary>
+		static GameObject StoreItems(GameObject page, params string[] itemIds)
+		{
+			foreach (string id in itemIds)
+			{
+				Clickable(id, page.transform.GetChild(0), cFatStoreManager.GetInstance(), "BuyItem", id);
+			}
+			return Finish(page);
 		}
 
 		static TextMeshProUGUI Text(string name, Transform parent, string text = "")
@@ -326,6 +340,7 @@ namespace Host
 				SetLanguage setLanguage = Build.Add<SetLanguage>(languageButton, "_Language", language);
 				Build.Add<PersistentCall>(languageButton, "m_Target", setLanguage, "m_Method", "ApplyLanguage");
 			}
+			Build.Ui("LANGUAGE_DROPDOWN", content, typeof(Dropdown), typeof(SetLanguageDropdown));
 
 			GameObject quality = Build.Ui("QUALITY_SLIDER", content, typeof(Slider));
 			Slider slider = quality.GetComponent<Slider>();
@@ -416,7 +431,8 @@ namespace Host
 
 		static GameObject CoinShopScreen()
 		{
-			GameObject root = ButtonsPage(cPage.ePage.COIN_SHOP_SCREEN, Flags(true, false, false), cButton.eButton.COIN_STORE_EXIT);
+			GameObject root = StoreItems(ButtonsPage(cPage.ePage.COIN_SHOP_SCREEN, Flags(true, false, false), cButton.eButton.COIN_STORE_EXIT), FatStore.COIN_PACK_SMALL_ITEM_ID,
+				FatStore.COIN_PACK_MEDIUM_ITEM_ID, FatStore.COIN_PACK_LARGE_ITEM_ID, FatStore.COIN_PACK_HUGE_ITEM_ID, FatStore.COIN_PACK_HUMONGOUS_ITEM_ID);
 			Transform content = root.transform.GetChild(0);
 			Build.Add<cGemsDisplay>(content.gameObject, "m_CurrencySoomlaID", "currency_coins", "m_ValueText", Text("Balance", content));
 			GameObject spinner = Build.Ui("Spinner", content);
@@ -426,8 +442,8 @@ namespace Host
 
 		static GameObject SpadesShopScreen()
 		{
-			GameObject root = ButtonsPage(cPage.ePage.SPADES_SHOP_SCREEN, Flags(true, true, false, true),
-				cButton.eButton.SPADE_STORE_EXIT, cButton.eButton.SPADE_LIFETIME_OFFER_OPEN);
+			GameObject root = StoreItems(ButtonsPage(cPage.ePage.SPADES_SHOP_SCREEN, Flags(true, true, false, true),
+				cButton.eButton.SPADE_STORE_EXIT, cButton.eButton.SPADE_LIFETIME_OFFER_OPEN), FatStore.SPADE_PACK_SMALL_ITEM_ID, FatStore.SPADE_PACK_FOR_COINS_ITEM_ID);
 			Transform content = root.transform.GetChild(0);
 			Build.Add<cGemsDisplay>(content.gameObject, "m_CurrencySoomlaID", "currency_spades", "m_ValueText", Text("Balance", content));
 			return Finish(root);

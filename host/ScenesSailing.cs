@@ -52,7 +52,10 @@ namespace Host
 			cSailing_ObstacleManager obstacleManager = Build.Add<cSailing_ObstacleManager>(obstacles, "m_fResurrectionDistance", 5f, "m_RowDistance", 3f);
 			cObstacleInfo[] infos = new cObstacleInfo[(int)cSailing_ObstacleManager.eObstacleType.COUNT];
 			infos[(int)cSailing_ObstacleManager.eObstacleType.ROCK] = ObstacleInfo(3, Obstacle<cSailing_Obstacle_Rock>("Rock", cSailing_ObstacleManager.eObstacleType.ROCK, 25));
-			infos[(int)cSailing_ObstacleManager.eObstacleType.CANNONBALL] = ObstacleInfo(3, Obstacle<cSailing_Obstacle_CannonBall>("CannonBall", cSailing_ObstacleManager.eObstacleType.CANNONBALL, 22));
+			GameObject cannonBall = Obstacle<cSailing_Obstacle_CannonBall>("CannonBall", cSailing_ObstacleManager.eObstacleType.CANNONBALL, 22);
+			Build.Add<TrailRenderer>(Build.Go("Trail", cannonBall.transform), "time", 0.3f);
+			cannonBall.AddComponent<cTrailObject>();
+			infos[(int)cSailing_ObstacleManager.eObstacleType.CANNONBALL] = ObstacleInfo(3, cannonBall);
 			infos[(int)cSailing_ObstacleManager.eObstacleType.KRAKEN] = ObstacleInfo(2, Kraken());
 			infos[(int)cSailing_ObstacleManager.eObstacleType.VERTICAL_SHIP] = ObstacleInfo(2, EnemyShip<cSailing_Obstacle_VerticalEnemyShip>("VerticalShip", cSailing_ObstacleManager.eObstacleType.VERTICAL_SHIP));
 			infos[(int)cSailing_ObstacleManager.eObstacleType.HORIZONTAL_SHIP] = ObstacleInfo(2, EnemyShip<cSailing_Obstacle_HorizontalEnemyShip>("HorizontalShip", cSailing_ObstacleManager.eObstacleType.HORIZONTAL_SHIP));
@@ -182,6 +185,7 @@ namespace Host
 			GameObject canvas = Build.Ui("ScreenshotDemo", null, typeof(Canvas));
 			LocalizedLabel("Title", canvas.transform, "TitleKey");
 			LocalizedLabel("Description", canvas.transform, "DescriptionKey");
+			Model(null, "DemoModel", Material("DemoModel")).AddComponent<RotateLoop>();
 			GameObject languages = Build.Ui("Languages", canvas.transform, typeof(GridLayoutGroup), typeof(Orientation));
 			string[] keys = { "EnglishKey", "SpanishKey" };
 			string[] names = { "english", "spanish" };
@@ -238,17 +242,30 @@ namespace Host
 			return model;
 		}
 
-		/// <summary>An obstacle that breaks up in its Destroy state (rock, debris, cannonball).</summary>
+		/// <summary>
+		/// An obstacle that breaks up in its Destroy state (rock, debris, cannonball): its animated child swaps the
+		/// whole model for the pieces, and the clip's end finishes the obstacle.
+		/// </summary>
 		static GameObject Obstacle<T>(string name, cSailing_ObstacleManager.eObstacleType type, int layer) where T : cSailing_Obstacle
 		{
 			RuntimeAnimatorController controller = new RuntimeAnimatorController(name);
 			controller.AddState("Idle", 1f, true);
-			controller.AddState("Destroy", 0.5f, false);
+			controller.AddState("Destroy", 0.5f, false).AddEvent(0.5f, "Finish");
 			controller.AddTrigger("Destroy", "Destroy");
 			GameObject go = ObstacleRoot<T>(name, type, layer, new Vector3(1.2f, 1f, 1.2f));
-			Build.Add<Animator>(go, "m_Controller", controller);
-			Model(go.transform, "Model", Material(name));
+			GameObject model = Animated(Build.Go("Model", go.transform), controller);
+			Material material = Material(name);
+			Build.Add<cSailing_DestructableVisability>(model, "m_PlayableShip", Model(model.transform, "Whole", material),
+				"m_DestructableShip", Model(model.transform, "Pieces", material));
 			return go;
+		}
+
+		/// <summary>An obstacle's animated child: its Animator, and the Finish event's receiver that ends the obstacle.</summary>
+		static GameObject Animated(GameObject model, RuntimeAnimatorController controller)
+		{
+			model.AddComponent<cSailing_ObstacleAnimEvents>();
+			Build.Add<Animator>(model, "m_Controller", controller);
+			return model;
 		}
 
 		static GameObject ObstacleRoot<T>(string name, cSailing_ObstacleManager.eObstacleType type, int layer, Vector3 size) where T : cSailing_Obstacle
@@ -264,14 +281,13 @@ namespace Host
 		{
 			RuntimeAnimatorController controller = new RuntimeAnimatorController("Kraken");
 			controller.AddState("Kraken_Idle", 2f, true);
-			controller.AddState("Attack", 1f, false);
-			controller.AddState("Hit_Back", 0.8f, false);
+			controller.AddState("Attack", 1f, false).AddEvent(1f, "Finish");
+			controller.AddState("Hit_Back", 0.8f, false).AddEvent(0.8f, "Finish");
 			controller.AddTrigger("Attack", "Attack");
 			controller.AddTrigger("Hit_Back", "Hit_Back");
 			GameObject go = ObstacleRoot<cSailing_Obstacle_Kraken>("Kraken", cSailing_ObstacleManager.eObstacleType.KRAKEN, 23, new Vector3(1.4f, 1.5f, 1.4f));
 			Build.Set(go.GetComponent<cSailing_Obstacle_Kraken>(), "m_PFX", Build.Go("KrakenPFX", go.transform, typeof(ParticleSystem)));
-			Build.Add<Animator>(go, "m_Controller", controller);
-			Model(go.transform, "Model", Material("Kraken"));
+			Animated(Model(go.transform, "Model", Material("Kraken")), controller);
 			return go;
 		}
 
@@ -301,8 +317,14 @@ namespace Host
 			cSailingShip model = ShipModel(ship, material);
 			GameObject trails = Build.Go("TrailsAndWakes", ship.transform);
 			GameObject wake = Build.Go("Wake", trails.transform, typeof(ParticleSystem));
+			Build.Add<cTrail>(Build.Go("WakeTrail", trails.transform, typeof(MeshFilter), typeof(MeshRenderer)), "height", 0.5f, "time", 1f);
+			// The wreck's effect follows a piece of the broken model and hides itself once played.
+			GameObject death = Build.Go("DeathPFX", ship.transform, typeof(ParticleSystem));
+			Build.Add<cShipDeathEffectPositioner>(death, "m_ShipPieceToFollow", model.m_DestructableShip);
+			Build.Add<cDisableObjectAfterTime>(death, "m_TimeTillDisable", 1.5f);
+			death.SetActive(false);
 			Build.Set(model, "m_SailingMaterial", material, "m_PFX_ShipWake", wake.GetComponent<ParticleSystem>(),
-				"m_TrailsAndWakesHolder", trails, "m_ChestHolder", Build.Go("ChestHolder", ship.transform));
+				"m_TrailsAndWakesHolder", trails, "m_ChestHolder", Build.Go("ChestHolder", ship.transform), "m_DeathPFX", death);
 			ship.AddComponent<cSailing_ShipController>();
 			Build.Add<cCharacterSelectObject>(ship, "m_UnlockedTrigger", "", "m_LockedTrigger", "", "m_CelebrateTrigger", "",
 				"m_FidgetTriggers", new string[0], "m_FidgetAnimInterval", new Vector2(3f, 6f));
@@ -346,7 +368,7 @@ namespace Host
 			Box(go, Vector3.one);
 			go.AddComponent<T>();
 			Build.Add<Animator>(go, "m_Controller", controller);
-			Model(go.transform, "Model", Material(name));
+			Model(go.transform, "Model", Material(name)).AddComponent<cBobbing>();
 			return go;
 		}
 	}

@@ -106,7 +106,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job27_Issue4_SetLanguageSwitchesTheTermsAndTheCurrencyFontsComeFromThem()
+		public void Job27_Issue4_TheLanguageDropdownAndButtonsSwitchTheTermsAndTheCurrencyFontsComeFromThem()
 		{
 			Title();
 			Assert.Equal("Fonts/CoinsFontMaterial", Master.m_CurrencyInfoManager.GetCurrencyInfo(cCurrencyInfoManager.eCurrencyType.COINS).m_FontMaterial.name);
@@ -115,7 +115,7 @@ namespace Game.Tests
 			{
 				GameHost.Press("SETTINGS_SCREEN_ENTER");
 				GameHost.Wait(30);
-				Assert.True(GameHost.Press("LANGUAGE_SPANISH"));
+				Assert.True(GameHost.Press("LANGUAGE_DROPDOWN", 1f));
 				Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);
 				Assert.Equal("Regalo gratis", ScriptLocalization.Notification.FreeGift);
 				SetLanguage unknown = new GameObject("LanguageButton").AddComponent<SetLanguage>();
@@ -123,6 +123,7 @@ namespace Game.Tests
 				unknown.ApplyLanguage();
 				Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);
 				Assert.True(GameHost.Press("LANGUAGE_ENGLISH"));
+				Assert.Equal("English", LocalizationManager.CurrentLanguage);
 			}
 			finally
 			{
@@ -157,11 +158,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job22_TheQualityLevelSetsResolutionAndFrameRateAndIsKeptForTheNextStart()
+		public void Job22_TheQualityLevelSetsResolutionAndFrameRateAndTheNextStartLoadsWithoutTheArtMarkedForLow()
 		{
 			string path = Start.NewDataFolder();
 			Title(path);
 			Assert.Equal(new Vector2(810f, 1440f), new Vector2(Screen.width, Screen.height));
+			Assert.NotNull(Find("Torches"));
 			Press("SETTINGS_SCREEN_ENTER");
 			Settle();
 			Assert.True(GameHost.Press("QUALITY_SLIDER", 0f));
@@ -172,6 +174,8 @@ namespace Game.Tests
 
 			Title(path);
 			Assert.Equal(cMasterManager.eQuality.LOW, Master.GetQualityLevel());
+			Assert.Null(Find("Torches"));
+			Assert.Null(Find("Dust"));
 			Assert.Equal(new Vector2(540f, 960f), new Vector2(Screen.width, Screen.height));
 			Press("SETTINGS_SCREEN_ENTER");
 			Settle();

@@ -292,13 +292,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Job13_StoreButtonsOpenTheShopsAndAnUnaffordableCaptainOpensTheCoinShop()
+		public void Job13_StoreButtonsOpenTheShopsSpadesForCoinsTakeTheirPriceAndAnUnaffordableCaptainOpensTheCoinShop()
 		{
 			Veteran();
 			Press("SPADE_STORE_OPEN");
 			Settle();
 			Assert.True(Shown(cPage.ePage.SPADES_SHOP_SCREEN) && Shown(cPage.ePage.SPADES_SCREEN) && Shown(cPage.ePage.CURRENCY_SCREEN));
 			Assert.False(Shown(cPage.ePage.TITLE_SCREEN));
+			cFatStoreManager.GetInstance().GiveItemForFree(FatStore.COINS_CURRENCY_ITEM_ID, 30, "Test");
+			Press(FatStore.SPADE_PACK_FOR_COINS_ITEM_ID);
+			Assert.Equal(5, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
+			Assert.Equal(1, Balance(FatStore.SPADES_CURRENCY_ITEM_ID));
 			Press("COIN_STORE_OPEN");
 			Settle();
 			Assert.True(Shown(cPage.ePage.COIN_SHOP_SCREEN));
