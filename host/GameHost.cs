@@ -82,7 +82,7 @@ namespace Host
 
 		/// <summary>
 		/// Clicks the active object named name as the event system would on a tap: a Button's onClick
-		/// (when interactable), a pointer-down handler, or with a value, drags a Slider to it. Runs one
+		/// (when interactable), a pointer-down handler, or with a value, drags a Slider or picks a Dropdown entry. Runs one
 		/// frame after.
 		/// </summary>
 		public static bool Press(string name, float? value = null)
