@@ -19,8 +19,6 @@ namespace Game.Tests
 	/// </summary>
 	public class MainTests
 	{
-		static cGameManager Game { get { return Master.m_GameManager; } }
-
 		/// <summary>Taps to play, hops forward a few rows, and quits the run from the pause page.</summary>
 		static void HopAndQuit()
 		{
