@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -363,6 +364,100 @@ namespace Game.Tests
 			Swipe("right");
 			Assert.True(HeroIn("death_water"));
 			Assert.Equal(cDungeon_Manager.eState.STATE_DYING, Dungeon.GetState());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		/// <summary>
+		/// Whether stepping onto the cell now meets the hazard: a blade or trap by its own rule, the others
+		/// when a collider of theirs is in the hero's place there (the moving floor when it is not).
+		/// </summary>
+		static bool Meets(GameObject hazard, Vector3 cell)
+		{
+			Bounds hero = new Bounds(cell + new Vector3(0f, 0.75f, 0f), new Vector3(0.6f, 1.5f, 0.6f));
+			bool there = Array.Exists(hazard.GetComponentsInChildren<Collider>(), x => x.enabled && x.bounds.Intersects(hero));
+			cDungeon_OpenCloseBehaviour arm = hazard.GetComponent<cDungeon_OpenCloseBehaviour>();
+			return arm != null ? arm.ShouldDie() : there != (hazard.GetComponentInChildren<cDungeon_MovingPlatformBehaviour>() != null);
+		}
+
+		/// <summary>
+		/// Each hazard of the host's sets, in its own copy of its set laid after the two start sets of a
+		/// returning player's course: the hero steps onto (or beside) it just after its deadly moment and
+		/// lives, stays, and dies of its tile type at the next; a continue takes him to the next set. The
+		/// moving floor kills nobody: stepped onto as it comes, it carries him.
+		/// </summary>
+		[Fact]
+		public void EachHazardKillsAtItsDeadlyMomentAndSparesTheHeroBetween()
+		{
+			// The set, its hazard, the cell stepped onto from the row before (x, row of the set), the frames
+			// the hazard takes to come round, and the tile type the hero dies of.
+			(string set, string hazard, int x, int row, int frames, string death)[] cases =
+			{
+				("Set_Blades", "Blade_1_2", 0, 1, 240, "BLADE"),
+				("Set_Blades", "BearTrap_4_5", 2, 4, 240, "BEAR_TRAP"),
+				("Set_Fire", "FirePit_1_3", 0, 1, 240, "FIRE_PIT"),
+				("Set_Fire", "Fire_Pillar_3_2", -2, 3, 240, "PILLAR"),
+				("Set_Crusher", "StampingBlock_1_3", 0, 1, 240, "STAMPING_BLOCK"),
+				("Set_Crusher", "Crusher_3_3", 1, 3, 240, "CRUSHER"),
+				("Set_Arrows", "HammerGround_1_3", 0, 1, 0, "HAMMER_GROUND"),
+				("Set_Arrows", "WallSpawner_3_0", 2, 3, 240, "PROJECTILE_SHOOTER"),
+				("Set_Boulder", "Boulder_0_3", 0, 2, 0, "BOULDER"),
+				("Set_Island_Shark", "Shark_1_3", 0, 1, 240, "SHARK"),
+				("Set_Deck_Barrels", "Barrel_1_0", 0, 1, 240, "BARREL"),
+				("Set_Deck_Kraken", "Kraken_2_2", 1, 1, 400, "KRAKEN"),
+				("Set_MovingFloor", "MovingFloor_1_3", 0, 1, 240, null),
+			};
+			ReturningPlayer();
+			Master.m_GameManager.m_MaxContinues = cases.Length;
+			cDungeon_SetManager manager = cDungeon_SetManager.GetInstance();
+			List<cDungeon_Set> course = (List<cDungeon_Set>)Build.Get(manager, "m_Sets");
+			course.RemoveRange(2, course.Count - 2);
+			for (int i = 0; i < cases.Length; i++)
+			{
+				// As the set manager makes its sets: an instance under it, whose active colliders become triggers.
+				course.Add(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Dungeon/Sets/" + cases[i].set), manager.transform).GetComponent<cDungeon_Set>());
+				course[i + 2].gameObject.SetActive(true);
+				Array.ForEach(course[i + 2].GetComponentsInChildren<Collider>(), x => x.isTrigger = true);
+			}
+			manager.Restart();
+			Hop();
+
+			for (int i = 0; i < cases.Length; i++)
+			{
+				(_, string hazard, int x, int row, int frames, string death) = cases[i];
+				GameObject at = course[i + 2].transform.Find(hazard).gameObject;
+				Vector3 cell = course[i + 2].transform.position + new Vector3(x, 0f, row);
+				while (Hero().x < x - 0.5f)
+				{
+					Swipe("right");
+				}
+				while (Hero().x > x + 0.5f)
+				{
+					Swipe("left");
+				}
+				while (Hero().z < cell.z - 1.5f)
+				{
+					Hop();
+				}
+				if (Start.WaitFor(() => Meets(at, cell), frames))
+				{
+					Assert.True(Start.WaitFor(() => !Meets(at, cell), frames), hazard);
+				}
+				Hop();
+				Vector3 landed = Hero();
+				Assert.True(Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING && landed.z == cell.z, hazard);
+
+				string log = Output(() => Start.WaitFor(() => Dungeon.GetState() != cDungeon_Manager.eState.STATE_PLAYING, frames + 60));
+				if (death == null)
+				{
+					Assert.Equal(cDungeon_Manager.eState.STATE_PLAYING, Dungeon.GetState());
+					Assert.NotEqual(landed.x, Hero().x);
+					break;
+				}
+				Assert.Contains("Death Type=TILE_TYPE_" + death, log);
+				Assert.True(Shows(cPage.ePage.CONTINUE_SCREEN), hazard);
+				GameHost.Press("CONTINUE_SCREEN_WATCH_VIDEO");
+				Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING, 200), hazard);
+			}
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
