@@ -351,7 +351,7 @@ namespace Game.Tests
 				("Set_Deck_Kraken", "Kraken_2_2", 1, 1, 400, "KRAKEN"),
 				("Set_MovingFloor", "MovingFloor_1_3", 0, 1, 240, null),
 			};
-			ReturningPlayer();
+			Veteran();
 			Master.m_GameManager.m_MaxContinues = cases.Length;
 			cDungeon_SetManager manager = cDungeon_SetManager.GetInstance();
 			List<cDungeon_Set> course = (List<cDungeon_Set>)Build.Get(manager, "m_Sets");
