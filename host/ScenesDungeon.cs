@@ -91,6 +91,7 @@ namespace Host
 			{
 				new cDungeonEffect { m_Effect = EffectPrefab("CoinPickup", eEffectTypes.EFFECT_TYPE_COIN_PICKUP), m_Copies = 3 },
 				new cDungeonEffect { m_Effect = EffectPrefab("ProjectileWarning", eEffectTypes.EFFECT_TYPE_PROJECTILE_WARNING), m_Copies = 2, m_RetainHeight = true },
+				new cDungeonEffect { m_Effect = EffectPrefab("Dust", eEffectTypes.EFFECT_TYPE_DUST), m_Copies = 2 },
 			};
 			GameObject[] objects = { ObjectPrefab("Arrow", eObjectTypes.OBJECT_TYPE_PROJECTILE_01), ObjectPrefab("Dart", eObjectTypes.OBJECT_TYPE_PROJECTILE_02), ObjectPrefab("Spade", eObjectTypes.OBJECT_TYPE_SPADE) };
 			GameObject aztecMurderer = MurdererPrefab("AztecMurderer");
@@ -416,6 +417,10 @@ namespace Host
 					GameObject tile = Art(Build.Go((c == 'Y' ? "Crusher" : "StampingBlock") + at, set.transform), "Dungeon_Floor");
 					GameObject block = Art(Build.Go("Block", tile.transform), c == 'Y' ? "Crusher" : "StampingBlock");
 					block.AddComponent<Animator>().runtimeAnimatorController = StampController();
+					// The slam raises dust and sounds through the block's effect event.
+					Sound(block, cAudioManager.eIngameSound.HAZARD_STAMPING_BLOCK);
+					block.AddComponent<cAudioSourceEvent>();
+					Build.Add<cEffectAnimationEvent>(block, "m_AttachmentName", "");
 					Build.Add<BoxCollider>(block, "center", new Vector3(0f, 0.5f, 0f), "size", new Vector3(c == 'Y' ? 7f : 0.9f, 1f, 0.9f));
 					Build.Add<cDungeon_StampingBlockBehaviour>(tile, "m_UpTime", c == 'Y' ? 1.5f : 1f, "m_Delay", (position.x + 3f) * 0.25f);
 					return tile;
@@ -577,7 +582,7 @@ namespace Host
 			RuntimeAnimatorController c = new RuntimeAnimatorController("StampingBlock");
 			c.AddState("Idle", 1f, true).AddBehaviour(new Pose { m_Position = new Vector3(0f, 3f, 0f) });
 			c.AddState("Warning", 0.25f, false, "Down").AddBehaviour(new Pose { m_Position = new Vector3(0f, 3f, 0f) });
-			c.AddState("Down", 1f, true).AddBehaviour(new Pose());
+			c.AddState("Down", 1f, true).AddEvent(0f, "PlayEffect", eEffectTypes.EFFECT_TYPE_DUST.ToString()).AddBehaviour(new Pose());
 			c.AddTrigger("Warning", "Warning");
 			c.AddTrigger("Idle", "Idle");
 			return c;
