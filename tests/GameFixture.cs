@@ -129,7 +129,7 @@ namespace Game.Tests
 		/// <summary>Waits until the page is up and the pages are still, so its buttons take a press.</summary>
 		public static bool Shows(cPage.ePage page, int maxFrames = 300)
 		{
-			return Start.WaitFor(() => Shown(page) && Settled(), maxFrames);
+			return Start.WaitFor(() => Settled() && Shown(page), maxFrames);
 		}
 
 		public static bool HeroIn(string state)

@@ -221,7 +221,7 @@ namespace Game.Tests
 			GameHost.Quit();
 
 			Start.Game(path);
-			Assert.True(Start.WaitFor(() => Settled() && Shown(cPage.ePage.RATE_ME_SCREEN), 900));
+			Assert.True(Shows(cPage.ePage.RATE_ME_SCREEN, 900));
 			Press("RATE_ME_SCREEN_LATER");
 			Assert.True(Start.WaitFor(OnTitle, 300));
 			Assert.Equal((int)ElneRex.cRateMeManager.eRateMeStatus.DENIED, PlayerPrefs.GetInt("RateMeStatus"));
@@ -249,7 +249,7 @@ namespace Game.Tests
 
 			Veteran(3);
 			DieAndLeaveResults();
-			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.DISABLE_ADS_SCREEN) && Settled(), 300));
+			Assert.True(Shows(cPage.ePage.DISABLE_ADS_SCREEN, 300));
 			log = Output(() => Press("ADS_NO_THANKS"));
 			Assert.Contains("[AdFramework] interstitial at ResultsLeave", log);
 			Assert.True(Start.WaitFor(OnTitle, 600));
@@ -263,7 +263,7 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(path, "remotedata.xml"), "<remotedata><message id=\"news-2\"><title>Ahoy</title><body>Fair winds</body></message></remotedata>");
 			GameHost.Quit();
 			Title(path);
-			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.ELNEREX_MESSAGE_SCREEN) && Settled(), 120));
+			Assert.True(Shows(cPage.ePage.ELNEREX_MESSAGE_SCREEN, 120));
 			Assert.NotNull(Find("OneButtonLayout"));
 			Assert.Null(Find("TwoButtonLayout"));
 			Press("FF_MESSAGE_CLOSE");
@@ -290,7 +290,7 @@ namespace Game.Tests
 			Assert.True(Start.WaitFor(() => Master.m_SaveDataPlayer.GetSaveData().GetFreeGiftRecievedCount() == 1, 300));
 			Settle();
 			Press("FREE_GIFT_LEAVE");
-			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.ALLOW_NOTIFICATIONS_SCREEN) && Settled(), 600));
+			Assert.True(Shows(cPage.ePage.ALLOW_NOTIFICATIONS_SCREEN, 600));
 
 			string log = Output(() => GameHost.Pause(true));
 			Assert.DoesNotContain(".set(", log);

@@ -171,7 +171,7 @@ namespace Game.Tests
 			Assert.Equal(score.ToString(), TextOf("PREVIOUS_SCORE"));
 
 			Press("RESULTS_MAINMENU");
-			Assert.True(Start.WaitFor(() => Settled() && Master.m_GameManager.m_State == cGameManager.eState.TITLE_SCREEN && Shown(cPage.ePage.TITLE_SCREEN), 900));
+			Assert.True(Start.WaitFor(OnTitle, 900));
 			Assert.False(Shown(cPage.ePage.RESULTS_SCREEN));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
@@ -221,7 +221,7 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(path, "remotedata.xml"),
 				"<remotedata><message id=\"news-1\"><title>Ahoy</title><body>New crew aboard</body><url>http://example.com/news</url></message></remotedata>");
 			Title(path);
-			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.ELNEREX_MESSAGE_SCREEN) && Settled(), 120));
+			Assert.True(Shows(cPage.ePage.ELNEREX_MESSAGE_SCREEN, 120));
 			cFFMessageScreen message = Ui.TryGetPage(cPage.ePage.ELNEREX_MESSAGE_SCREEN).GetComponentInChildren<cFFMessageScreen>();
 			Assert.Equal("Ahoy", message.m_Title.text);
 			Assert.Equal("New crew aboard", message.m_Body.text);
@@ -285,7 +285,7 @@ namespace Game.Tests
 		public void Job15_Job18_TheFreeGiftTutorialLeadsToTheChestWhosePrizeAVideoDoubles()
 		{
 			Returning(0, cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON);
-			Assert.True(Start.WaitFor(() => Shown(cPage.ePage.TUTORIAL_POPUP_SCREEN) && Settled(), 120));
+			Assert.True(Shows(cPage.ePage.TUTORIAL_POPUP_SCREEN, 120));
 			Assert.NotEqual("", Find("UpperPanel").GetComponentInChildren<TextMeshProUGUI>().text);
 			Assert.Null(Find("TUTORIAL_POPUP_CONTINUE"));
 
@@ -308,7 +308,7 @@ namespace Game.Tests
 			Press("FREE_GIFT_WATCH_VIDEO");
 			Assert.Equal(coins + 2 * prize, Balance("currency_coins"));
 			Press("FREE_GIFT_LEAVE");
-			Assert.True(Start.WaitFor(() => Settled() && Master.m_GameManager.m_State == cGameManager.eState.TITLE_SCREEN && Shown(cPage.ePage.TITLE_SCREEN), 300));
+			Assert.True(Start.WaitFor(OnTitle, 300));
 			Assert.False(Shown(cPage.ePage.FREE_GIFT_SCREEN));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
@@ -374,7 +374,7 @@ namespace Game.Tests
 
 			GameHost.Swipe("right");
 			Press("CHARACTER_SELECT_ACCEPT");
-			Assert.True(Start.WaitFor(() => Settled() && Shown(cPage.ePage.TITLE_SCREEN), 300));
+			Assert.True(Shows(cPage.ePage.TITLE_SCREEN, 300));
 			Assert.False(Shown(cPage.ePage.CHARACTER_SELECT_SCREEN));
 			Assert.Equal(FatStore.CHARACTER_DRAKE_ITEM_ID, Master.m_CharacterManager.m_EquippedCharacter.m_SoomlaID);
 			Assert.Equal(FatStore.CHARACTER_DRAKE_ITEM_ID, Master.m_SaveDataPlayer.GetSaveData().GetEquippedCharacter());
