@@ -207,10 +207,8 @@ namespace Host
 			}
 			if (name == "Set_Spikes")
 			{
-				GameObject audio = Build.Go("SpikeAudio", root.transform, typeof(AudioSource));
-				audio.GetComponent<AudioSource>().clip = new AudioClip("HazardSpike", 0.4f);
-				audio.GetComponent<AudioSource>().playOnAwake = false;
-				Build.Add<cIngameSound>(audio, "m_Sound", cAudioManager.eIngameSound.HAZARD_SPIKE, "m_AdditionalSounds", new cAudioManager.eIngameSound[0]);
+				GameObject audio = Build.Go("SpikeAudio", root.transform);
+				Sound(audio, cAudioManager.eIngameSound.HAZARD_SPIKE);
 				set.m_AudioSpikes.Add(audio);
 			}
 			if (name == "Set_Gate")
