@@ -77,6 +77,11 @@ void OnEnable()
 
 void OnDestroy()
 {
+	// A duplicate destroyed in Awake leaves the live manager, and its audio, alone.
+	if (m_Instance != this)
+	{
+		return;
+	}
 	m_Instance = null;
 	cAudioManager.GetInstance().StopAmbient();
 				
@@ -209,8 +214,11 @@ public void SetState(eState state)
 		break;
 	}
 
-	// Runs after every transition, so m_HUD must have been found in Awake or this throws.
-	m_HUD.UpdatePauseButtonVisibility();
+	// Runs after every transition, when Awake found the HUD.
+	if (m_HUD != null)
+	{
+		m_HUD.UpdatePauseButtonVisibility();
+	}
 }
 
 public void UpdateState()

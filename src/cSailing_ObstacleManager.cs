@@ -96,7 +96,7 @@ public class cSailing_ObstacleManager : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		if (m_Instance)
+		if (m_Instance == this)
 		{
 			m_Instance = null;
 		}

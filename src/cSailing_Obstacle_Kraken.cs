@@ -13,6 +13,8 @@ public class cSailing_Obstacle_Kraken : cSailing_Obstacle
 	protected override void OnSpawn()
 	{
 		m_PFX.SetActive(true);
+		// Cleared because a reused kraken may have reacted on its last spawn.
+		m_bDying = false;
 	}
 		
 	protected override void OnHitSomething( Collider other )

@@ -89,7 +89,7 @@ public class cSailing_PlayerManager : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		if (m_Instance)
+		if (m_Instance == this)
 		{
 			m_Instance = null;
 		}
@@ -190,6 +190,7 @@ public class cSailing_PlayerManager : MonoBehaviour {
 					m_TargetPositionX = 0.0f;
 
 					m_LaneChangeQueue = eDirection.NONE;
+					m_bLaneReverseMove = false;
 
 					m_CurrentLane = cSailing_SeaManager.eLane.MIDDLE;
 					m_TargetLane = cSailing_SeaManager.eLane.MIDDLE;
@@ -367,9 +368,9 @@ public class cSailing_PlayerManager : MonoBehaviour {
 			}
 		}
 
-		// At an edge lane nothing changes. The anim and sound are skipped and the queue is left as
-		// it was.
-		if (newLane == m_CurrentLane)
+		// At an edge lane with no move under way nothing changes. The anim and sound are skipped and
+		// the queue is left as it was; a move away from the edge can still be reversed below.
+		if (newLane == m_CurrentLane && m_CurrentLane == m_TargetLane)
 		{
 			return;
 		}

@@ -62,7 +62,10 @@ public class cSailing_SeaManager : MonoBehaviour
 
     void OnDestroy()
     {
-        m_Instance = null;
+        if (m_Instance == this)
+        {
+            m_Instance = null;
+        }
     }
 
     public static cSailing_SeaManager GetInstance()
@@ -179,6 +182,7 @@ public class cSailing_SeaManager : MonoBehaviour
     {
         m_LastChunk = null;
         m_ActiveChunks.Clear();
+        m_EndChunkPlaced = false;
 
         for (int i = 0; i < m_RepeatableChunks.Length; i++)
         {

@@ -57,7 +57,7 @@ public class cShuffleBag<T>
 		}
 
 		//Get the possition of the element that we are swapping
-		int rand = m_Random.Next( 0, m_Cursor );
+		int rand = m_Random.Next( 0, m_Cursor + 1 );
 
 		T value = m_Elements[rand]; //Save the value that are replacing
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -29,11 +30,15 @@ namespace Game.Tests
 
 		/// <summary>
 		/// As a run reaches a voyage: three map pieces, the dungeon's stage-complete page and its continue button;
-		/// then the first voyage's tutorial is swiped through (to the left lane).
+		/// then the first voyage's tutorial is swiped through (to the left lane). before runs on the title.
 		/// </summary>
-		static void ToVoyage()
+		static void ToVoyage(Action before = null)
 		{
 			Title();
+			if (before != null)
+			{
+				before();
+			}
 			cTapesDisplay.IncreaseLockerKeysCollected("test", 3);
 			Game.StartState(cGameManager.eState.DUNGEON_STAGE_COMPLETE);
 			Press("DUNGEON_STAGE_COMPLETE_CONTINUE");
@@ -230,6 +235,77 @@ namespace Game.Tests
 			Assert.True(Game.IsRunActive());
 			Assert.Equal(cGameManager.eState.PLAYING_DUNGEON, Game.m_State);
 			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job8_AManagerWakingTwiceLeavesTheLiveOneInChargeOfTheVoyage()
+		{
+			ToVoyage();
+			Component[] live = { cSailing_Manager.GetInstance(), cSailing_SeaManager.GetInstance(), cSailing_ObstacleManager.GetInstance(), Player };
+			GameObject voyage = Game.m_SailingTemplate;
+			Component[] copies = { voyage.GetComponentInChildren<cSailing_Manager>(true), voyage.GetComponentInChildren<cSailing_SeaManager>(true),
+				voyage.GetComponentInChildren<cSailing_ObstacleManager>(true), voyage.GetComponentInChildren<cSailing_PlayerManager>(true) };
+
+			// A second copy of each manager from the voyage prefab wakes and destroys itself.
+			foreach (Component copy in copies)
+			{
+				UnityEngine.Object.Instantiate(copy.gameObject);
+			}
+			Assert.Same(live[0], cSailing_Manager.GetInstance());
+			Assert.Same(live[1], cSailing_SeaManager.GetInstance());
+			Assert.Same(live[2], cSailing_ObstacleManager.GetInstance());
+			Assert.Same(live[3], Player);
+			Ram();
+			Assert.Equal(cSailing_Manager.eState.STATE_DYING, Voyage());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job8_AVoyageSailsWithoutTheGameplayPage()
+		{
+			ToVoyage(() => ((Dictionary<cPage.ePage, cPage>)Build.Get(Ui, "m_Pages")).Remove(cPage.ePage.GAMEPLAY_SCREEN));
+			Ram();
+
+			Assert.Equal(cSailing_PlayerManager.eState.DYING, Player.m_State);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job8_AVoyageStartedAgainOnASeaThatPlacedItsFinishLaysNewSea()
+		{
+			ToVoyage();
+			cSailing_Manager.GetInstance().m_fLevelTimer = -1f;
+			Sail(600, null, () => cSailing_SeaManager.GetInstance().HasPlacedEndChunk());
+			Assert.True(cSailing_SeaManager.GetInstance().HasPlacedEndChunk(), "finish placed");
+
+			// The voyage starts again on the same sea (cSailing_Manager.OnEnable, the voyage's start).
+			GameObject manager = cSailing_Manager.GetInstance().gameObject;
+			manager.SetActive(false);
+			manager.SetActive(true);
+			Sail(300, null, () => false);
+			float z = Player.GetZPosition();
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<cSailing_SeaChunk>(), chunk => chunk.IsChunkActive()
+				&& chunk.transform.position.z > z + 10f);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job8_AShuffleBagShufflesEveryRound()
+		{
+			// Two entries, a hundred rounds: some round must come out in the same order as the one before.
+			cShuffleBag<int> bag = new cShuffleBag<int>();
+			bag.Add(0);
+			bag.Add(1);
+			int repeats = 0;
+			int previous = -1;
+			for (int round = 0; round < 100; round++)
+			{
+				int first = bag.GetNext();
+				Assert.Equal(1 - first, bag.GetNext());
+				repeats += first == previous ? 1 : 0;
+				previous = first;
+			}
+			Assert.True(repeats > 0, "rounds only alternate");
 		}
 
 		/// <summary>Into the cave as the stage-complete page's continue goes there.</summary>
