@@ -461,6 +461,7 @@ public class cAudioManager : UnityEngine.MonoBehaviour
             if (current.clip != null && m_bMusicEnabled)
                 current.Stop();
             m_CurrentMusicSource = 1 - m_CurrentMusicSource;
+            current = m_MusicSource[m_CurrentMusicSource];
             m_CurrentMusic = music;
             current.clip = m_Musiclips[(int)music];
             current.loop = m_MusicClipInfo[music].looped;
@@ -511,6 +512,7 @@ public class cAudioManager : UnityEngine.MonoBehaviour
             if (current.clip != null && m_bMusicEnabled)
                 current.Stop();
             m_CurrentMusicSource = 1 - m_CurrentMusicSource;
+            current = m_MusicSource[m_CurrentMusicSource];
             m_CurrentMusic = music;
             current.clip = m_Musiclips[(int)music];
             current.loop = m_MusicClipInfo[music].looped;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using ElneRex.Store;
 using ElneRex.ZendeNor;
 using Host;
@@ -187,6 +188,19 @@ namespace Game.Tests
 			GameHost.Wait(60);
 			Press("SETTINGS_SCREEN_LEAVE");
 			Assert.False(audio.IsSoundPlaying(cAudioManager.eSound.BUTTON_PRESS));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job23_WithoutFadingEachTuneTakesOverFromTheLast()
+		{
+			Veteran();
+			cAudioManager.GetInstance().m_MusicShouldFadeInOut = false;
+			DieAndLeaveResults();
+			Assert.True(Start.WaitFor(OnTitle, 600));
+			AudioSource[] playing = new[] { Find("Music_0"), Find("Music_1") }.Select(m => m.GetComponent<AudioSource>()).Where(s => s.isPlaying).ToArray();
+			Assert.Single(playing);
+			Assert.Equal("MAIN_MENU", playing[0].clip.name);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
