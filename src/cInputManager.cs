@@ -185,8 +185,8 @@ public class cInputManager : MonoBehaviour {
 	//***************************************************************************************
 	bool IsSwipe()
 	{
-		// After a swipe has fired this returns false, so IsTap can then be true for a touch that
-		// swiped.
+		// After a swipe has fired this returns false, so it fires once per touch; IsTap and GetSwipe
+		// also read m_bSwiped.
 		if(m_bSwiped == false)
 		{
 			float length = (m_EndPosition - m_StartPosition).magnitude;
@@ -200,14 +200,14 @@ public class cInputManager : MonoBehaviour {
 	//***************************************************************************************
 	public bool IsTap()
 	{
-		return !IsSwipe() && m_bResetNextFrame;
+		return !m_bSwiped && !IsSwipe() && m_bResetNextFrame;
 	}
 
 	//***************************************************************************************
 	//***************************************************************************************
 	public bool GetSwipe( ref Vector2 start, ref Vector2 end )
 	{
-		if( IsSwipe() )
+		if( m_bSwiped || IsSwipe() )
 		{
 			start = m_StartPosition;
 			end = m_EndPosition;

@@ -205,6 +205,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job5_AFingerDraggedPastTheSwipeLengthThenLiftedIsASwipeNotATap()
+		{
+			Veteran();
+			Vector2 start = new Vector2(405f, 720f);
+			Vector2 end = start + new Vector2(-270f, 0f);
+			foreach (Touch touch in new[] { new Touch { position = start, phase = TouchPhase.Began }, new Touch { position = start + new Vector2(-135f, 0f), phase = TouchPhase.Moved },
+				new Touch { position = end, phase = TouchPhase.Moved }, new Touch { position = end, phase = TouchPhase.Ended } })
+			{
+				Input.SetFrameInput(new[] { touch }, null);
+				Engine.Frame();
+			}
+			Vector2 from = Vector2.zero, to = Vector2.zero;
+			Assert.False(Master.m_InputManager.IsTap());
+			Assert.True(Master.m_InputManager.GetSwipe(ref from, ref to));
+			Assert.Equal(end, to);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job24_Job26_Issue9_TheSocialButtonsSignInAndOutAndTheFirstSignInIsLogged()
 		{
 			Title();
