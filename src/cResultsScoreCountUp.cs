@@ -96,7 +96,8 @@ public class cResultsScoreCountUp : MonoBehaviour
             {
                 cAudioManager.GetInstance().TryPlaySound(cAudioManager.eSound.SCORE_COUNTUP, 0.1f);
 
-                int iScoreToShow = (int)(m_iDestinationScore * m_AnimCurve.Evaluate(m_fCountupTimer / m_fCountupTime));
+                // The last frame of the count shows the final score, which the check below sees too.
+                int iScoreToShow = m_fCountupTimer + Time.deltaTime >= m_fCountupTime ? m_iDestinationScore : (int)(m_iDestinationScore * m_AnimCurve.Evaluate(m_fCountupTimer / m_fCountupTime));
 
                 // The check uses the animated value, so the switch happens mid-count, and only
                 // once per showing. A score equal to the old high score does not count.

@@ -177,6 +177,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job12_AScoreJustPastTheOldBestShowsAsANewHighScoreOnceCounted()
+		{
+			Veteran();
+			DieInTheDungeon();
+			int score = cDungeon_Manager.GetInstance().GetScore();
+			Master.m_SaveDataPlayer.GetSaveData().SetHighScore(score - 1);
+			// A count-up whose curve reaches the full score only at its end.
+			Ui.TryGetPage(cPage.ePage.RESULTS_SCREEN).GetComponentInChildren<cResultsScoreCountUp>(true).m_AnimCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+			GiveUpToResults();
+
+			GameHost.Wait(120);
+			Assert.Null(Find("StandardScore"));
+			Assert.Equal(score.ToString(), TextOf("HighScore"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Issue10_ADoubleCoinsVideoOnTheResultsGivesTheRunsCoinsAgain()
 		{
 			Veteran();
