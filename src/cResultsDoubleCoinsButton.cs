@@ -31,7 +31,10 @@ public class cResultsDoubleCoinsButton : MonoBehaviour
 
 	void OnDestroy()
 	{
-		m_Instance = null;
+		if (m_Instance == this)
+		{
+			m_Instance = null;
+		}
 	}
 
 	public static cResultsDoubleCoinsButton GetInstance()

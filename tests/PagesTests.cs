@@ -201,6 +201,8 @@ namespace Game.Tests
 			DieInTheDungeon(() => cSaveDataComponent_Stats.GetInstance().IncreaseTempStat(cSaveDataComponent_Stats.eStats.COINS_COLLECTED, 12));
 			GiveUpToResults();
 			int coins = Balance("currency_coins");
+			// A second button that wakes beside the first destroys itself and leaves the first in place.
+			UnityEngine.Object.Instantiate(Find("DoubleCoins"));
 
 			Press("RESULTS_DOUBLE_COINS");
 			Assert.Equal(coins + 12, Balance("currency_coins"));
