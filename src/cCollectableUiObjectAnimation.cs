@@ -90,8 +90,8 @@ public class cCollectableUiObjectAnimation : MonoBehaviour
 
 	public void ResetAll()
 	{
-		for (int i = 0; i < m_nParticlesPerBurst; ++i)
-			m_ParticlePool[m_ParticleIndex].Stop();
+		for (int i = 0; i < m_nParticleCount; ++i)
+			m_ParticlePool[i].Stop();
 
 		m_ParticleIndex = 0;
 	}

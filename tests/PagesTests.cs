@@ -301,6 +301,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job13_CoinsStillFlyingWhenTheCounterHidesAreGoneWhenItShowsAgain()
+		{
+			Veteran();
+			Press("SETTINGS_SCREEN_ENTER");
+			Settle();
+			Master.m_CoinDisplay.GiveCurrency(cCurrencyDisplay.eReason.FREE_GIFT_REWARD, 30);
+			GameHost.Wait(2);
+			Assert.Equal(10, Master.m_CoinDisplay.m_CollectableAnim.GetActiveParticleCount());
+
+			Press("SETTINGS_SCREEN_LEAVE");
+			Assert.True(Start.WaitFor(() => Settled() && !Shown(cPage.ePage.CURRENCY_SCREEN), 120));
+			Press("SETTINGS_SCREEN_ENTER");
+			Assert.Equal(0, Master.m_CoinDisplay.m_CollectableAnim.GetActiveParticleCount());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job15_Job18_TheFreeGiftTutorialLeadsToTheChestWhosePrizeAVideoDoubles()
 		{
 			Returning(0, cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON);
