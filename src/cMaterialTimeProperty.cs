@@ -70,10 +70,11 @@ public class cMaterialTimeProperty : MonoBehaviour
 			return;
 
 		// Forcing a change destroys the old instance before Renderer.material clones a new one, so
-		// no orphan material is left behind.
+		// no orphan material is left behind; an instance the renderer still holds is kept, as
+		// Renderer.material would hand that same instance back.
 		if( m_MaterialInstance == null || bForceChange )
 		{
-			if( m_MaterialInstance)
+			if( m_MaterialInstance && m_MaterialInstance != m_Renderer.sharedMaterial )
 			{
 				// kill the material instance
 				Destroy(m_MaterialInstance);

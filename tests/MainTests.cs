@@ -224,6 +224,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job29_AForcedMaterialSetupKeepsTheWaterAnimating()
+		{
+			Title();
+			cMaterialTimeProperty water = Find("Water").GetComponent<cMaterialTimeProperty>();
+			water.SetupRendererMaterial(true);
+			GameHost.Wait(1);
+			float time = water.m_CurrentTime;
+			GameHost.Wait(1);
+			Assert.True(water.m_Renderer.sharedMaterial != null);
+			Assert.NotEqual(time, water.m_CurrentTime);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job24_Job26_Issue9_TheSocialButtonsSignInAndOutAndTheFirstSignInIsLogged()
 		{
 			Title();
