@@ -146,8 +146,7 @@ public class cTapesDisplay : MonoBehaviour
 							m_3DMaps[ i ].m_Object.transform.localPosition = newPos;
 						}
 
-						// Scale uses the position curve, not m_HomingScaleCurve.
-						m_3DMaps[ i ].m_Object.transform.localScale = Vector3.Lerp( m_3DMaps[ i ].m_StartScale, m_3DMaps[ i ].m_EndScale, m_HomingPositionCurve.Evaluate( m_3DMaps[ i ].m_fHomingTimer / m_fHomingLength ) );
+						m_3DMaps[ i ].m_Object.transform.localScale = Vector3.Lerp( m_3DMaps[ i ].m_StartScale, m_3DMaps[ i ].m_EndScale, m_HomingScaleCurve.Evaluate( m_3DMaps[ i ].m_fHomingTimer / m_fHomingLength ) );
 
 						// End of homing
 						if( m_3DMaps[ i ].m_fHomingTimer == m_fHomingLength )
@@ -203,11 +202,11 @@ public class cTapesDisplay : MonoBehaviour
 			int start = 0;
 			int end = 0;
 
-			// Decrease.
+			// Decrease: nothing flies; the icons just update.
 			if( OldAmount > m_CurrentAmount )
 			{
 				start = m_CurrentAmount;
-				end = OldAmount;
+				end = m_CurrentAmount;
 				
 				// Update all icons.
 				for( int nIconCount = 0; nIconCount < m_Icons.Length; nIconCount++ )
@@ -320,10 +319,10 @@ public class cTapesDisplay : MonoBehaviour
 	{
 		int amount = cMasterManager.GetInstance().m_StoreManager.GetItemBalance( "currency_maps" );
 
-		// The requested amount is taken whole, so the balance can go below zero.
+		// No more than the balance is taken, so it never goes below zero.
 		if (amount > 0)
 		{
-			cMasterManager.GetInstance().m_StoreManager.TakeItem( "currency_maps", nAmount, "Locker key removed (locker key insert)" );
+			cMasterManager.GetInstance().m_StoreManager.TakeItem( "currency_maps", Mathf.Min( nAmount, amount ), reason );
 		}
 	}
 	
@@ -471,6 +470,7 @@ public class cTapesDisplay : MonoBehaviour
 		float end = 1f;
 
 		// Default;
+		m_3DZPos = -1000f;
 		m_fHomingLength = 1f;
 		m_fExplodeLength = 0.5f;
 		m_fExplodeHeight = 150f;
@@ -485,8 +485,7 @@ public class cTapesDisplay : MonoBehaviour
 			case eAwardType.FREE_GIFT:
 				start = 3f; 
 				m_fExplodeHeight = 550f;
-				// Only this case changes m_3DZPos, and no case sets it back, so the depth holds
-				// for later award types.
+				// Only this case changes m_3DZPos; the default above sets it back for other award types.
 				m_3DZPos = -4128f;
 				m_fExplodeLength = 1f;
 				break;
