@@ -238,6 +238,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job13_ADoorOpeningIsBoughtWithAMapPiece()
+		{
+			Title();
+			cFatStoreManager.GetInstance().GiveItemForFree(FatStore.MAPS_CURRENCY_ITEM_ID, 1, "Test");
+			Assert.True(cFatStoreManager.GetInstance().BuyItem(FatStore.DOOR_OPEN_01_ITEM_ID));
+			Assert.Equal(1, Balance(FatStore.DOOR_OPEN_01_ITEM_ID));
+			Assert.Equal(0, Balance(FatStore.MAPS_CURRENCY_ITEM_ID));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job24_Job26_Issue9_TheSocialButtonsSignInAndOutAndTheFirstSignInIsLogged()
 		{
 			Title();
