@@ -270,6 +270,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job26_AQueuedSocialCallThatQueuesAnotherRunsBothOnceTheAgentIsSet()
+		{
+			Start.Game();
+			Assert.False(cNativeSocial.AgentSet);
+			bool ran = false;
+			cNativeSocial.DoAfterAgentIsSet(() => cNativeSocial.DoAfterAgentIsSet(() => ran = true));
+			Assert.True(Start.WaitFor(OnTitle, 1200));
+			Assert.True(ran);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job16_Issue9_RateMeIsOfferedOnlyOnceTheRulesPass()
 		{
 			string path = Veteran(4);

@@ -34,11 +34,12 @@ namespace ElneRex.ZendeNor {
 					throw new System.ApplicationException("More than 1 attempt to register an agent for native social network operations");
 				}
 				g_Agent = set_agent;
-				//Oooh - we can now call it
-				foreach (Action action in g_WaitingList) action();
-				// Null marks the queue as flushed, so later DoAfterAgentIsSet calls run at once
-				// instead of queueing.
+				// Null marks the queue as flushed, so later DoAfterAgentIsSet calls, those the queued
+				// actions make included, run at once instead of queueing.
+				List<Action> waiting = g_WaitingList;
 				g_WaitingList = null;
+				//Oooh - we can now call it
+				foreach (Action action in waiting) action();
 			}
 		}
 
