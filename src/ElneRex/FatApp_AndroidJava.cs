@@ -333,7 +333,8 @@ namespace ElneRex {
 			try {
 				// Any Java failure while reading the package providers leaves the authority null.
 				var package = packageManager.Call<AndroidJavaObject>("getPackageInfo", packageName, getProviders);
-				var providers = package.Get<AndroidJavaObject[]>("providers");
+				// A manifest without providers answers a null array, which leaves the authority null.
+				var providers = package.Get<AndroidJavaObject[]>("providers") ?? new AndroidJavaObject[0];
 				foreach (var provider in providers) {
 					// Only the support-library FileProvider class name is recognised.
 					if (provider.Get<string>("name") == "android.support.v4.content.FileProvider") {
