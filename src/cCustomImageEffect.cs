@@ -7,7 +7,8 @@ public class cCustomImageEffect : MonoBehaviour
 
   private void Awake()
   {
-    m_EffectMaterial.mainTexture = m_EffectMaterial.mainTexture;
+    if (m_EffectMaterial != null)
+      m_EffectMaterial.mainTexture = m_EffectMaterial.mainTexture;
   }
 
   /// <summary>

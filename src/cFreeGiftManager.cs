@@ -119,8 +119,8 @@ public class cFreeGiftManager : MonoBehaviour
 					builder.Clear();
 					builder.Append( "freeGiftItemWeight_" );
 					builder.Append( i.ToString() );
-					// The key uses the type index i only, so every item of a type is read from the
-					// same key.
+					builder.Append( "_" );
+					builder.Append( k.ToString() );
 					m_FreeGiftTypes[i].m_Items[k].m_Weighting = remoteData.GetIntFromXml( builder.ToString(), node, m_FreeGiftTypes[i].m_Items[k].m_Weighting);
 				}
 			}
@@ -241,11 +241,16 @@ public class cFreeGiftManager : MonoBehaviour
 		int chosenType = 0;
 		int chosenItem = 0;
 
-		// The very first gift uses fixed indices and skips the random draw.
+		// The first two gifts use fixed indices and skip the random draw.
 		if ( recieveCount == 0 )
 		{
 			chosenType = m_ForceTypeIndexOnFirstGift;
 			chosenItem = m_ForceItemIndexOnFirstGift;
+		}
+		else if ( recieveCount == 1 )
+		{
+			chosenType = m_ForceTypeIndexOnFirstGift;
+			chosenItem = m_ForceItemIndexOnSecondGift;
 		}
 		else
 		{

@@ -168,8 +168,11 @@ public class cFreeGiftScreen : MonoBehaviour
 		case eState.PRIZE_DISPLAYED:
 			// Saves progress and restarts the timer only after the prize is granted.
 			// GetAndAwardFreeGift was called with giveGift false, so this is the single place
-			// where collection is recorded.
-			cMasterManager.GetInstance().m_FreeGiftManager.MarkGiftAsCollected();
+			// where collection is recorded; the doubled prize passes here again and is not.
+			if ( !m_bDoubleReward )
+			{
+				cMasterManager.GetInstance().m_FreeGiftManager.MarkGiftAsCollected();
+			}
 			SetState( eState.WAIT_FOR_PLAYER_TO_EXIT_SCREEN );
 			break;
 		//--------------------------------------------------------------------------

@@ -71,7 +71,9 @@ public class cSetPanel : MonoBehaviour, IAwake
 	{
 		for (int i = 0; i < m_Characters.Count; i++)
 		{
-			if (!cMasterManager.GetInstance().m_CharacterManager.GetCharacterWithSoomlaID(m_Characters[i].m_SoomlaID).m_Unlocked)
+			// A character not found is skipped, as in Refresh.
+			cCharacterManager.cCharacterItem item = cMasterManager.GetInstance().m_CharacterManager.GetCharacterWithSoomlaID(m_Characters[i].m_SoomlaID);
+			if (item != null && !item.m_Unlocked)
 			{
 				return false;
 			}

@@ -73,9 +73,10 @@ namespace ElneRex.SaveData
             BeforeSave();
 
             var formatter = new BinaryFormatter();
-            FileStream stream = File.Create(Application.persistentDataPath + "/" + fileName);
-            formatter.Serialize(stream, this.SaveData);
-            stream.Close();
+            using (FileStream stream = File.Create(Application.persistentDataPath + "/" + fileName))
+            {
+                formatter.Serialize(stream, this.SaveData);
+            }
 
             AfterSave();
         }
