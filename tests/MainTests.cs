@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using ElneRex.Store;
 using ElneRex.ZendeNor;
 using Host;
@@ -191,6 +192,63 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job23_WithoutFadingEachTuneTakesOverFromTheLast()
+		{
+			Veteran();
+			cAudioManager.GetInstance().m_MusicShouldFadeInOut = false;
+			DieAndLeaveResults();
+			Assert.True(Start.WaitFor(OnTitle, 600));
+			AudioSource[] playing = new[] { Find("Music_0"), Find("Music_1") }.Select(m => m.GetComponent<AudioSource>()).Where(s => s.isPlaying).ToArray();
+			Assert.Single(playing);
+			Assert.Equal("MAIN_MENU", playing[0].clip.name);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job5_AFingerDraggedPastTheSwipeLengthThenLiftedIsASwipeNotATap()
+		{
+			Veteran();
+			Vector2 start = new Vector2(405f, 720f);
+			Vector2 end = start + new Vector2(-270f, 0f);
+			foreach (Touch touch in new[] { new Touch { position = start, phase = TouchPhase.Began }, new Touch { position = start + new Vector2(-135f, 0f), phase = TouchPhase.Moved },
+				new Touch { position = end, phase = TouchPhase.Moved }, new Touch { position = end, phase = TouchPhase.Ended } })
+			{
+				Input.SetFrameInput(new[] { touch }, null);
+				Engine.Frame();
+			}
+			Vector2 from = Vector2.zero, to = Vector2.zero;
+			Assert.False(Master.m_InputManager.IsTap());
+			Assert.True(Master.m_InputManager.GetSwipe(ref from, ref to));
+			Assert.Equal(end, to);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job29_AForcedMaterialSetupKeepsTheWaterAnimating()
+		{
+			Title();
+			cMaterialTimeProperty water = Find("Water").GetComponent<cMaterialTimeProperty>();
+			water.SetupRendererMaterial(true);
+			GameHost.Wait(1);
+			float time = water.m_CurrentTime;
+			GameHost.Wait(1);
+			Assert.True(water.m_Renderer.sharedMaterial != null);
+			Assert.NotEqual(time, water.m_CurrentTime);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job13_ADoorOpeningIsBoughtWithAMapPiece()
+		{
+			Title();
+			cFatStoreManager.GetInstance().GiveItemForFree(FatStore.MAPS_CURRENCY_ITEM_ID, 1, "Test");
+			Assert.True(cFatStoreManager.GetInstance().BuyItem(FatStore.DOOR_OPEN_01_ITEM_ID));
+			Assert.Equal(1, Balance(FatStore.DOOR_OPEN_01_ITEM_ID));
+			Assert.Equal(0, Balance(FatStore.MAPS_CURRENCY_ITEM_ID));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job24_Job26_Issue9_TheSocialButtonsSignInAndOutAndTheFirstSignInIsLogged()
 		{
 			Title();
@@ -208,6 +266,18 @@ namespace Game.Tests
 			log = Output(() => Press("NATIVE_SERVICE_LOGIN"));
 			Assert.True(cNativeSocial.Agent.IsLoggedIn());
 			Assert.DoesNotContain("Analytics: Social", log);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job26_AQueuedSocialCallThatQueuesAnotherRunsBothOnceTheAgentIsSet()
+		{
+			Start.Game();
+			Assert.False(cNativeSocial.AgentSet);
+			bool ran = false;
+			cNativeSocial.DoAfterAgentIsSet(() => cNativeSocial.DoAfterAgentIsSet(() => ran = true));
+			Assert.True(Start.WaitFor(OnTitle, 1200));
+			Assert.True(ran);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 

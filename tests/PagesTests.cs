@@ -177,6 +177,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job12_AScoreJustPastTheOldBestShowsAsANewHighScoreOnceCounted()
+		{
+			Veteran();
+			DieInTheDungeon();
+			int score = cDungeon_Manager.GetInstance().GetScore();
+			Master.m_SaveDataPlayer.GetSaveData().SetHighScore(score - 1);
+			// A count-up whose curve reaches the full score only at its end.
+			Ui.TryGetPage(cPage.ePage.RESULTS_SCREEN).GetComponentInChildren<cResultsScoreCountUp>(true).m_AnimCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+			GiveUpToResults();
+
+			GameHost.Wait(120);
+			Assert.Null(Find("StandardScore"));
+			Assert.Equal(score.ToString(), TextOf("HighScore"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Issue10_ADoubleCoinsVideoOnTheResultsGivesTheRunsCoinsAgain()
 		{
 			Veteran();
@@ -184,6 +201,8 @@ namespace Game.Tests
 			DieInTheDungeon(() => cSaveDataComponent_Stats.GetInstance().IncreaseTempStat(cSaveDataComponent_Stats.eStats.COINS_COLLECTED, 12));
 			GiveUpToResults();
 			int coins = Balance("currency_coins");
+			// A second button that wakes beside the first destroys itself and leaves the first in place.
+			UnityEngine.Object.Instantiate(Find("DoubleCoins"));
 
 			Press("RESULTS_DOUBLE_COINS");
 			Assert.Equal(coins + 12, Balance("currency_coins"));
@@ -278,6 +297,23 @@ namespace Game.Tests
 			Assert.True(Shown(cPage.ePage.COIN_SHOP_SCREEN));
 			Assert.Equal(0, Balance(FatStore.CHARACTER_CAPTAIN_BLACKBEARD_ITEM_ID));
 			Assert.Equal(105, Balance(FatStore.COINS_CURRENCY_ITEM_ID));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void Job13_CoinsStillFlyingWhenTheCounterHidesAreGoneWhenItShowsAgain()
+		{
+			Veteran();
+			Press("SETTINGS_SCREEN_ENTER");
+			Settle();
+			Master.m_CoinDisplay.GiveCurrency(cCurrencyDisplay.eReason.FREE_GIFT_REWARD, 30);
+			GameHost.Wait(2);
+			Assert.Equal(10, Master.m_CoinDisplay.m_CollectableAnim.GetActiveParticleCount());
+
+			Press("SETTINGS_SCREEN_LEAVE");
+			Assert.True(Start.WaitFor(() => Settled() && !Shown(cPage.ePage.CURRENCY_SCREEN), 120));
+			Press("SETTINGS_SCREEN_ENTER");
+			Assert.Equal(0, Master.m_CoinDisplay.m_CollectableAnim.GetActiveParticleCount());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
