@@ -47,7 +47,8 @@ public class cDungeonReward
   }
   /// <summary>
   /// Weighted pick: roll within the total and subtract weights until it runs out; e.g. weights 1
-  /// and 3 pick the second entry three times in four.
+  /// and 3 pick the second entry three times in four. The last entry takes whatever rounding
+  /// leaves over, and an empty table gives 0.
   /// </summary>
   private int GetRewardChanceAmount(List<cDungeonRewardChance> amounts)
   {
@@ -62,7 +63,7 @@ public class cDungeonReward
     float chance = Random.Range(0.0f, totalChance);
 
     loop = 0;
-    for (; loop < amounts.Count; ++loop)
+    for (; loop < amounts.Count - 1; ++loop)
     {
       chance -= amounts[loop].m_Chance;
 
@@ -72,6 +73,6 @@ public class cDungeonReward
       }
     }
 
-    return amounts[loop].m_Amount;
+    return amounts.Count > 0 ? amounts[loop].m_Amount : 0;
   }
 }

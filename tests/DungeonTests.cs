@@ -143,6 +143,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job5_AnEndChestWithAnEmptyScoreTableGivesNoScoreAndTheStageCompletes()
+		{
+			Veteran();
+			cDungeonReward reward = Master.m_DifficultyManager.GetDungeonDifficultyInfo().m_Reward;
+			reward.m_CoinsChance = 0f;
+			reward.m_MapFragmentsChance = 0f;
+			reward.m_Scores.Clear();
+
+			RunPastWater();
+			for (int i = 0; i < 12 && Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING; i++)
+			{
+				Hop();
+			}
+			int score = Dungeon.GetScore();
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_COMPLETE, 400));
+			Assert.Equal(score, Dungeon.GetScore());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job6_ADigSpotWithoutSpadesOffersAVideoThenDigs()
 		{
 			Veteran();
