@@ -141,6 +141,8 @@ public class cDungeon_MovingObjectBehaviour : MonoBehaviour
 		{
 			deltaTime -= JourneyLeg.m_fTravelTime - JourneyLeg.m_fTravellingForTime;
 			CalculateNextJourneyLeg(ref JourneyLeg, deltaTime);
+			// The leftover now stands as time spent on the new leg, so none of it is left to add.
+			deltaTime = 0f;
 			bSameLeg = false;
 		}
 		// After a leg change the leftover time has already been passed to CalculateNextJourneyLeg,

@@ -333,6 +333,35 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// A moving floor (4 units at 1.5 a second: 2.67 s a leg, to and fro) near the end of its first leg
+		/// when one long frame finishes that leg with 1.6 s to spare: the floor is 1.6 s into the way back.
+		/// </summary>
+		[Fact]
+		public void Job5_AMovingFloorKeepsToItsPathThroughAFrameHitch()
+		{
+			Veteran();
+			GameObject set = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Dungeon/Sets/Set_MovingFloor"));
+			// A set hides itself once built; shown again, its floor sets off from its first node.
+			set.SetActive(true);
+			set.SetActive(true);
+			Transform floor = set.GetComponentInChildren<cDungeon_MovingPlatformBehaviour>().transform;
+			Assert.True(Start.WaitFor(() => floor.localPosition.x >= 1f, 300));
+
+			float step = Engine.FrameStep;
+			Engine.FrameStep = 4f / 1.5f - (floor.localPosition.x + 2f) / 1.5f + 1.6f;
+			try
+			{
+				Engine.Frame();
+			}
+			finally
+			{
+				Engine.FrameStep = step;
+			}
+			Assert.Equal(2f - 1.5f * 1.6f, floor.localPosition.x, 2);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		/// <summary>
 		/// Whether stepping onto the cell now meets the hazard: a blade or trap by its own rule, the others
 		/// when a collider of theirs is in the hero's place there (the moving floor when it is not).
 		/// </summary>
