@@ -73,6 +73,7 @@ public class cDungeon_Player : MonoBehaviour
         if (m_Spade != null && cDungeon_ObjectManager.GetInstance() != null)
         {
             cDungeon_ObjectManager.GetInstance().AddObject(m_Spade, eObjectTypes.OBJECT_TYPE_SPADE);
+            m_Spade = null;
         }
     }
 
