@@ -690,7 +690,8 @@ public class cDungeon_Tile {
     /// Order matters because Contains matches substrings: the first test that matches wins.
     /// "BoulderTrigger" is tested before "Boulder", "Bridge_Mid_Damaged" before "Bridge",
     /// "HammerGround"/"TutorialGround" before "Ground", "WallSpawner" before both "Spawner" and
-    /// "Wall", and "Fire_Pillar" before "Pillar" and "Fire". Any name with no match, and any name
+    /// "Wall", "Fire_Pillar" before "Pillar" and "Fire", and the named props ("PropAnubisLeft"
+    /// before "PropAnubis") before any other "Prop". Any name with no match, and any name
     /// containing "Audio", becomes TILE_TYPE_BLANK, which kills on landing. Matching is
     /// case-sensitive, so "skeleton" must be lower case in the object name.
     /// </summary>
@@ -741,8 +742,6 @@ public class cDungeon_Tile {
             return eTileTypes.TILE_TYPE_BOULDER;
         } else if (Name.Contains("BrokenFloor") || Name.Contains("TrapDoor") || Name.Contains("CrumblingBlock") || Name.Contains("CrumblingPillar")) {
             return eTileTypes.TILE_TYPE_BROKEN_FLOOR;
-        } else if (Name.Contains("Prop")) {
-            return eTileTypes.TILE_TYPE_OBSTACLE_1_1;
         } else if (Name.Contains("PropLargePillar")) {
             return eTileTypes.TILE_TYPE_OBSTACLE_1_1;
         } else if (Name.Contains("PropKingTut")) {
@@ -755,6 +754,8 @@ public class cDungeon_Tile {
             return eTileTypes.TILE_TYPE_OBSTACLE_2_1;
         } else if (Name.Contains("PropAnubis")) {
             return eTileTypes.TILE_TYPE_OBSTACLE_1_2;
+        } else if (Name.Contains("Prop")) {
+            return eTileTypes.TILE_TYPE_OBSTACLE_1_1;
         } else if (Name.Contains("XMTS")) {
             return eTileTypes.TILE_TYPE_XMTS;
         } else if (Name.Contains("Coin")) {
