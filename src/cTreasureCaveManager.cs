@@ -124,7 +124,7 @@ public class cTreasureCaveManager : MonoBehaviour
 		}
 		m_Instance = this;
 		
-		// The HUD may be absent, but SetState later calls m_HUD unconditionally.
+		// The HUD may be absent; SetState then leaves the pause button alone.
 		cPage Page = cMasterManager.GetInstance().m_UIManager.TryGetPage( cPage.ePage.GAMEPLAY_SCREEN );
 		if (Page != null)
 		{
@@ -158,6 +158,11 @@ public class cTreasureCaveManager : MonoBehaviour
 	/////////////////////////////////////////////////////////
 	private void OnDestroy()
 	{
+		// A duplicate destroyed in its Awake leaves the first manager, its instance and its audio alone.
+		if (m_Instance != this)
+		{
+			return;
+		}
 		m_Instance = null;
 		cAudioManager.GetInstance().StopAmbient();
 		cAudioManager.GetInstance().ResetIngameSoundModifiers();
@@ -424,7 +429,10 @@ public class cTreasureCaveManager : MonoBehaviour
 		}
 
 		// Every state change refreshes the pause button, since some states must hide it.
-		m_HUD.UpdatePauseButtonVisibility();
+		if (m_HUD != null)
+		{
+			m_HUD.UpdatePauseButtonVisibility();
+		}
 	}
 
 	/////////////////////////////////////////////////////////
