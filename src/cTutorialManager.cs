@@ -94,16 +94,20 @@ public class cTutorialManager : MonoBehaviour
 	
 	public bool ActivateTutorial(eTutorialIndex Index)
 	{
-		// The short-circuit means StartTutorial is never called while another tutorial is running.
-		// The slot becomes current only if StartTutorial returns true.
-		if(m_CurrentTutorial == eTutorialIndex.TUTORIAL_NONE && m_Tutorials[(int)Index].StartTutorial() == true)
+		// StartTutorial is never called while another tutorial is running. The slot is current while
+		// StartTutorial runs, so its START step is logged, and stays current only if it returns true.
+		if(m_CurrentTutorial != eTutorialIndex.TUTORIAL_NONE)
+			return false;
+		
+		m_CurrentTutorial = Index;
+		if(m_Tutorials[(int)Index].StartTutorial() == true)
 		{
-			m_CurrentTutorial = Index;
 			if(m_TitleScreen != null)
 				m_TitleScreen.UpdateButtonVisability();
 			
 			return true;
 		}
+		m_CurrentTutorial = eTutorialIndex.TUTORIAL_NONE;
 		return false;
 	}
 	

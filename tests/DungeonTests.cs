@@ -279,10 +279,11 @@ namespace Game.Tests
 
 			// The second stage's medium set: the skeleton's post in the lane, the skeleton walking two rows on.
 			Vector3 post = UnityEngine.Object.FindObjectOfType<cDungeon_MovingSkeletonBehaviour>().transform.parent.position;
-			HopOnto(post);
+			string log = Output(() => HopOnto(post));
 			Assert.Equal(post, Hero());
 			Assert.True(Shows(cPage.ePage.TUTORIAL_POPUP_SCREEN));
 			Assert.Equal(cDungeon_Manager.eState.STATE_TUTORIAL_PAUSED, Dungeon.GetState());
+			Assert.Contains("FTUE Stage=TUTORIAL_SKELETON_START", log);
 
 			GameHost.Press("TUTORIAL_POPUP_CONTINUE");
 			Assert.Equal(cDungeon_Manager.eState.STATE_PLAYING, Dungeon.GetState());
