@@ -886,10 +886,11 @@ public class cDungeon_PlayerController : cDungeon_Input
 
 	/// <summary>
 	/// Finds where a continued hero respawns and returns the change in distance. A set with an end
-	/// tile moves the hero one row ahead. Otherwise the hero steps forward row by row until the set
-	/// changes; for example, three rows to leave gives 3. During the tutorial it steps back row by
-	/// row instead, until it reaches the previous set, then comes one row forward again. For
-	/// example, stepping back two rows to reach the previous set gives -2 + 1 = -1.
+	/// tile moves the hero one row ahead, which gives 1. Otherwise the hero steps forward row by row
+	/// until the set changes; for example, three rows to leave gives 3, and a hero who died outside
+	/// any set steps forward to the next set. During the tutorial it steps back row by row instead,
+	/// until it reaches the previous set, then comes one row forward again. For example, stepping
+	/// back two rows to reach the previous set gives -2 + 1 = -1.
 	/// </summary>
 	private float CalculateContinueSetAndTile()
 	{
@@ -902,14 +903,15 @@ public class cDungeon_PlayerController : cDungeon_Input
 
 		float fDistanceChange = 0;
 
-		if(Set.DoesContainTileType(cDungeon_Tile.eTileTypes.TILE_TYPE_END))
+		if(Set != null && Set.DoesContainTileType(cDungeon_Tile.eTileTypes.TILE_TYPE_END))
 		{
+			fDistanceChange = 1.0f;
 			CurrentPosition.x = 0.0f;
 			CurrentPosition.z = CurrentPosition.z + 1;
 
 			m_CurrentSet = OldSet = Set;
 		}
-		else if(cMasterManager.GetInstance().m_TutorialManager.IsTutorialActive(cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON))
+		else if(Set != null && cMasterManager.GetInstance().m_TutorialManager.IsTutorialActive(cTutorialManager.eTutorialIndex.TUTORIAL_DUNGEON))
 		{
 			// This loops forever if every row behind belongs to the current set.
 			while(true)
