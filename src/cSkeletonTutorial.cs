@@ -62,7 +62,7 @@ public class cSkeletonTutorial : cTutorial
 				LogTelemetry("START");			
 				cMasterManager.GetInstance().m_TutorialManager.SetPopupTutorialScreenText(ScriptLocalization.Tutorial_Skeleton.Title, ScriptLocalization.Tutorial_Skeleton.Description, true, true); 
 
-				// Pauses the dungeon only if one exists; END calls it without this check.
+				// Pauses the dungeon only if one exists; END resumes it the same way.
 				if (cDungeon_Manager.GetInstance() != null)
 					cDungeon_Manager.GetInstance().SetState(cDungeon_Manager.eState.STATE_TUTORIAL_PAUSED);
 			}
@@ -75,7 +75,8 @@ public class cSkeletonTutorial : cTutorial
 				cMasterManager.GetInstance().m_TutorialManager.TutorialComplete();
 
 				// Gameplay resumes only after the popup is dismissed.
-				cDungeon_Manager.GetInstance().SetState(cDungeon_Manager.eState.STATE_PLAYING);
+				if (cDungeon_Manager.GetInstance() != null)
+					cDungeon_Manager.GetInstance().SetState(cDungeon_Manager.eState.STATE_PLAYING);
 				SetState(eState.NONE);
 			}
 			break;
