@@ -240,9 +240,8 @@ public class cDungeon_Manager : cDungeon_Input
 	}
 
 	/// <summary>
-	/// Only the whole-number gain is added to m_Score and it never decreases; the stat receives the
-	/// fractional delta. Example: m_Score 10, fScore 12.7 gives m_Score 12 and a stat increase of
-	/// 2.7.
+	/// Only the whole-number gain is added to m_Score and to the stat, and m_Score never decreases.
+	/// Example: m_Score 10, fScore 12.7 gives m_Score 12 and a stat increase of 2.
 	/// </summary>
 	public void SetScore(float fScore)
 	{
@@ -250,7 +249,7 @@ public class cDungeon_Manager : cDungeon_Input
 
 		if((int)m_fCurrentScore > m_Score)
 		{
-			float fDeltaScore = m_fCurrentScore - m_Score;
+			float fDeltaScore = (int)m_fCurrentScore - m_Score;
 			m_Score += (int)fDeltaScore;
 			cSaveDataComponent_Stats.GetInstance().IncreaseTempStat(cSaveDataComponent_Stats.eStats.PLAYER_SCORE, fDeltaScore);
 		}
