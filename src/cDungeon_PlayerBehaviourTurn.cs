@@ -58,9 +58,12 @@ public class cDungeon_PlayerBehaviourTurn : cDungeon_PlayerBehaviour
 	{
 		base.Stop();
 
-        // This keeps the accumulated rotation within one turn. C# % keeps the sign, so negative
-        // angles stay negative.
+        // This keeps the accumulated rotation within one turn. Update sets the rotation from the
+        // start and end once this returns, so those are wrapped too. C# % keeps the sign, so
+        // negative angles stay negative.
         m_fRotation %= 360;
+        m_fStartRotation %= 360;
+        m_fEndRotation %= 360;
 		m_Direction = m_NextDirection;
 	}
 	
