@@ -143,6 +143,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Job5_AnEndChestWithAnEmptyScoreTableGivesNoScoreAndTheStageCompletes()
+		{
+			Veteran();
+			cDungeonReward reward = Master.m_DifficultyManager.GetDungeonDifficultyInfo().m_Reward;
+			reward.m_CoinsChance = 0f;
+			reward.m_MapFragmentsChance = 0f;
+			reward.m_Scores.Clear();
+
+			RunPastWater();
+			for (int i = 0; i < 12 && Dungeon.GetState() == cDungeon_Manager.eState.STATE_PLAYING; i++)
+			{
+				Hop();
+			}
+			int score = Dungeon.GetScore();
+			Assert.True(Start.WaitFor(() => Dungeon.GetState() == cDungeon_Manager.eState.STATE_COMPLETE, 400));
+			Assert.Equal(score, Dungeon.GetScore());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void Job6_ADigSpotWithoutSpadesOffersAVideoThenDigs()
 		{
 			Veteran();
@@ -259,10 +279,11 @@ namespace Game.Tests
 
 			// The second stage's medium set: the skeleton's post in the lane, the skeleton walking two rows on.
 			Vector3 post = UnityEngine.Object.FindObjectOfType<cDungeon_MovingSkeletonBehaviour>().transform.parent.position;
-			HopOnto(post);
+			string log = Output(() => HopOnto(post));
 			Assert.Equal(post, Hero());
 			Assert.True(Shows(cPage.ePage.TUTORIAL_POPUP_SCREEN));
 			Assert.Equal(cDungeon_Manager.eState.STATE_TUTORIAL_PAUSED, Dungeon.GetState());
+			Assert.Contains("FTUE Stage=TUTORIAL_SKELETON_START", log);
 
 			GameHost.Press("TUTORIAL_POPUP_CONTINUE");
 			Assert.Equal(cDungeon_Manager.eState.STATE_PLAYING, Dungeon.GetState());
@@ -309,6 +330,35 @@ namespace Game.Tests
 			Swipe("right");
 			Assert.True(HeroIn("death_water"));
 			Assert.Equal(cDungeon_Manager.eState.STATE_DYING, Dungeon.GetState());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		/// <summary>
+		/// A moving floor (4 units at 1.5 a second: 2.67 s a leg, to and fro) near the end of its first leg
+		/// when one long frame finishes that leg with 1.6 s to spare: the floor is 1.6 s into the way back.
+		/// </summary>
+		[Fact]
+		public void Job5_AMovingFloorKeepsToItsPathThroughAFrameHitch()
+		{
+			Veteran();
+			GameObject set = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Dungeon/Sets/Set_MovingFloor"));
+			// A set hides itself once built; shown again, its floor sets off from its first node.
+			set.SetActive(true);
+			set.SetActive(true);
+			Transform floor = set.GetComponentInChildren<cDungeon_MovingPlatformBehaviour>().transform;
+			Assert.True(Start.WaitFor(() => floor.localPosition.x >= 1f, 300));
+
+			float step = Engine.FrameStep;
+			Engine.FrameStep = 4f / 1.5f - (floor.localPosition.x + 2f) / 1.5f + 1.6f;
+			try
+			{
+				Engine.Frame();
+			}
+			finally
+			{
+				Engine.FrameStep = step;
+			}
+			Assert.Equal(2f - 1.5f * 1.6f, floor.localPosition.x, 2);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
