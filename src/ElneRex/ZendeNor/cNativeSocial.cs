@@ -24,9 +24,7 @@ namespace ElneRex.ZendeNor {
 
 		public static void setAgent(cNativeSocialManager manager) {
 
-			// The manager is cast through object, so it must derive from NativeSocialAgent or this
-			// throws InvalidCastException.
-			NativeSocialAgent set_agent = (NativeSocialAgent)(object)manager;
+			NativeSocialAgent set_agent = manager;
 
 			// Registering the same agent again is a no-op; a different one after the first throws.
 			if (g_Agent != set_agent) {
