@@ -110,7 +110,7 @@ public class cRateMeManager {
 
         // load app version asked on
         if (PlayerPrefs.HasKey(m_RateMeVersionKey) == true) {
-            m_RateMeVersion = (int)PlayerPrefs.GetInt(m_RateMeVersionKey);
+            m_RateMeVersion = PlayerPrefs.GetInt(m_RateMeVersionKey);
         }
         else {
             m_RateMeVersion = currentVersion;
