@@ -13,7 +13,7 @@ public class Crc32
             temp = i;           
             for (int j = 8; j > 0; --j) {                             
                 if ((temp & 1) == 1) {               
-                    temp = (uint)((temp >> 1) ^ poly);               
+                    temp = (temp >> 1) ^ poly;               
                 } else {               
                     temp >>= 1;               
                 }           
@@ -26,7 +26,7 @@ public class Crc32
         uint crc = 0xffffffff; 
         for(int i = 0; i < bytes.Length; ++i) {           
             byte index = (byte)(((crc) & 0xff) ^ bytes[i]); 
-            crc = (uint)((crc >> 8) ^ table[index]);       
+            crc = (crc >> 8) ^ table[index];       
         }       
         return ~crc;
     }
