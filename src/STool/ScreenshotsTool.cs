@@ -394,11 +394,11 @@ namespace STool
             if (languageAdapter != null) lang = SanitizeForFileName(languageAdapter.Current());
 
             string basePath = string.Empty;
-            string pathB = settings.Path;
+            string screenshotsFolder = settings.Path;
             // On mobile the Path setting is ignored and Screenshots is always used.
-            if (Application.isMobilePlatform || pathB.Length == 0)
+            if (Application.isMobilePlatform || screenshotsFolder.Length == 0)
             {
-                pathB = "Screenshots";
+                screenshotsFolder = "Screenshots";
 
                 if (Application.isMobilePlatform)
                 {
@@ -421,7 +421,7 @@ namespace STool
             string resName = SanitizeForFileName(res.Name);
             // An empty Name falls back to WxH.
             if (resName.Length == 0) resName = res.ToString();
-            string path = string.Format("{0}/{1}/{2}", pathB, lang, resName);
+            string path = string.Format("{0}/{1}/{2}", screenshotsFolder, lang, resName);
 
 
             try
