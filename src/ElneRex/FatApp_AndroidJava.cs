@@ -99,8 +99,7 @@ namespace ElneRex {
 		/// </summary>
 		/// <returns>The new <see cref="UnityEngine.AndroidJavaClass"/> instance.</returns>
 		public static AndroidJavaClass GetUnityPlayerClass() {
-			AndroidJavaClass classUnityPlayer = NewAndroidJavaClass("com.unity3d.player.UnityPlayer");
-			return classUnityPlayer;
+			return NewAndroidJavaClass("com.unity3d.player.UnityPlayer");
 		}
 
 		/// <summary>
@@ -109,8 +108,7 @@ namespace ElneRex {
 		/// <returns>The current activity.</returns>
 		public static AndroidJavaObject GetCurrentActivity() {
 			AndroidJavaClass classUnityPlayer = GetUnityPlayerClass();
-			AndroidJavaObject activity = classUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-			return activity;
+			return classUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		}
 
 		/// <summary>
