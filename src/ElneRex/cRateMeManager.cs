@@ -77,15 +77,13 @@ public class cRateMeManager {
 
     void UpdateTimeAsked() {
         System.DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-        int timestampUtc = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
-        m_RateMeLastAsked = timestampUtc;
+        m_RateMeLastAsked = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
 
         PlayerPrefs.SetInt(m_RateMeLastAskedKey, m_RateMeLastAsked);
     }
 
     void UpdateVersionAsked() {
-        int currentVersion = FatApp.GetInstance().GetP4Version();
-        m_RateMeVersion = currentVersion;
+        m_RateMeVersion = FatApp.GetInstance().GetP4Version();
 
         PlayerPrefs.SetInt(m_RateMeVersionKey, m_RateMeVersion);
     }
