@@ -39,8 +39,7 @@ namespace ElneRex.ZendeNor
       }
       else
       {
-        var curtime = DateTime.UtcNow;
-        var timeSince = curtime - m_LastRefreshedTimestamp;
+        var timeSince = DateTime.UtcNow - m_LastRefreshedTimestamp;
         // The comparison is strict and in seconds. With 120, a refresh at 10:00:00 allows the next
         // one only after 10:02:00.
         if(timeSince.TotalSeconds > m_TimeBetweenRefreshes)
