@@ -20,7 +20,7 @@ public class cEffectType : MonoBehaviour
         // see if any particle system is still valid
         // if none are, then this effect is done
 
-		bool killEffect = false;
+		bool bStillAlive = false;
 
         // Stays alive while any child system is alive. With no particle systems at all, it is
         // killed on its first LateUpdate.
@@ -28,12 +28,12 @@ public class cEffectType : MonoBehaviour
         {
 			if (m_ParticleSystems[i].IsAlive())
 			{
-				killEffect = true;
+				bStillAlive = true;
 				break;
 			}
         }
 
-		if (!killEffect)
+		if (!bStillAlive)
 		{
 			KillEffect();
 		}
