@@ -19,13 +19,12 @@ public class cIngameSound : MonoBehaviour
 	{
 		m_AudioManager = cAudioManager.GetInstance();
 		m_AudioManager.RegisterInGameSound(this);
-		m_AudioSources = base.gameObject.GetComponents<AudioSource>();
+		m_AudioSources = gameObject.GetComponents<AudioSource>();
 		for (int i = 0; i < m_AudioSources.Length; i++)
 		{
-			cAudioManager.cIngameSoundModifier modifier = null;
 			// Needs m_AdditionalSounds to have at least one entry fewer than the number of
 			// AudioSources, or the index goes out of range.
-			modifier = ((i != 0) ? m_AudioManager.GetIngameSoundModifier(m_AdditionalSounds[i - 1]) : m_AudioManager.GetIngameSoundModifier(m_Sound));
+			cAudioManager.cIngameSoundModifier modifier = ((i != 0) ? m_AudioManager.GetIngameSoundModifier(m_AdditionalSounds[i - 1]) : m_AudioManager.GetIngameSoundModifier(m_Sound));
 			if (modifier != null)
 			{
 				modifier.AddAudioSource(m_AudioSources[i]);
@@ -106,8 +105,8 @@ public class cIngameSound : MonoBehaviour
 		m_bPaused = bPaused;
 		for (int i = 0; i < m_AudioSources.Length; i++)
 		{
-			// The bool cast treats a destroyed AudioSource as false and skips it.
-			if ((bool)m_AudioSources[i])
+			// A destroyed AudioSource tests false and is skipped.
+			if (m_AudioSources[i])
 			{
 				if (bPaused)
 				{
