@@ -220,14 +220,14 @@ public class cMasterManager : MonoBehaviour
         m_OriginalResolution = Screen.currentResolution;
         m_OriginalScreenSize = new Vector2( Screen.width, Screen.height );
         
-        if ( !PlayerPrefs.HasKey( "prefs_key_quality_level" ) )
+        if ( !PlayerPrefs.HasKey( cGlobalData.PREF_KEY_QUALITY_LEVEL ) )
         {
             SetupDefaultQuality();
         }
         else
         {
             // Clamping keeps a stored value within LOW..HIGH, 0 to 2.
-            SetQualityLevel( ( eQuality )Mathf.Clamp(   PlayerPrefs.GetInt( "prefs_key_quality_level" ), 0, 2 ) );
+            SetQualityLevel( ( eQuality )Mathf.Clamp(   PlayerPrefs.GetInt( cGlobalData.PREF_KEY_QUALITY_LEVEL ), (int)eQuality.LOW, (int)eQuality.HIGH ) );
         }
         
         m_RateMeManager = new cRateMeManager();
@@ -306,7 +306,7 @@ public class cMasterManager : MonoBehaviour
         Application.targetFrameRate = ( newQuality != eQuality.LOW ) ? ( 60 ) : ( 30 );
 			
         // Saved so the next Awake restores this level instead of the default.
-        PlayerPrefs.SetInt("prefs_key_quality_level", (int)newQuality );
+        PlayerPrefs.SetInt(cGlobalData.PREF_KEY_QUALITY_LEVEL, (int)newQuality );
 
         PlayerPrefs.Save();
 
