@@ -32,22 +32,22 @@ public class DummyLocalization : MonoBehaviour
 
     private void Awake()
     {
-        Dictionary<string, string> table1 = new Dictionary<string, string>();
-        table1.Add("TitleKey", "Ejemplo de localización");
-        table1.Add("DescriptionKey", "En este ejemplo se genera una captura para cada cada resolución y para cada lenguage soportado.\nCon los botones de abajo se puede cambiar el idioma como se haría normalmente en un juego.\nAl terminar de sacar las capturas, el lenguage del juego vuelve al seleccionado.\nPresionar Barra Espaceadore para capturar una imagen en resolucion HD y FullHD.");
-        table1.Add("EnglishKey", "Inglés");
-        table1.Add("SpanishKey", "Español");
-        Dictionary<string, string> table2 = new Dictionary<string, string>();
-        table2.Add("TitleKey", "Example with localization");
-        table2.Add("DescriptionKey", "In this example a screenshot for each resolution and each supported language will be generated.\nThe buttons at the bottom change the language like in any video game.\nAfter the capture finishes, the language returns to the one being used.\nPress Space to capture an image in HD and FullHD.");
-        table2.Add("EnglishKey", "English");
-        table2.Add("SpanishKey", "Spanish");
+        Dictionary<string, string> spanishTable = new Dictionary<string, string>();
+        spanishTable.Add("TitleKey", "Ejemplo de localización");
+        spanishTable.Add("DescriptionKey", "En este ejemplo se genera una captura para cada cada resolución y para cada lenguage soportado.\nCon los botones de abajo se puede cambiar el idioma como se haría normalmente en un juego.\nAl terminar de sacar las capturas, el lenguage del juego vuelve al seleccionado.\nPresionar Barra Espaceadore para capturar una imagen en resolucion HD y FullHD.");
+        spanishTable.Add("EnglishKey", "Inglés");
+        spanishTable.Add("SpanishKey", "Español");
+        Dictionary<string, string> englishTable = new Dictionary<string, string>();
+        englishTable.Add("TitleKey", "Example with localization");
+        englishTable.Add("DescriptionKey", "In this example a screenshot for each resolution and each supported language will be generated.\nThe buttons at the bottom change the language like in any video game.\nAfter the capture finishes, the language returns to the one being used.\nPress Space to capture an image in HD and FullHD.");
+        englishTable.Add("EnglishKey", "English");
+        englishTable.Add("SpanishKey", "Spanish");
 
         loc = new Dictionary<string, Dictionary<string, string>>();
         // These keys are the language names used for CurrentLanguage and for the screenshot
         // folders.
-        loc.Add("spanish", table1);
-        loc.Add("english", table2);
+        loc.Add("spanish", spanishTable);
+        loc.Add("english", englishTable);
     }
 
     private void Start()
