@@ -5,8 +5,8 @@ public class TestResolutionAdapter : ResolutionAdapter
 {
     public override void OnResolutionChanged(STool.Resolution resolution)
     {
-        Orientation[] lockedInSize = FindObjectsOfType<Orientation>();
-        foreach (Orientation orientation in lockedInSize)
+        Orientation[] orientations = FindObjectsOfType<Orientation>();
+        foreach (Orientation orientation in orientations)
         {
             // Passes the requested size, which can differ from Screen.width and Screen.height
             // while the resize is pending.
