@@ -630,7 +630,7 @@ public class cGameManager : MonoBehaviour
 
 	private GameObject SpawnFromTemplate(GameObject template)
 	{
-		GameObject instance = Instantiate(template) as GameObject;
+		GameObject instance = Instantiate(template);
 		instance.SetActive(true);
 		return instance;
 	}
