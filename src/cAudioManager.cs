@@ -62,10 +62,6 @@ public class cAudioManager : UnityEngine.MonoBehaviour
     private sQueue m_BatchQueue = default(sQueue);
     private List<sQueue> m_MusicQueue = new List<sQueue>();
 
-    public cAudioManager()
-    {
-    }
-
     public static cAudioManager GetInstance()
     {
         return m_Instance;
