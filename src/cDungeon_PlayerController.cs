@@ -117,13 +117,13 @@ public class cDungeon_PlayerController : cDungeon_Input
 			case eDungeonEnvironments.AZTEC:
 
 
-				m_Murderer = Instantiate(m_AztecMurdererTemplate) as GameObject;
+				m_Murderer = Instantiate(m_AztecMurdererTemplate);
 				break;
 			case eDungeonEnvironments.ISLAND:
-				m_Murderer = Instantiate(m_IslandMurdererTemplate) as GameObject;
+				m_Murderer = Instantiate(m_IslandMurdererTemplate);
 				break;
 			case eDungeonEnvironments.DECK:
-				m_Murderer = Instantiate(m_DeckMurdererTemplate) as GameObject;
+				m_Murderer = Instantiate(m_DeckMurdererTemplate);
 				break;
 		}
 
@@ -147,7 +147,7 @@ public class cDungeon_PlayerController : cDungeon_Input
 	{
 		// Any existing hero model is destroyed by SetPlayer and replaced with a new copy of the
 		// equipped character.
-		GameObject playerObject = (GameObject)Instantiate(cMasterManager.GetInstance().m_CharacterManager.m_EquippedCharacter.m_CharacterPrefab);
+		GameObject playerObject = Instantiate(cMasterManager.GetInstance().m_CharacterManager.m_EquippedCharacter.m_CharacterPrefab);
 
 		if(playerObject != null)
 		{
