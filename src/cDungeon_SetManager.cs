@@ -234,7 +234,7 @@ public class cDungeon_SetManager : MonoBehaviour
 			if (scoreDifference >= 0 && highScore > 0)
 			{
 				float x = -3f;
-				float z = cDungeon_PlayerController.GetInstance().transform.position.z + (float)scoreDifference;
+				float z = cDungeon_PlayerController.GetInstance().transform.position.z + scoreDifference;
 				Vector3 position = new Vector3(x, 0f, z);
 				cDungeon_Set set = GetSetAtWorldPosition(position);
 				if (set != null)
