@@ -70,7 +70,7 @@ public class cDungeon_Projectile : MonoBehaviour
         m_fSpeed = fSpeed;
         m_Direction = Direction;
 
-        Vector3 position = Vector3.zero;
+        Vector3 rotation = Vector3.zero;
 
         SetState(eState.STATE_FIRING);
 
@@ -83,10 +83,10 @@ public class cDungeon_Projectile : MonoBehaviour
         else
         {
             transform.localEulerAngles = Vector3.zero;
-            position = new Vector3(0.0f, 180.0f, 0.0f);
+            rotation = new Vector3(0.0f, 180.0f, 0.0f);
         }
 
-        cEffectManager.GetInstance().SpawnEffect(eEffectTypes.EFFECT_TYPE_PROJECTILE_WARNING, From, position);
+        cEffectManager.GetInstance().SpawnEffect(eEffectTypes.EFFECT_TYPE_PROJECTILE_WARNING, From, rotation);
         if(m_Sound != null)
         {
             m_Sound.PlaySound();
