@@ -49,7 +49,7 @@ public class cDungeon_ObjectManager : MonoBehaviour
         {
             // The third list entry, index 2, uses m_SpadeCopies; every other entry uses m_Copies,
             // so list order matters.
-            int copies = (iObject != 2) ? m_Copies : m_SpadeCopies;
+            int copies = (iObject != (int)eObjectTypes.OBJECT_TYPE_SPADE) ? m_Copies : m_SpadeCopies;
             m_ObjectPools.Add(new cObjectPool(this.transform, ObjectsToPool[iObject], copies));
         }
     }
