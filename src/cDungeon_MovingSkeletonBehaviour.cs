@@ -34,8 +34,7 @@ public class cDungeon_MovingSkeletonBehaviour : cDungeon_MovingObjectBehaviour
 			base.Update();
 			return;
 		}
-		AnimatorStateInfo currentAnimatorStateInfo = m_Animator.GetCurrentAnimatorStateInfo(0);
-		if (currentAnimatorStateInfo.IsName("Finished"))
+		if (m_Animator.GetCurrentAnimatorStateInfo(0).IsName("Finished"))
 		{
 			m_bMoving = true;
 			m_Animator.SetTrigger("Reset");
