@@ -133,8 +133,8 @@ public class cDungeon_SetManager : MonoBehaviour
 		}
 		for (int l = 0; l < m_Sets.Count; l++)
 		{
-			Collider[] componentsInChildren = m_Sets[l].gameObject.GetComponentsInChildren<Collider>();
-			foreach (Collider collider in componentsInChildren)
+			Collider[] colliders = m_Sets[l].gameObject.GetComponentsInChildren<Collider>();
+			foreach (Collider collider in colliders)
 			{
 				// All colliders in the sets become triggers, and every set is deactivated until
 				// Restart places it.
@@ -388,12 +388,12 @@ public class cDungeon_SetManager : MonoBehaviour
 	{
 		for (int i = 0; i < m_Sets.Count; i++)
 		{
-			cDungeon_XMTSBehaviour[] componentsInChildren = m_Sets[i].GetComponentsInChildren<cDungeon_XMTSBehaviour>();
-			for (int j = 0; j < componentsInChildren.Length; j++)
+			cDungeon_XMTSBehaviour[] xmtsSpots = m_Sets[i].GetComponentsInChildren<cDungeon_XMTSBehaviour>();
+			for (int j = 0; j < xmtsSpots.Length; j++)
 			{
-				if (componentsInChildren[j].IsActiveAndNotMissed())
+				if (xmtsSpots[j].IsActiveAndNotMissed())
 				{
-					componentsInChildren[j].SetMissed();
+					xmtsSpots[j].SetMissed();
 				}
 			}
 		}
@@ -472,10 +472,10 @@ public class cDungeon_SetManager : MonoBehaviour
 		{
 			if (m_Sets[i].IsDifficulty(cDungeon_Set.eDifficulty.TUTORIAL_01) || m_Sets[i].IsDifficulty(cDungeon_Set.eDifficulty.TUTORIAL_02) || m_Sets[i].IsDifficulty(cDungeon_Set.eDifficulty.TUTORIAL_03))
 			{
-				cDungeon_XMTSBehaviour componentInChildren = m_Sets[i].GetComponentInChildren<cDungeon_XMTSBehaviour>();
-				if (componentInChildren != null)
+				cDungeon_XMTSBehaviour xmts = m_Sets[i].GetComponentInChildren<cDungeon_XMTSBehaviour>();
+				if (xmts != null)
 				{
-					return componentInChildren;
+					return xmts;
 				}
 			}
 		}
