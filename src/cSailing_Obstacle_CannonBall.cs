@@ -44,7 +44,6 @@ public class cSailing_Obstacle_CannonBall : cSailing_Obstacle
 
   protected override void OnHitSomething(Collider other)
   {
-    int layer = other.gameObject.layer;
     Die();
   }
 
