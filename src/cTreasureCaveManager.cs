@@ -286,9 +286,6 @@ public class cTreasureCaveManager : MonoBehaviour
 	/////////////////////////////////////////////////////////
 	public void SetState( eState state )
 	{
-		// Cache this state for log
-		eState prevState = m_State;
-
 		m_State = state;
 
 		switch (state)
