@@ -68,7 +68,7 @@ public class cSailing_ObstacleManager : MonoBehaviour {
 			{
 				for (int k = 0; k < m_ObstacleInfos[i].m_MaxAmount; ++k)
 				{
-					GameObject newObj = (GameObject)Instantiate(m_ObstacleInfos[i].m_Prefabs[j]);
+					GameObject newObj = Instantiate(m_ObstacleInfos[i].m_Prefabs[j]);
 					cSailing_Obstacle newObstacle = newObj.GetComponent<cSailing_Obstacle>();
 
 					newObstacle.transform.SetParent(transform);
