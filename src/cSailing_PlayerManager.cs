@@ -82,7 +82,7 @@ public class cSailing_PlayerManager : MonoBehaviour {
 
 		// The chosen ship prefab is parented under m_Boat at local zero, so Start can find its
 		// cSailing_ShipController with GetComponentInChildren.
-		GameObject goShip = (GameObject)Instantiate(cMasterManager.GetInstance().m_ShipManager.GetShipPrefab());
+		GameObject goShip = Instantiate(cMasterManager.GetInstance().m_ShipManager.GetShipPrefab());
 		goShip.transform.SetParent(m_Boat.transform);
 		goShip.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 	}
@@ -274,7 +274,7 @@ public class cSailing_PlayerManager : MonoBehaviour {
 
 			// The curve value is scaled by one lane width and signed by the direction of the
 			// target lane. For example, a curve value of 0.5 toward a higher lane gives +0.9375.
-			changeLaneMoveX = m_LaneChangeCurve.Evaluate(m_fLaneChangeTimer) * m_fDistanceBetweenLanes * (((int)m_TargetLane > (int)m_CurrentLane) ? 1.0f : -1.0f);
+			changeLaneMoveX = m_LaneChangeCurve.Evaluate(m_fLaneChangeTimer) * m_fDistanceBetweenLanes * ((m_TargetLane > m_CurrentLane) ? 1.0f : -1.0f);
 
 			// Exact comparisons work because Min and Max clamp the timer to exactly 1 or 0 at the
 			// ends.
