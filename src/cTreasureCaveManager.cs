@@ -174,7 +174,7 @@ public class cTreasureCaveManager : MonoBehaviour
 	private void SetUpSkeleton()
 	{
 		cCharacterManager.cSkeletonItem SkeletonItem = cMasterManager.GetInstance().m_CharacterManager.GetRandomSkeletonItem();
-		GameObject NewChar = Instantiate(SkeletonItem.m_Prefab) as GameObject;
+		GameObject NewChar = Instantiate(SkeletonItem.m_Prefab);
 		NewChar.transform.SetParent( m_SkeletonHolder.transform );
 		NewChar.transform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );
 		NewChar.transform.localEulerAngles = new Vector3( 0.0f, 0.0f, 0.0f );
@@ -192,7 +192,7 @@ public class cTreasureCaveManager : MonoBehaviour
 	{
 		cCharacterManager.cCharacterItem CharacterItem = cMasterManager.GetInstance().m_CharacterManager.m_EquippedCharacter;
 
-		GameObject NewChar = Instantiate(CharacterItem.m_CharacterPrefab) as GameObject;
+		GameObject NewChar = Instantiate(CharacterItem.m_CharacterPrefab);
 		NewChar.transform.SetParent( m_PlayerHolder.transform );
 		NewChar.transform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );
 		NewChar.transform.localEulerAngles = new Vector3( 0.0f, 0.0f, 0.0f );
@@ -253,7 +253,7 @@ public class cTreasureCaveManager : MonoBehaviour
 		}
 
 
-		GameObject NewChar = Instantiate(m_PrizeItem.m_CharacterPrefab) as GameObject;
+		GameObject NewChar = Instantiate(m_PrizeItem.m_CharacterPrefab);
 		NewChar.transform.SetParent( m_PrizeHolder.transform );
 		NewChar.transform.localPosition = new Vector3( 0.0f, 0.0f, 0.0f );
 		NewChar.transform.localEulerAngles = new Vector3( 0.0f, 0.0f, 0.0f );
