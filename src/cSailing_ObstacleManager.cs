@@ -43,7 +43,7 @@ public class cSailing_ObstacleManager : MonoBehaviour {
 	/// <summary>
 	/// A countdown of rows for each lane. A lane is skipped while its count is above zero.
 	/// </summary>
-	int[] m_LanesToIgnore = new int[5];
+	int[] m_LanesToIgnore = new int[(int)cSailing_SeaManager.eLane.COUNT];
 
 	// Use this for initialization
 	void Awake()
@@ -136,10 +136,10 @@ public class cSailing_ObstacleManager : MonoBehaviour {
 			if (amount > 0)
 			{
 				// Generate the set of lanes we can spawn in
-				int[] availableLanes = new int[5];
+				int[] availableLanes = new int[(int)cSailing_SeaManager.eLane.COUNT];
 
 				int availableIndex = 0;
-				for (int j = 0; j < 5; ++j)
+				for (int j = 0; j < (int)cSailing_SeaManager.eLane.COUNT; ++j)
 				{
 					if (m_LanesToIgnore[j] <= 0)
 					{
@@ -167,7 +167,7 @@ public class cSailing_ObstacleManager : MonoBehaviour {
 				}
 			}
 
-			for (int i = 0; i < 5; ++i)
+			for (int i = 0; i < (int)cSailing_SeaManager.eLane.COUNT; ++i)
 			{
 				if (m_LanesToIgnore[i] > 0)
 				{
@@ -253,7 +253,7 @@ public class cSailing_ObstacleManager : MonoBehaviour {
 		}
 
 		// Lane 2 is the centre, at x 0. For example, lane 4 gives 1.875 × 2 = 3.75.
-		var setUpPos = new Vector3(cSailing_PlayerManager.GetInstance().m_fDistanceBetweenLanes * ((int)lane - 2), 0.0f, cSailing_PlayerManager.GetInstance().GetZPosition() + m_SpawnZPos);
+		var setUpPos = new Vector3(cSailing_PlayerManager.GetInstance().m_fDistanceBetweenLanes * ((int)lane - (int)cSailing_SeaManager.eLane.MIDDLE), 0.0f, cSailing_PlayerManager.GetInstance().GetZPosition() + m_SpawnZPos);
 
 		spawnObstacle.transform.localPosition = setUpPos;
 
