@@ -102,7 +102,7 @@ public class cSailing_PickupManager : MonoBehaviour
                 {
                     m_SpawnCount++;
                     // The integer upper bound is exclusive, giving lanes 0 to 4.
-                    int lane = UnityEngine.Random.Range(0, 5);
+                    int lane = UnityEngine.Random.Range(0, (int)cSailing_SeaManager.eLane.COUNT);
                     SpawnAPickup((cSailing_SeaManager.eLane)lane, GetRandomPickup());
                 }
             }
@@ -154,7 +154,7 @@ public class cSailing_PickupManager : MonoBehaviour
         }
 
         // Subtracting 2 centres the five lanes on x = 0, so lane 0 sits two lane widths left.
-        Vector3 myPos = new Vector3(cSailing_PlayerManager.GetInstance().m_fDistanceBetweenLanes * ((int)lane - 2), 0, cSailing_PlayerManager.GetInstance().GetZPosition() + m_SpawnZPos);
+        Vector3 myPos = new Vector3(cSailing_PlayerManager.GetInstance().m_fDistanceBetweenLanes * ((int)lane - (int)cSailing_SeaManager.eLane.MIDDLE), 0, cSailing_PlayerManager.GetInstance().GetZPosition() + m_SpawnZPos);
         pickup.transform.localPosition = myPos;
         pickup.gameObject.SetActive(true);
         cSailing_ObstacleManager.GetInstance().SpawnedPickup(lane);
