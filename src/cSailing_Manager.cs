@@ -376,7 +376,7 @@ private void SpawnHighScoreIndicator(float distance)
 	cSailing_ObstacleManager.GetInstance().SpawnedPickup(indicatorLane);
 
 	// Lanes are centred on MIDDLE (index 2), so LEFT_EDGE sits two lane widths to the left.
-	Vector3 spawnPos = new Vector3(cSailing_PlayerManager.GetInstance().m_fDistanceBetweenLanes * ((int)indicatorLane - 2), 
+	Vector3 spawnPos = new Vector3(cSailing_PlayerManager.GetInstance().m_fDistanceBetweenLanes * ((int)indicatorLane - (int)cSailing_SeaManager.eLane.MIDDLE), 
 									0.0f, 
 									cSailing_PlayerManager.GetInstance().GetZPosition() + distance);
 	
