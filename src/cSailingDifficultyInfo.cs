@@ -14,5 +14,5 @@ public class cSailingDifficultyInfo
 
   public float m_ObstacleSpeedModfier;
   public float m_ObstaclesSpawnPerRow;
-  public int[] m_ObstacleChances = new int[6];
+  public int[] m_ObstacleChances = new int[(int)cSailing_ObstacleManager.eObstacleType.COUNT];
 }
