@@ -163,19 +163,19 @@ public class cSailing_PickupManager : MonoBehaviour
     public void GiveAPrize(ePickupType pickupType, Transform theTransform)
     {
         // Every collection gives exactly one point or one coin, and counts as one pickup.
-        int coinGain = 1;
+        int prizeAmount = 1;
         switch (pickupType)
         {
             case ePickupType.POINTS:
                 {
-                    cSaveDataComponent_Stats.GetInstance().IncreaseTempStat(cSaveDataComponent_Stats.eStats.PLAYER_SCORE, coinGain);
+                    cSaveDataComponent_Stats.GetInstance().IncreaseTempStat(cSaveDataComponent_Stats.eStats.PLAYER_SCORE, prizeAmount);
                     break;
                 }
             case ePickupType.COINS:
                 {
                     cMasterManager.GetInstance().m_CoinDisplay.PrepareForCurrencyChange(cCurrencyDisplay.eReason.INGAME_COIN_HIT, theTransform, true, null, false);
-                    cMasterManager.GetInstance().m_CoinDisplay.GiveCurrency(cCurrencyDisplay.eReason.INGAME_COIN_HIT, coinGain);
-                    cSaveDataComponent_Stats.GetInstance().IncreaseTempStat(cSaveDataComponent_Stats.eStats.COINS_COLLECTED, coinGain);
+                    cMasterManager.GetInstance().m_CoinDisplay.GiveCurrency(cCurrencyDisplay.eReason.INGAME_COIN_HIT, prizeAmount);
+                    cSaveDataComponent_Stats.GetInstance().IncreaseTempStat(cSaveDataComponent_Stats.eStats.COINS_COLLECTED, prizeAmount);
 
                     break;
                 }
