@@ -740,7 +740,7 @@ public class cAnalyticsManager : MonoBehaviour
 
 		bool bWatchedAVideo = cMasterManager.GetInstance().m_FreeGiftManager.m_FreeGiftScreen.HasDoubleReward();
 		int amount = cMasterManager.GetInstance().m_FreeGiftManager.m_FreeGiftScreen.m_NumItemsToGive;
-		cFreeGiftScreen.eRewardType rewardType = cMasterManager.GetInstance().m_FreeGiftManager.m_FreeGiftScreen.m_bRewardType;
+		cFreeGiftScreen.eRewardType rewardType = cMasterManager.GetInstance().m_FreeGiftManager.m_FreeGiftScreen.m_RewardType;
 
 		//if we watched a video, multiple the reward
 		if( bWatchedAVideo )

@@ -27,7 +27,7 @@ public class cFreeGiftScreen : MonoBehaviour
 	[HideInInspector]
 	public int m_NumItemsToGive;
 	[HideInInspector]
-	public eRewardType m_bRewardType;
+	public eRewardType m_RewardType;
 	/// <summary>
 	/// Set only after an advert finishes with a reward; it switches the exit button to "Accept" and
 	/// is reported through HasDoubleReward.
@@ -119,7 +119,7 @@ public class cFreeGiftScreen : MonoBehaviour
 		//--------------------------------------------------------------------------
 		case eState.GET_PRIZE:
 			//Get the prize
-			switch ( m_bRewardType )
+			switch ( m_RewardType )
 			{
 			case eRewardType.COINS:
 				// The spawn origin is set before GiveCurrency so the coin effect starts from the
@@ -221,15 +221,15 @@ public class cFreeGiftScreen : MonoBehaviour
 			// treated as coins.
 			if ( m_SoomlaIDToGive == "currency_maps" )
 			{
-				m_bRewardType = eRewardType.MAPS;
+				m_RewardType = eRewardType.MAPS;
 			}
 			else if ( m_SoomlaIDToGive == "currency_spades" )
 			{
-				m_bRewardType = eRewardType.SPADES;
+				m_RewardType = eRewardType.SPADES;
 			}
 			else 
 			{
-				m_bRewardType = eRewardType.COINS;
+				m_RewardType = eRewardType.COINS;
 			}
 
 			cMasterManager.GetInstance().m_VOManager.PlayVO( cVOManager.eType.GIFT_CLAIMED );
@@ -245,7 +245,7 @@ public class cFreeGiftScreen : MonoBehaviour
 				if ( m_NumItemsToGive <= 1 )
 				{
 					displayString.Append( ScriptLocalization.UI_FreeGiftScreen.RewardKey );
-					switch ( m_bRewardType )
+					switch ( m_RewardType )
 					{
 					case eRewardType.COINS:
 						displayString.Replace( "[currency]", ScriptLocalization.UI_Currency.Coin );
@@ -261,7 +261,7 @@ public class cFreeGiftScreen : MonoBehaviour
 				else
 				{
 					displayString.Append( ScriptLocalization.UI_FreeGiftScreen.RewardKeys );
-					switch ( m_bRewardType )
+					switch ( m_RewardType )
 					{
 					case eRewardType.COINS:
 						displayString.Replace( "[currency]", ScriptLocalization.UI_Currency.Coins );
@@ -277,7 +277,7 @@ public class cFreeGiftScreen : MonoBehaviour
 
 				//And finally set the text
 				cCurrencyInfoManager.cCurrencyInfo currencyInfo = null;
-				switch ( m_bRewardType )
+				switch ( m_RewardType )
 				{
 				case eRewardType.COINS:
 					currencyInfo = cMasterManager.GetInstance().m_CurrencyInfoManager.GetCurrencyInfo( cCurrencyInfoManager.eCurrencyType.COINS );
@@ -308,7 +308,7 @@ public class cFreeGiftScreen : MonoBehaviour
 		//--------------------------------------------------------------------------
 		case eState.WAIT_FOR_PLAYER_TO_EXIT_SCREEN:
 			//Set the trigger for the animator based on advert availablitiy
-			if ( ( m_bRewardType != eRewardType.COINS ) ||
+			if ( ( m_RewardType != eRewardType.COINS ) ||
 				 m_bDoubleReward )
 			{
 				m_ButtonAnimator.SetTrigger( "Accept" );
@@ -333,7 +333,7 @@ public class cFreeGiftScreen : MonoBehaviour
 		if ( bReceiveReward )
 		{
 			//Grant the reward if coins otherwise it'll get give in the chest
-			if ( m_bRewardType == eRewardType.COINS )
+			if ( m_RewardType == eRewardType.COINS )
 			{
 				cMasterManager.GetInstance().m_StoreManager.GiveItemForFree( "currency_coins", m_NumItemsToGive, "Free gift prize (doubled)" );	
 			}
