@@ -260,7 +260,7 @@ public class cFreeGiftManager : MonoBehaviour
 			int remainingMaps = (3 - numMapsCollected);
 			//Add up totals
 			int numTypes = m_FreeGiftTypes.Length;
-			int gesamtTypeWeighting = 0;
+			int totalTypeWeighting = 0;
 			for ( int i = 0; i < numTypes; ++i )
 			{
 				//Ensure maps not inc
@@ -271,11 +271,11 @@ public class cFreeGiftManager : MonoBehaviour
 				}
 
 				//Accum Weighting
-				gesamtTypeWeighting = gesamtTypeWeighting + m_FreeGiftTypes[i].m_Weighting;
+				totalTypeWeighting = totalTypeWeighting + m_FreeGiftTypes[i].m_Weighting;
 			}
 
 			//Calc range
-			int typeWeightedRnd = UnityEngine.Random.Range(0, gesamtTypeWeighting );
+			int typeWeightedRnd = UnityEngine.Random.Range(0, totalTypeWeighting );
 			int potentialTypeStep = 0;
 			for ( int i = 0; i < numTypes; ++i )
 			{
