@@ -415,17 +415,17 @@ public class cPage : MonoBehaviour
         int iSlidersCount = m_Sliders.Length;
         for (int i = 0; i < iSlidersCount; ++i)
         {
-            cSlider button = m_Sliders[i];
+            cSlider slider = m_Sliders[i];
 
-            if (!button.m_bAccessSliderGlobally)
+            if (!slider.m_bAccessSliderGlobally)
             {
                 continue;
             }
 
-            int key = (int)button.m_Slider;
+            int key = (int)slider.m_Slider;
             if (!m_SliderReferences.ContainsKey(key))
             {
-                m_SliderReferences.Add(key, button);
+                m_SliderReferences.Add(key, slider);
             }
         }
 
