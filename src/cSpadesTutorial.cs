@@ -58,7 +58,7 @@ public class cSpadesTutorial : cTutorial
 			case eState.START:
 			{
 				cMasterManager.GetInstance().m_TutorialManager.SetPopupTutorialScreenText( ScriptLocalization.Tutorial_Spades.Title, ScriptLocalization.Tutorial_Spades.Description, true, false);
-				cMasterManager.GetInstance().m_TutorialManager.ShowSpadesButtonButton(true);		
+				cMasterManager.GetInstance().m_TutorialManager.ShowSpadesShopButton(true);		
 				LogTelemetry("START");
 			}
 			break;
@@ -71,7 +71,7 @@ public class cSpadesTutorial : cTutorial
 				cMasterManager.GetInstance().m_UIManager.TryGetPage(cPage.ePage.SPADES_SHOP_SCREEN).m_bShowCoinStoreButton = false;
 				cMasterManager.GetInstance().m_UIManager.TryGetPage(cPage.ePage.SPADES_SHOP_SCREEN).UpdateCurrencyDisplays();
 				cMasterManager.GetInstance().m_TutorialManager.HidePopupScreen();
-				cMasterManager.GetInstance().m_TutorialManager.ShowSpadesButtonButton(false);		
+				cMasterManager.GetInstance().m_TutorialManager.ShowSpadesShopButton(false);		
 				
 			}
 			break;

@@ -82,7 +82,7 @@ public class cTutorialManager : MonoBehaviour
 		m_TutorialPopupScreen.ShowCharacterSelectButton(Show);
 	}
 	
-	public void ShowSpadesButtonButton(bool Show)
+	public void ShowSpadesShopButton(bool Show)
 	{
 		m_TutorialPopupScreen.ShowSpadesShopButton(Show);
 	}
