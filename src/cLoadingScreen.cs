@@ -36,9 +36,9 @@ public class cLoadingScreen : MonoBehaviour
     private void Start()
     {
         // Starts the fill collapsed before the first progress update resizes it.
-        Vector2 xMin = m_ProgressBarFillImage.rectTransform.offsetMax;
-        xMin.x = -1000;
-        m_ProgressBarFillImage.rectTransform.offsetMax = xMin;
+        Vector2 offsetMax = m_ProgressBarFillImage.rectTransform.offsetMax;
+        offsetMax.x = -1000;
+        m_ProgressBarFillImage.rectTransform.offsetMax = offsetMax;
 
         SetLoadingScreenVisible(false);
     }
