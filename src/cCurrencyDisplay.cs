@@ -168,10 +168,10 @@ public class cCurrencyDisplay : MonoBehaviour, IAwake
 			float val = m_ChangeCurve.Evaluate( scalar );
 
 			// Set value according to curve.
-			m_fAnimValue = Mathf.Lerp( (float)m_nPreviousValue, (float)m_nActualValue, val );
+			m_fAnimValue = Mathf.Lerp( m_nPreviousValue, m_nActualValue, val );
 
 			// Show.
-			m_ValueText.SetText("{0}", (float)Mathf.FloorToInt(m_fAnimValue));
+			m_ValueText.SetText("{0}", Mathf.FloorToInt(m_fAnimValue));
 
 			// The timer is clamped at 0, so scalar reaches exactly 1 and the change always ends.
 			if( scalar >= 1.0f )
@@ -252,7 +252,7 @@ public class cCurrencyDisplay : MonoBehaviour, IAwake
 	public void SetInstantly(int amount)
 	{
 		m_nActualValue = amount;
-		m_ValueText.SetText("{0}", (float)m_nActualValue);
+		m_ValueText.SetText("{0}", m_nActualValue);
 	}
 
 
@@ -532,7 +532,7 @@ public class cCurrencyDisplay : MonoBehaviour, IAwake
 		// The store balance already includes amounts still in flight, so they are taken off until
 		// their particles arrive.
 		m_nActualValue -= m_nDelayedValue;
-		m_ValueText.SetText("{0}", (float)m_nActualValue);
+		m_ValueText.SetText("{0}", m_nActualValue);
 	}
 
 	//-------------------------------------------------------------------------
