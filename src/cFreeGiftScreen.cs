@@ -296,7 +296,7 @@ public class cFreeGiftScreen : MonoBehaviour
 					m_RewardText.colorGradientPreset = currencyInfo.m_TextGradient;
 				}
 					
-				m_RewardText.SetText( displayString.ToString(), (float)m_NumItemsToGive );	
+				m_RewardText.SetText( displayString.ToString(), m_NumItemsToGive );	
 			}
 			break;
 		//--------------------------------------------------------------------------
