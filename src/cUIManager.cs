@@ -87,7 +87,7 @@ public class cUIManager : MonoBehaviour
 				// here we first make sure that the child at index 0 is disabled
 				asset.transform.GetChild(0).gameObject.SetActive(false);
 
-				GameObject instance = GameObject.Instantiate(asset) as GameObject;
+				GameObject instance = GameObject.Instantiate(asset);
 
 				// store the index of the created page
 				l_PageIndices.Add(m_PageDrawOrder[i].m_Type, i);
@@ -102,7 +102,7 @@ public class cUIManager : MonoBehaviour
 		// iterate through all pages and if they are cPage type order them as specified in the draw order
 		for (int i = 0, length = l_InstantiatedPages.Count; i < length; ++i)
 		{
-			cPage page = l_InstantiatedPages[i].GetComponent<cPage>() as cPage;
+			cPage page = l_InstantiatedPages[i].GetComponent<cPage>();
 			if (page != null)
 			{
 				// Looked up by the page component's own type, which must match its draw-order
