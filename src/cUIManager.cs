@@ -74,9 +74,7 @@ public class cUIManager : MonoBehaviour
 		// iterate through all pages and instantiate the prefabs on to the scene in the order that we specified
 		for (int i = 0; i < m_PageDrawOrder.Count; ++i)
 		{
-			sPageResource s = m_PageDrawOrder[i];
-
-			GameObject asset = Resources.Load<GameObject>(s.m_Path);
+			GameObject asset = Resources.Load<GameObject>(m_PageDrawOrder[i].m_Path);
 			if (asset == null)
 			{
 				Debug.LogError("UI page prefab not found: " + m_PageDrawOrder[i].m_Type + " at path: " + m_PageDrawOrder[i].m_Path);
