@@ -435,16 +435,16 @@ public class cTapesDisplay : MonoBehaviour
 	private Vector3 GetRectTransformPosFromWorldPos( Transform holder )
 	{
 		// Get world position of transform and convert to viewport coordinate.
-		Vector3 viewport = Vector3.zero;
+		Vector3 screenPoint = Vector3.zero;
 		if (cDungeon_Camera.GetInstance() != null)
 		{
-			viewport = cDungeon_Camera.GetInstance().m_Camera.WorldToScreenPoint(holder.position);
+			screenPoint = cDungeon_Camera.GetInstance().m_Camera.WorldToScreenPoint(holder.position);
 		}
 		else
 		{
-			viewport = cSailing_CameraManager.GetInstance().m_Camera.WorldToScreenPoint(holder.position);
+			screenPoint = cSailing_CameraManager.GetInstance().m_Camera.WorldToScreenPoint(holder.position);
 		}
-		Vector3 amount = cMasterManager.GetInstance().m_CameraManager.m_UICamera.ScreenToViewportPoint(viewport);
+		Vector3 position = cMasterManager.GetInstance().m_CameraManager.m_UICamera.ScreenToViewportPoint(screenPoint);
 
 		// Get canvas locally.
 		Vector2 localCanvas = cMasterManager.GetInstance().m_UIManager.m_ReferenceResolution;
@@ -453,12 +453,12 @@ public class cTapesDisplay : MonoBehaviour
 		float fAspect = localCanvas.y / localCanvas.x;
 		float fScreen = (float)Screen.height / Screen.width;
 
-		amount.x = amount.x * localCanvas.x;
-		amount.x = amount.x * (fAspect / fScreen);
-		amount.y = amount.y * localCanvas.y;
-		amount.z = 0.0f;
+		position.x = position.x * localCanvas.x;
+		position.x = position.x * (fAspect / fScreen);
+		position.y = position.y * localCanvas.y;
+		position.z = 0.0f;
 		
-		return amount;
+		return position;
 	}
 
 	//-------------------------------------------------------------------------
