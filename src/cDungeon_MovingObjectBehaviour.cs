@@ -53,7 +53,7 @@ public class cDungeon_MovingObjectBehaviour : MonoBehaviour
 		// With fewer than two nodes there is no leg, so the object stays where it is.
 		if (m_Nodes.Count > 1)
 		{
-			base.transform.localPosition = new Vector3(m_Nodes[0].transform.localPosition.x, m_Nodes[0].transform.localPosition.y + m_HeightOffset, m_Nodes[0].transform.localPosition.z);
+			transform.localPosition = new Vector3(m_Nodes[0].transform.localPosition.x, m_Nodes[0].transform.localPosition.y + m_HeightOffset, m_Nodes[0].transform.localPosition.z);
 			m_JourneyLeg = default(sJourneyLeg);
 			CalculateNextJourneyLeg(ref m_JourneyLeg);
 		}
@@ -70,10 +70,10 @@ public class cDungeon_MovingObjectBehaviour : MonoBehaviour
 			{
 				return;
 			}
-			Vector3 localPosition = base.transform.localPosition;
+			Vector3 localPosition = transform.localPosition;
 			Vector3 newPosition = CalculatePositionAfterTime(ref m_JourneyLeg, Time.deltaTime);
 			newPosition.y += m_HeightOffset;
-			base.transform.localPosition = newPosition;
+			transform.localPosition = newPosition;
 			// A RESET jump from the last node back to node 0 is not reported as movement, so
 			// subclasses don't see it as one huge step.
 			if (!m_bResetting)

@@ -31,7 +31,7 @@ public class cDungeon_MovingPlatformBehaviour : cDungeon_MovingObjectBehaviour
 		sJourneyLeg JourneyLeg = new sJourneyLeg(m_JourneyLeg);
 		if (deltaTime <= 0f)
 		{
-			return base.transform.position;
+			return transform.position;
 		}
 		Vector3 localPosition = CalculatePositionAfterTime(ref JourneyLeg, deltaTime);
 		// Turns local into world space by the node's world-minus-local offset, which assumes the
@@ -45,7 +45,7 @@ public class cDungeon_MovingPlatformBehaviour : cDungeon_MovingObjectBehaviour
 		sJourneyLeg JourneyLeg = new sJourneyLeg(m_JourneyLeg);
 		if (deltaTime <= 0f)
 		{
-			return base.transform.localPosition;
+			return transform.localPosition;
 		}
 		return CalculatePositionAfterTime(ref JourneyLeg, deltaTime);
 	}

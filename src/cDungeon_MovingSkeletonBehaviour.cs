@@ -16,7 +16,7 @@ public class cDungeon_MovingSkeletonBehaviour : cDungeon_MovingObjectBehaviour
 		m_Animator.speed = m_fSpeedMultiplier;
 		m_InGameSound = GetComponent<cIngameSound>();
 		// The skeleton only runs when a set manager exists in the scene.
-		base.enabled = (cDungeon_SetManager.GetInstance() != null);
+		enabled = (cDungeon_SetManager.GetInstance() != null);
 	}
 
 	public override void OnEnable()
@@ -49,7 +49,7 @@ public class cDungeon_MovingSkeletonBehaviour : cDungeon_MovingObjectBehaviour
 	{
 		// Quaternion.LookRotation with a zero vector gives no useful direction, so a frame without
 		// movement has no real heading.
-		base.transform.rotation = Quaternion.Slerp(base.transform.rotation, Quaternion.LookRotation(Movement), Time.deltaTime * m_TurnSpeed * m_fSpeedMultiplier);
+		transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(Movement), Time.deltaTime * m_TurnSpeed * m_fSpeedMultiplier);
 	}
 
 	public void OnCollision()

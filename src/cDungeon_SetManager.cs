@@ -359,7 +359,7 @@ public class cDungeon_SetManager : MonoBehaviour
 				cumulativeWeight += candidates[index].m_SpawnWeight;
 			}
 			GameObject template = Resources.Load(candidates[index].m_Path, typeof(GameObject)) as GameObject;
-			GameObject instance = Object.Instantiate(template, base.transform);
+			GameObject instance = Object.Instantiate(template, transform);
 			return instance.GetComponent<cDungeon_Set>();
 		}
 		return null;
