@@ -66,7 +66,7 @@ public class cDungeon_MovingObjectBehaviour : MonoBehaviour
 			// The clamp stops the timer at m_InitialDelay, so it can't grow without bound while
 			// the object moves.
 			m_fTimer = Mathf.Clamp(m_fTimer + Time.deltaTime, 0f, m_InitialDelay);
-			if (!(m_fTimer >= m_InitialDelay) || m_Nodes.Count <= 1)
+			if (m_fTimer < m_InitialDelay || m_Nodes.Count <= 1)
 			{
 				return;
 			}

@@ -248,7 +248,7 @@ public class cDungeon_SetManager : MonoBehaviour
 					bool bFound = false;
 					// Steps across x = -3, -2 and so on while x is below 3. An empty spot with no
 					// tile counts as found.
-					while (!bFound && !(x >= 3f))
+					while (!bFound && x < 3f)
 					{
 						cDungeon_Tile tile = set.GetTileAtWorldPosition(position);
 						if (tile != null)
