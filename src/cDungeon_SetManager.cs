@@ -123,8 +123,7 @@ public class cDungeon_SetManager : MonoBehaviour
 		// can be shorter than that list.
 		for (int k = 0; k < m_DifficultyInfo.m_SetDifficulties.Count; k++)
 		{
-			cDungeon_Set set = null;
-			set = GetNextSet(k);
+			cDungeon_Set set = GetNextSet(k);
 			if (set != null)
 			{
 				set.gameObject.SetActive(true);
