@@ -227,8 +227,7 @@ public class cTreasureCaveManager : MonoBehaviour
 		{
 			bool bAllowGoldMedallion = false;
 
-			bool bForceCharacterUnique = false;
-			bForceCharacterUnique = cMasterManager.GetInstance().m_TweakablesManager.m_bForceTreasureCaveUniquePrize;
+			bool bForceCharacterUnique = cMasterManager.GetInstance().m_TweakablesManager.m_bForceTreasureCaveUniquePrize;
 
 			// Duplicate streak e.g. 5 <= 5 stored duplicates switches on gold medallion prizes.
 			if (bForceCharacterUnique || (m_NumberOfDuplicatesBeforeUnique > 0.0f && m_NumberOfDuplicatesBeforeUnique <= cSaveDataComponent_Player.GetInstance().GetSaveData().GetTreasureCaveDuplicates()))
