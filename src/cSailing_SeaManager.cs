@@ -139,13 +139,13 @@ public class cSailing_SeaManager : MonoBehaviour
 
     private void UpdateActiveChunks()
     {
-        float playerZ = cSailing_PlayerManager.GetInstance().GetCameraZPos();
+        float cameraZ = cSailing_PlayerManager.GetInstance().GetCameraZPos();
 
         for (int i = m_ActiveChunks.Count - 1; i >= 0; i--)
         {
             Vector3 pos = m_ActiveChunks[i].transform.position;
             // A chunk is recycled once its far edge is more than 5 units behind the camera.
-            if (pos.z + m_ActiveChunks[i].GetChunkSize() < playerZ - 5.0f)
+            if (pos.z + m_ActiveChunks[i].GetChunkSize() < cameraZ - 5.0f)
             {
                 m_ActiveChunks[i].SetChunkActive(false);
                 m_ActiveChunks.RemoveAt(i);
@@ -156,7 +156,7 @@ public class cSailing_SeaManager : MonoBehaviour
         {
             // A new chunk is added when the last one's far edge comes within m_ScreenMaxSize + 3
             // of the camera, at most one per frame.
-            if (m_LastChunk.transform.position.z + m_LastChunk.GetChunkSize() < playerZ + m_ScreenMaxSize + 3.0f)
+            if (m_LastChunk.transform.position.z + m_LastChunk.GetChunkSize() < cameraZ + m_ScreenMaxSize + 3.0f)
             {
                 if (!m_EndChunkPlaced)
                 {
